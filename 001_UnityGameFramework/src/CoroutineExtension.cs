@@ -1,0 +1,35 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+public class CoroutineExtension
+{
+}
+
+public sealed class WaitForFrame : IEnumerator
+{
+    public int WaitFrame { get; private set; }
+    public int CurFrame { get; private set; }
+
+    public object Current { get { return CurFrame; } }
+
+    public WaitForFrame(int count)
+    {
+        WaitFrame = count;
+    }
+
+    /// <summary>
+    /// Returns true WaitFrame times, then false. With a count of 2 the calls give true, true,
+    /// false.
+    /// </summary>
+    public bool MoveNext()
+    {
+        bool b = CurFrame < WaitFrame;
+        CurFrame++;
+        return b;
+    }
+
+    public void Reset()
+    {
+        WaitFrame = 0;
+    }
+}

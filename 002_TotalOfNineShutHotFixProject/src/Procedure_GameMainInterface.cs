@@ -1,0 +1,130 @@
+using Framework;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+
+namespace TotalOfNineShut_HotFix_Project
+{
+    /// <summary>
+    /// Main menu state. Listens for level entry, level retake, full retake and share messages while
+    /// it is the current state.
+    /// </summary>
+    public class Procedure_GameMainInterface : Procedure
+    {
+        HotFix_Message hotFix_Message;
+        
+
+        readonly ushort[] msgs = new ushort[]
+        {
+            MessageId.EnterTheLevel,
+            MessageId.TheLevelRetake,
+            MessageId.RetakeTheTest,
+            MessageId.Share,
+     
+        };
+
+        HotFix_UI m_MainForm;
+        Coroutine ss_Cor;
+        GameMainForm m_GameMainForm;
+        public override void OnEnter()
+        {
+            
+            base.OnEnter();
+            Debug.Log("main interface");
+            hotFix_Message = new HotFix_Message(HandleMessage);
+            hotFix_Message.SetMsgs(msgs);
+            hotFix_Message.Regis();
+
+            //打开主界面首页
+            m_MainForm = Framework.UI.OpenUIFormInDefaultGroup<HotFix_UI>(
+            "GameMainForm", AcquireObjectType.Normal);
+
+            GameMainForm gameMainForm = m_MainForm.TargetInstance as GameMainForm;
+            if(gameMainForm!=null)
+            {
+                m_GameMainForm = gameMainForm;
+                gameMainForm.ShowTranscript(GameManager.Instance.GetAllLevels());
+                gameMainForm.ShowEggs(GameManager.Instance.GetAllEggs());
+            }
+
+            // Saves on every entry to the menu, which stores the eggs triggered as a side effect
+            // of GetAllEggs above.
+            GameManager.Instance.SaveData();
+        }
+
+        public override void OnLeave()
+        {
+            base.OnLeave();
+            
+            //关闭主界面首页
+            ((DefaultUIForm)Framework.UI.OpenUIFormInDefaultGroup<HotFix_UI>("GameMainForm",
+                AcquireObjectType.Normal)).OnClose();
+            if (hotFix_Message != null)
+            {
+                hotFix_Message.Unregis();
+                hotFix_Message = null;
+            }
+        }
+
+        void HandleMessage(MessageBase msg)
+        {
+            switch (msg.MsgID)
+            {
+                case MessageId.EnterTheLevel:
+                    if (msg.value is string levelName)
+                    {
+                        Level level = GameManager.Instance.GetLevel(levelName);
+                        if(level!=null)
+                        {
+                            ChangeState(level.procedureType);
+                        }
+                    }                 
+                    break;
+                case MessageId.TheLevelRetake:
+                    if (msg.value is string levelname)
+                    {
+                        Level level = GameManager.Instance.GetLevel(levelname);
+                        if (level != null)
+                        {
+                            // Resets only the level's object in memory. Nothing is saved until the
+                            // next SaveData call, for example the one when the menu is entered
+                            // again.
+                            level.Reset();
+                        }
+                    }
+                    break;
+                case MessageId.RetakeTheTest:
+                    MessageBox.Create("重考会彻底清除所有记录，然后重考，是否确定？",()=> 
+                    {
+                        GameManager.Instance.Retake();
+                        ChangeState<Procedure_Level1>();
+                    },()=> 
+                    {
+                    });
+                    break;
+                // 分享
+                case MessageId.Share:
+                    // Stops any share still running so two captures cannot overlap and restore the
+                    // buttons in the wrong order.
+                    if(ss_Cor!=null)
+                    {
+                        Mono.KillCoroutine(ss_Cor);
+                        ss_Cor = null;
+                    }
+                    // Hides the buttons so they are not in the screenshot. The callback shows them
+                    // again when the capture finishes.
+                    m_GameMainForm.retakeButton.gameObject.SetActive(false);
+                    m_GameMainForm.shareButton.gameObject.SetActive(false);
+                    m_GameMainForm.sharedHide.gameObject.SetActive(true);
+                    ss_Cor = Mono.StartCor(Utility.Other.ShareScreenshot(() => 
+                    {
+                        m_GameMainForm.retakeButton.gameObject.SetActive(true);
+                        m_GameMainForm.shareButton.gameObject.SetActive(true);
+                        m_GameMainForm.sharedHide.gameObject.SetActive(false);
+                    }));
+                    break;
+                default:
+                    break;
+            }
+        }
+    }
+}

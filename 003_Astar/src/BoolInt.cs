@@ -1,0 +1,11 @@
+using System;
+
+/// <summary>
+/// Serializable so Unity can show and store it in inspector fields.
+/// </summary>
+[Serializable]
+public struct BoolInt
+{
+    public bool Bool;
+    public int Int;
+}

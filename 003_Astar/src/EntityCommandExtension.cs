@@ -1,0 +1,22 @@
+using Unity.Entities;
+
+public static class EntityCommandExtension
+{
+    /// <summary>
+    /// Returns null instead of throwing when the entity has no DCEntity object or cannot be read.
+    /// </summary>
+    public static DCEntity DCEntity(this Entity entity)
+    {
+        DCEntity dCEntity = null;
+        try
+        {
+            dCEntity = entity.GetComponentObject<DCEntity>();
+        }
+        catch
+        {
+            return null;
+        }
+
+        return dCEntity;
+    }
+}

@@ -1,0 +1,33 @@
+using System.Collections.Generic;
+using System.Linq;
+using Unity.Entities;
+using UnityEngine;
+
+public class LabelComponentAgent : ComponentDataAgent
+{
+    public List<GameEnum.Label> labels = null;
+
+    public override void AddAuthoringDataToEntity(Entity entity)
+    {
+    }
+
+    public override void AddDeserializableDataToEntity(Entity entity, string content)
+    {
+        // The content must contain a labels list, or ToList throws.
+        var com = Deserializable<LabelComponentAgent>(content);
+
+        var appLabel = new LabelComponent();
+        // The list is copied so the component and the parsed agent do not share one list.
+        appLabel.labels = com.labels.ToList();
+        entity.AddComponentObject(appLabel);
+    }
+
+    public override string GetSerializableData(Entity entity)
+    {
+        // Throws when the entity has no LabelComponent.
+        var appLabel = entity.GetComponentObject<LabelComponent>();
+        // A copy is kept in this agent's field, which Serializable then writes out.
+        labels = appLabel.labels.ToList();
+        return Serializable();
+    }
+}

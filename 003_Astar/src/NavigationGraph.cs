@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+using Unity.Entities;
+
+/// <summary>
+/// Declared as a class, so this is a managed component and can hold a List.
+/// </summary>
+public class NavigationGraph : IComponentData
+{
+    public List<GraphTile> graphTiles;
+    
+}
