@@ -3,6 +3,7 @@
 //=============================================
 using System.Collections.Generic;
 using UnityEngine;
+using UnityGameFramework.Runtime;
 using ILRuntime.CLR.Method;
 using ILRuntime.Runtime.Enviorment;
 using UnityEngine.Serialization;

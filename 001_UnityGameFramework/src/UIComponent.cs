@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections;
 using UnityEngine;
+using UnityGameFramework.Runtime;
 
 /// <summary>
 /// Builds the screen groups from the direct children of uiRoot in Awake, then loads the screen

@@ -1,0 +1,26 @@
+// Stand-in for UnityEngine.EventSystems.EventSystem (Unity's UI event system).
+namespace UnityEngine.EventSystems
+{
+    public class EventSystem : UIBehaviour
+    {
+        public static EventSystem current { get; set; }
+
+        public GameObject currentSelectedGameObject { get; private set; }
+
+        public void SetSelectedGameObject(GameObject selected) => currentSelectedGameObject = selected;
+
+        protected virtual void OnEnable()
+        {
+            if (current == null) current = this;
+        }
+
+        protected virtual void OnDisable()
+        {
+            if (current == this) current = null;
+        }
+    }
+
+    public abstract class BaseRaycaster : UIBehaviour
+    {
+    }
+}

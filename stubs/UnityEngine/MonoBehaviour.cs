@@ -1,0 +1,217 @@
+// Stand-in for UnityEngine.MonoBehaviour and its coroutines (Unity engine): a coroutine runs at
+// once to its first yield, then resumes in the player loop as Unity documents for each yield.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class MonoBehaviour : Behaviour
+    {
+        [NonSerialized] internal readonly List<Coroutine> m_Coroutines = new List<Coroutine>();
+
+        public bool useGUILayout { get; set; } = true;
+
+        public Coroutine StartCoroutine(IEnumerator routine)
+        {
+            if (routine == null) throw new NullReferenceException("routine is null");
+            if (gameObject == null || !gameObject.activeInHierarchy)
+            {
+                Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
+                return null;
+            }
+            Coroutine c = new Coroutine(this, routine);
+            m_Coroutines.Add(c);
+            c.Step();
+            return c;
+        }
+
+        public Coroutine StartCoroutine(string methodName) => StartCoroutine((IEnumerator)PlayerLoop.Call(this, methodName));
+
+        public void StopCoroutine(Coroutine routine)
+        {
+            if (routine == null) return;
+            routine.Stop();
+        }
+
+        public void StopCoroutine(IEnumerator routine)
+        {
+            foreach (Coroutine c in m_Coroutines.ToArray())
+            {
+                if (c.m_Routine == routine) c.Stop();
+            }
+        }
+
+        public void StopAllCoroutines()
+        {
+            foreach (Coroutine c in m_Coroutines.ToArray()) c.Stop();
+        }
+
+        public void Invoke(string methodName, float time) => StartCoroutine(InvokeLater(methodName, time));
+
+        private IEnumerator InvokeLater(string methodName, float time)
+        {
+            yield return new WaitForSeconds(time);
+            PlayerLoop.Call(this, methodName);
+        }
+
+        public void CancelInvoke() { }
+
+        public static void print(object message) => Debug.Log(message);
+    }
+
+    public class YieldInstruction
+    {
+    }
+
+    /// <summary>A running coroutine: its stack of nested enumerators and what it waits for.</summary>
+    public sealed class Coroutine : YieldInstruction
+    {
+        internal readonly MonoBehaviour m_Owner;
+        internal readonly IEnumerator m_Routine;
+        private readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
+        private object m_Waiting;
+        private double m_ResumeTime;
+        internal bool m_Done;
+
+        internal Coroutine(MonoBehaviour owner, IEnumerator routine)
+        {
+            m_Owner = owner;
+            m_Routine = routine;
+            m_Stack.Push(routine);
+        }
+
+        internal bool WaitsForEndOfFrame => m_Waiting is WaitForEndOfFrame;
+
+        internal void Stop()
+        {
+            m_Done = true;
+            m_Stack.Clear();
+            m_Owner.m_Coroutines.Remove(this);
+        }
+
+        /// <summary>Whether what the coroutine waits for is over, in the phase given.</summary>
+        internal bool Ready(bool endOfFrame)
+        {
+            if (m_Done) return false;
+            switch (m_Waiting)
+            {
+                case null: return !endOfFrame;
+                case WaitForEndOfFrame _: return endOfFrame;
+                case WaitForSeconds _: return !endOfFrame && Time.timeAsDouble >= m_ResumeTime - 1e-6;
+                case Coroutine other: return !endOfFrame && other.m_Done;
+                case CustomYieldInstruction custom: return !endOfFrame && !custom.keepWaiting;
+                case AsyncOperation op: return !endOfFrame && op.isDone;
+                default: return !endOfFrame;
+            }
+        }
+
+        /// <summary>Runs the coroutine on to its next yield.</summary>
+        internal void Step()
+        {
+            while (!m_Done && m_Stack.Count > 0)
+            {
+                IEnumerator top = m_Stack.Peek();
+                bool more;
+                try
+                {
+                    more = top.MoveNext();
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e);
+                    Stop();
+                    return;
+                }
+                if (m_Done) return;
+                if (!more)
+                {
+                    m_Stack.Pop();
+                    m_Waiting = null;
+                    if (m_Stack.Count == 0) break;
+                    continue;
+                }
+                object current = top.Current;
+                if (current is IEnumerator nested)
+                {
+                    m_Stack.Push(nested);
+                    continue;
+                }
+                m_Waiting = current;
+                if (current is WaitForSeconds w) m_ResumeTime = Time.timeAsDouble + w.m_Seconds;
+                if (current is Coroutine other && other.m_Done) continue;
+                return;
+            }
+            if (!m_Done) Stop();
+        }
+    }
+
+    public sealed class WaitForSeconds : YieldInstruction
+    {
+        internal readonly float m_Seconds;
+
+        public WaitForSeconds(float seconds)
+        {
+            m_Seconds = seconds;
+        }
+    }
+
+    public sealed class WaitForEndOfFrame : YieldInstruction
+    {
+    }
+
+    public sealed class WaitForFixedUpdate : YieldInstruction
+    {
+    }
+
+    public abstract class CustomYieldInstruction : IEnumerator
+    {
+        public abstract bool keepWaiting { get; }
+        public object Current => null;
+        public bool MoveNext() => keepWaiting;
+        public void Reset() { }
+    }
+
+    public sealed class WaitForSecondsRealtime : CustomYieldInstruction
+    {
+        public float waitTime { get; set; }
+        private double m_Until = -1;
+        public WaitForSecondsRealtime(float time) { waitTime = time; }
+        public override bool keepWaiting
+        {
+            get
+            {
+                if (m_Until < 0) m_Until = Time.realtimeSinceStartupAsDouble + waitTime;
+                return Time.realtimeSinceStartupAsDouble < m_Until - 1e-6;
+            }
+        }
+    }
+
+    public sealed class WaitUntil : CustomYieldInstruction
+    {
+        private readonly Func<bool> m_Predicate;
+        public WaitUntil(Func<bool> predicate) { m_Predicate = predicate; }
+        public override bool keepWaiting => !m_Predicate();
+    }
+
+    public sealed class WaitWhile : CustomYieldInstruction
+    {
+        private readonly Func<bool> m_Predicate;
+        public WaitWhile(Func<bool> predicate) { m_Predicate = predicate; }
+        public override bool keepWaiting => m_Predicate();
+    }
+
+    public class AsyncOperation : YieldInstruction
+    {
+        public bool isDone { get; internal set; }
+        public float progress => isDone ? 1f : 0f;
+        public bool allowSceneActivation { get; set; } = true;
+        public event Action<AsyncOperation> completed;
+
+        internal void Complete()
+        {
+            isDone = true;
+            completed?.Invoke(this);
+        }
+    }
+}
