@@ -40,9 +40,8 @@ public class DefaultLoadUIFormInfoHelper : ILoadUIFormInfoHelper
                 {
                     string uiFormName = null;
                     string uiFormAddressKey = null;
-                    // This stays null when the attribute is missing. The parent group name is used
-                    // only when the attribute is present but empty.
-                    string uiGroupName = null;
+                    // The parent group name is used when the attribute is missing or empty.
+                    string uiGroupName = groupName;
                     int id = 0;
                     foreach (XmlAttribute item in xes.Attributes)
                     {

@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using UnityEngine;
 
@@ -27,7 +28,14 @@ public abstract class UnityFrameworkComponent : MonoBehaviour
         while (true)
         {
             yield return null;
-            FrameworkEntry.Update(Time.deltaTime, Time.unscaledDeltaTime);
+            try
+            {
+                FrameworkEntry.Update(Time.deltaTime, Time.unscaledDeltaTime);
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+            }
         }
     }
 }

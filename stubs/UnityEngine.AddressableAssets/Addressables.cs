@@ -87,6 +87,13 @@ namespace UnityEngine.AddressableAssets
             return sprite;
         }
 
+        public static AsyncOperationHandle<bool> InitializeAsync()
+        {
+            AsyncOperationHandle<bool> handle = new AsyncOperationHandle<bool>(new AsyncOperationHandle<bool>.Operation());
+            handle.m_Op.Succeed(true);
+            return handle;
+        }
+
         public static AsyncOperationHandle<T> LoadAssetAsync<T>(object key)
         {
             Object asset = Load(key.ToString(), typeof(T));
