@@ -82,5 +82,29 @@ namespace Utility
             }
             return t;
         }
+
+        /// <summary>
+        /// 调整子物体数量：保留前count个并显示，不足的从模板（不在holder下）复制，多余的移走并销毁
+        /// </summary>
+        /// <param name="holder">父物体</param>
+        /// <param name="template">模板</param>
+        /// <param name="count">子物体数量</param>
+        public static void ReorganizeChildCount(UnityEngine.Transform holder, UnityEngine.Transform template, int count)
+        {
+            while (holder.childCount < count)
+            {
+                UnityEngine.Object.Instantiate(template.gameObject, holder, false);
+            }
+            while (holder.childCount > count)
+            {
+                UnityEngine.Transform extra = holder.GetChild(holder.childCount - 1);
+                extra.SetParent(null);
+                UnityEngine.Object.Destroy(extra.gameObject);
+            }
+            for (int i = 0; i < count; i++)
+            {
+                holder.GetChild(i).gameObject.SetActive(true);
+            }
+        }
     }
 }
