@@ -1,5 +1,5 @@
 using DG.Tweening;
-using Framework;
+using static Framework;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -20,7 +20,7 @@ namespace TotalOfNineShut_HotFix_Project
             EventTriggerListener.Get(this.answerButton).onClick = (n) =>
             {
                 // Sends the clicked answer as message id 8; nothing is sent when no answer is set.
-                if (this.Answer != null) Framework.Message.SendToMsg(new MessageBase((ushort)8) { value = this.Answer });
+                if (this.Answer != null) Framework.Message.SendToMsg(new MessageBase((ushort)GameMessage.AnswerTheQuestions) { value = this.Answer });
             };
         }
 

@@ -55,7 +55,7 @@ namespace TotalOfNineShut_HotFix_Project
             {
                 EventTriggerListener.Get(Prompt).onClick =(obj)=> 
                 {
-                    Framework.Message.SendToMsg(new MessageBase(MessageId.Prompt));
+                    Framework.Message.SendToMsg(new MessageBase((ushort)GameMessage.Prompt));
                 };
             }
 
@@ -63,7 +63,7 @@ namespace TotalOfNineShut_HotFix_Project
             {
                 EventTriggerListener.Get(Strategy).onClick = (obj)=>
                 {
-                    Framework.Message.SendToMsg(new MessageBase(MessageId.Strategy));
+                    Framework.Message.SendToMsg(new MessageBase((ushort)GameMessage.Strategy));
                 };
             }
 
@@ -71,7 +71,7 @@ namespace TotalOfNineShut_HotFix_Project
             {
                 EventTriggerListener.Get(Reopen).onClick = (obj)=>
                 {
-                    Framework.Message.SendToMsg(new MessageBase(MessageId.Reopen));
+                    Framework.Message.SendToMsg(new MessageBase((ushort)GameMessage.ReopenLevel));
                 };
             }
 
@@ -79,7 +79,7 @@ namespace TotalOfNineShut_HotFix_Project
             {
                 EventTriggerListener.Get(Return).onClick = (obj)=>
                 {
-                    Framework.Message.SendToMsg(new MessageBase(MessageId.TheLevelReturn));
+                    Framework.Message.SendToMsg(new MessageBase((ushort)GameMessage.ReturnMainForm));
                 };
             }
 
@@ -87,7 +87,7 @@ namespace TotalOfNineShut_HotFix_Project
             {
                 EventTriggerListener.Get(Skip).onClick = (obj)=>
                 {
-                    Framework.Message.SendToMsg(new MessageBase(MessageId.Skip));
+                    Framework.Message.SendToMsg(new MessageBase((ushort)GameMessage.SkipLevel));
                 };
             }
 
@@ -96,7 +96,7 @@ namespace TotalOfNineShut_HotFix_Project
                 // Cheat needs a double click, not a single click like the other buttons.
                 EventTriggerListener.Get(Cheat).onDoubleClick = (obj)=>
                 {
-                    Framework.Message.SendToMsg(new MessageBase(MessageId.Cheat));
+                    Framework.Message.SendToMsg(new MessageBase((ushort)GameMessage.Cheat));
                 };
             }
             #endregion

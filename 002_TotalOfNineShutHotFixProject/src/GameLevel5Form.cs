@@ -1,5 +1,5 @@
 using DG.Tweening;
-using Framework;
+using static Framework;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -23,7 +23,7 @@ namespace TotalOfNineShut_HotFix_Project
         /// </summary>
         public void FillIn(List<Lv5Number> lv5Numbers)
         {
-            Framework.Utility.Unity.ReorganizeChildCount(numberHolder.transform, numberElementTemplate.transform, lv5Numbers.Count);
+            Utility.Unity.ReorganizeChildCount(numberHolder.transform, numberElementTemplate.transform, lv5Numbers.Count);
             for (int i = 0; i < lv5Numbers.Count; i++)
             {
                 HotFix_UIElement ele = numberHolder.transform.GetChild(i).GetComponent<HotFix_UIElement>();

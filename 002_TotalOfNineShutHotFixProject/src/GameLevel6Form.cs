@@ -1,5 +1,5 @@
 using DG.Tweening;
-using Framework;
+using static Framework;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,5 +1,5 @@
 using DG.Tweening;
-using Framework;
+using static Framework;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -36,7 +36,7 @@ namespace TotalOfNineShut_HotFix_Project
                     Vector3 deltaPos = Input.mousePosition - m_CurDownPosition;
                     // The delta is rounded to a unit axis. Any other result, such as zero, sends
                     // no drag, but the press is still cleared.
-                    Vector2 deltaDir = Framework.Utility.Vector.GetRoundDirection(deltaPos);
+                    Vector2 deltaDir = Utility.Vector.GetRoundDirection(deltaPos);
                     if (deltaDir == new Vector2(-1, 0))
                     {
                         Procedure_Level9.Instance.DragNumber(m_CurDownNumber.Lv9Number, Procedure_Level9.NumberDragDir.Left);

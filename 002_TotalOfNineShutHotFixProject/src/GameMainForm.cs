@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
-using Framework;
+using static Framework;
 using DG.Tweening;
 using Unity.Mathematics;
 
@@ -56,11 +56,11 @@ namespace TotalOfNineShut_HotFix_Project
             // Retake and share do no work here. They only post message ids 9 and 10 for some other
             // listener to handle.
             EventTriggerListener.Get(retakeButton).onClick = x => {
-                Message.SendToMsg(new MessageBase((ushort)9));
+                Message.SendToMsg(new MessageBase((ushort)GameMessage.Retake));
             };
 
             EventTriggerListener.Get(shareButton).onClick = x => {
-                Message.SendToMsg(new MessageBase((ushort)10));
+                Message.SendToMsg(new MessageBase((ushort)GameMessage.ShareTranscript));
             };
 
             EventTriggerListener.Get(eggsButton).onClick = x => {

@@ -220,7 +220,7 @@ namespace TotalOfNineShut_HotFix_Project
                         MessageBox.Create(content, () =>
                         {
                             Procedure.CurrentProcedure.ChangeState<Procedure_GameMainInterface>();
-                            HotFix_UI hotFix_UI = Framework.UI.OpenUIFormInDefaultGroup<HotFix_UI>("GameMainForm", Framework.AcquireObjectType.Normal);
+                            HotFix_UI hotFix_UI = Framework.UI.OpenUIFormInDefaultGroup<HotFix_UI>("GameMainForm", AcquireObjectType.Normal);
                             GameMainForm gameMainForm = hotFix_UI.TargetInstance as GameMainForm;
                             if (gameMainForm != null)
                             {

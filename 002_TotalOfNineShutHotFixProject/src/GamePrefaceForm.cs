@@ -55,7 +55,7 @@ namespace TotalOfNineShut_HotFix_Project
             {
                 EventTriggerListener.Get(continueButton).onClick = (data) =>
                 {
-                    Framework.Message.SendToMsg(new MessageBase((ushort)ProtocolDictionary.MessageID.ContinueButton));
+                    Framework.Message.SendToMsg(new MessageBase((ushort)GameMessage.ContinueButton));
                 };
             }
         }

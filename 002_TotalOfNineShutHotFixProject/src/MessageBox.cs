@@ -1,4 +1,4 @@
-using Framework;
+using static Framework;
 using System;
 using UnityEngine;
 using UnityEngine.UI;
@@ -42,7 +42,7 @@ namespace TotalOfNineShut_HotFix_Project
             };
         }
 
-        public static void Create(string content, Action confirm, Action cancel, string confirmContent = null, string cancelContent = null)
+        public static void Create(string content, Action confirm, Action cancel = null, string confirmContent = null, string cancelContent = null)
         {
             HotFix_UI curInstance = Framework.UI.OpenUIFormInDefaultGroup<HotFix_UI>("MessageBox", AcquireObjectType.UI);
             if (curInstance)

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Utility.Variables;
 
 
 namespace TotalOfNineShut_HotFix_Project

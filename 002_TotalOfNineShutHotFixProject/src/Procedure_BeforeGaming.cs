@@ -13,7 +13,7 @@ namespace TotalOfNineShut_HotFix_Project
         /// and is ignored.
         /// </summary>
         private ushort[] m_Msgs = new ushort[] { 
-            (ushort)(ProtocolDictionary.MessageID.ContinueButton)
+            (ushort)GameMessage.ContinueButton
         };
 
         private HotFix_Message hotFix_Message;
@@ -49,7 +49,7 @@ namespace TotalOfNineShut_HotFix_Project
         {
             switch (msg.MsgID)
             {
-                case (ushort)ProtocolDictionary.MessageID.ContinueButton:
+                case (ushort)GameMessage.ContinueButton:
 
                     
 

@@ -1,4 +1,5 @@
-using Framework;
+using static Framework;
+using UnityGameFramework.Runtime;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 
@@ -15,10 +16,10 @@ namespace TotalOfNineShut_HotFix_Project
 
         readonly ushort[] msgs = new ushort[]
         {
-            MessageId.EnterTheLevel,
-            MessageId.TheLevelRetake,
-            MessageId.RetakeTheTest,
-            MessageId.Share,
+            (ushort)GameMessage.EnterLevelOfName,
+            (ushort)GameMessage.ResetLevelOfName,
+            (ushort)GameMessage.Retake,
+            (ushort)GameMessage.ShareTranscript,
      
         };
 
@@ -69,7 +70,7 @@ namespace TotalOfNineShut_HotFix_Project
         {
             switch (msg.MsgID)
             {
-                case MessageId.EnterTheLevel:
+                case (ushort)GameMessage.EnterLevelOfName:
                     if (msg.value is string levelName)
                     {
                         Level level = GameManager.Instance.GetLevel(levelName);
@@ -79,7 +80,7 @@ namespace TotalOfNineShut_HotFix_Project
                         }
                     }                 
                     break;
-                case MessageId.TheLevelRetake:
+                case (ushort)GameMessage.ResetLevelOfName:
                     if (msg.value is string levelname)
                     {
                         Level level = GameManager.Instance.GetLevel(levelname);
@@ -92,7 +93,7 @@ namespace TotalOfNineShut_HotFix_Project
                         }
                     }
                     break;
-                case MessageId.RetakeTheTest:
+                case (ushort)GameMessage.Retake:
                     MessageBox.Create("重考会彻底清除所有记录，然后重考，是否确定？",()=> 
                     {
                         GameManager.Instance.Retake();
@@ -102,12 +103,12 @@ namespace TotalOfNineShut_HotFix_Project
                     });
                     break;
                 // 分享
-                case MessageId.Share:
+                case (ushort)GameMessage.ShareTranscript:
                     // Stops any share still running so two captures cannot overlap and restore the
                     // buttons in the wrong order.
                     if(ss_Cor!=null)
                     {
-                        Mono.KillCoroutine(ss_Cor);
+                        Framework.Mono.KillCoroutine(ss_Cor);
                         ss_Cor = null;
                     }
                     // Hides the buttons so they are not in the screenshot. The callback shows them
@@ -115,7 +116,7 @@ namespace TotalOfNineShut_HotFix_Project
                     m_GameMainForm.retakeButton.gameObject.SetActive(false);
                     m_GameMainForm.shareButton.gameObject.SetActive(false);
                     m_GameMainForm.sharedHide.gameObject.SetActive(true);
-                    ss_Cor = Mono.StartCor(Utility.Other.ShareScreenshot(() => 
+                    ss_Cor = Framework.Mono.StartCor(Utility.Other.ShareScreenshot(() => 
                     {
                         m_GameMainForm.retakeButton.gameObject.SetActive(true);
                         m_GameMainForm.shareButton.gameObject.SetActive(true);

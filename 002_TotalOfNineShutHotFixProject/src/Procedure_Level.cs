@@ -1,5 +1,5 @@
 using DG.Tweening;
-using Framework;
+using static Framework;
 using System;
 using UnityEngine;
 using UnityEngine.UI;
@@ -24,7 +24,7 @@ namespace TotalOfNineShut_HotFix_Project
         {
             get
             {
-                return new ushort[] { Constant.Message.OnGameAnswerSelect, Constant.Message.OnGamePrompt, Constant.Message.OnGameStrategy, Constant.Message.OnGameReopen, Constant.Message.OnGameMainInterface, Constant.Message.OnGameSkipLevel, Constant.Message.OnGameCheat };
+                return new ushort[] { (ushort)GameMessage.AnswerTheQuestions, (ushort)GameMessage.Prompt, (ushort)GameMessage.Strategy, (ushort)GameMessage.ReopenLevel, (ushort)GameMessage.ReturnMainForm, (ushort)GameMessage.SkipLevel, (ushort)GameMessage.Cheat };
             }
         }
         protected virtual Type NextLevelType { get; }
@@ -89,7 +89,7 @@ namespace TotalOfNineShut_HotFix_Project
         {
             switch (msg.MsgID)
             {
-                case Constant.Message.OnGameAnswerSelect:
+                case (ushort)GameMessage.AnswerTheQuestions:
                     if (m_Level != null)
                     {
                         Answer answer = msg.value as Answer;
@@ -136,7 +136,7 @@ namespace TotalOfNineShut_HotFix_Project
                         }
                     }
                     break;
-                case Constant.Message.OnGamePrompt:
+                case (ushort)GameMessage.Prompt:
                     {
                         HotFix_UI promptUI = Framework.UI.OpenUIFormInDefaultGroup<HotFix_UI>("PromptForm");
                         if (promptUI)
@@ -153,18 +153,18 @@ namespace TotalOfNineShut_HotFix_Project
                         }
                     }
                     break;
-                case Constant.Message.OnGameStrategy:
+                case (ushort)GameMessage.Strategy:
                     CheckStrategy();
                     break;
-                case Constant.Message.OnGameReopen:
+                case (ushort)GameMessage.ReopenLevel:
                     // Re-entering the same procedure type restarts the level through OnLeave and
                     // OnEnter.
                     ChangeState(GetType());
                     break;
-                case Constant.Message.OnGameMainInterface:
+                case (ushort)GameMessage.ReturnMainForm:
                     ChangeState<Procedure_GameMainInterface>();
                     break;
-                case Constant.Message.OnGameSkipLevel:
+                case (ushort)GameMessage.SkipLevel:
                     // Confirming a skip marks the level written but never sets isCompleted or
                     // touches score_x. Cancel does nothing.
                     MessageBox.Create("确定要跳过关卡吗？", () =>
@@ -175,7 +175,7 @@ namespace TotalOfNineShut_HotFix_Project
                         EnterNextLevel();
                     }, () => {  });
                     break;
-                case Constant.Message.OnGameCheat:
+                case (ushort)GameMessage.Cheat:
                     // Cheat runs on every request. isCheated only records that it was used at
                     // least once.
                     if (!m_Level.isCheated)

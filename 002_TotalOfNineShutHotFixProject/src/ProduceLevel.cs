@@ -51,6 +51,9 @@ namespace TotalOfNineShut_HotFix_Project
         ShareTranscript,
 
         /// <summary>作弊入口</summary>
-        Cheat
+        Cheat,
+
+        /// <summary>前言继续</summary>
+        ContinueButton
     }
 }

@@ -1,4 +1,4 @@
-using Framework;
+using static Framework;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -32,7 +32,7 @@ namespace TotalOfNineShut_HotFix_Project
             EventTriggerListener.Get(enterLevelButton).onClick = (data) =>
             {
                 if (CurLevel != null)
-                    Framework.Message.SendToMsg(new MessageBase((ushort)ProtocolDictionary.MessageID.LevelEnter) { value = CurLevel.levelName });
+                    Framework.Message.SendToMsg(new MessageBase((ushort)GameMessage.EnterLevelOfName) { value = CurLevel.levelName });
             };
 
             EventTriggerListener.Get(resetLevelButton).onClick = (data) =>
@@ -41,8 +41,8 @@ namespace TotalOfNineShut_HotFix_Project
                 {
                     // Reset is sent before enter so the level is cleared by the time its procedure
                     // starts.
-                    Framework.Message.SendToMsg(new MessageBase((ushort)ProtocolDictionary.MessageID.LevelReset) { value = CurLevel.levelName });
-                    Framework.Message.SendToMsg(new MessageBase((ushort)ProtocolDictionary.MessageID.LevelEnter) { value = CurLevel.levelName });
+                    Framework.Message.SendToMsg(new MessageBase((ushort)GameMessage.ResetLevelOfName) { value = CurLevel.levelName });
+                    Framework.Message.SendToMsg(new MessageBase((ushort)GameMessage.EnterLevelOfName) { value = CurLevel.levelName });
                 }
             };
         }

@@ -1,4 +1,4 @@
-using Framework;
+using static Framework;
 
 namespace TotalOfNineShut_HotFix_Project
 {
