@@ -1,6 +1,8 @@
 // Stand-in for Unity.Mathematics: int2 and the math functions the game calls.
 using System;
 
+#pragma warning disable CS8981 // math is lower case as in Unity.Mathematics
+
 namespace Unity.Mathematics
 {
     [Serializable]
