@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine.EventSystems.EventSystem (Unity's UI event system).
 namespace UnityEngine.EventSystems
 {
-    public class EventSystem : UIBehaviour
+    public partial class EventSystem : UIBehaviour
     {
         public static EventSystem current { get; set; }
 

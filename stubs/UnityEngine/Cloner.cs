@@ -5,7 +5,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
-using System.Runtime.Serialization;
+using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
@@ -36,7 +36,7 @@ namespace UnityEngine
                 PlayerLoop.LoadingAsset = wasLoading;
             }
             root.name = sourceRoot.name + "(Clone)";
-            foreach (KeyValuePair<object, object> pair in map)
+            foreach (KeyValuePair<object, object> pair in new List<KeyValuePair<object, object>>(map))
             {
                 if (pair.Key is Component c) CopyFields(c, (Component)pair.Value, map);
             }
@@ -132,7 +132,7 @@ namespace UnityEngine
                 return copy;
             }
             if (type.IsValueType) return value;
-            if (type.IsSerializable || type.Assembly == s_StandIns) return CopyPlain(value, map);
+            if ((type.Attributes & TypeAttributes.Serializable) != 0 || type.Assembly == s_StandIns) return CopyPlain(value, map);
             return value;
         }
 
@@ -142,7 +142,7 @@ namespace UnityEngine
             Type type = source.GetType();
             object copy = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
                 ? Activator.CreateInstance(type, true)
-                : FormatterServices.GetUninitializedObject(type);
+                : RuntimeHelpers.GetUninitializedObject(type);
             map[source] = copy;
             for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
             {

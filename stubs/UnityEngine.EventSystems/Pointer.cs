@@ -1,0 +1,131 @@
+// Pointer input of the stand-in for Unity's UI event system: the host presses, releases and moves
+// a pointer at a screen point; the topmost graphic under it (by canvas sorting, then hierarchy
+// order) is hit, and the pointer events go to the nearest handler up its parents, as
+// ExecuteEvents.ExecuteHierarchy does.
+using System;
+using System.Collections.Generic;
+using UnityEngine.UI;
+
+namespace UnityEngine.EventSystems
+{
+    public partial class EventSystem
+    {
+        private PointerEventData m_Pointer;
+        private GameObject m_LastClicked;
+        private float m_LastClickTime = -10f;
+
+        /// <summary>The screen point at the centre of an object's rect (an overlay canvas maps world to pixels).</summary>
+        public static Vector2 ScreenPointOf(GameObject go)
+        {
+            RectTransform rt = go.transform as RectTransform;
+            Vector3 world = rt != null ? rt.TransformPoint(rt.rect.center) : go.transform.position;
+            return new Vector2(world.x + Screen.width / 2f, world.y + Screen.height / 2f);
+        }
+
+        /// <summary>The screen rect of an object: its lower left corner and its size.</summary>
+        public static Rect ScreenRectOf(RectTransform rt)
+        {
+            Vector3[] corners = new Vector3[4];
+            rt.GetWorldCorners(corners);
+            return new Rect(corners[0].x + Screen.width / 2f, corners[0].y + Screen.height / 2f, corners[2].x - corners[0].x, corners[2].y - corners[0].y);
+        }
+
+        /// <summary>The topmost raycast target under the point, or null.</summary>
+        public static GameObject RaycastAt(Vector2 point)
+        {
+            foreach (VerticalLayoutGroup layout in UnityEngine.Object.FindObjectsOfType<VerticalLayoutGroup>()) layout.SetLayoutVertical();
+            GameObject best = null;
+            int bestOrder = int.MinValue;
+            List<GameObject> all = PlayerLoop.SceneObjects();
+            for (int i = 0; i < all.Count; i++)
+            {
+                GameObject go = all[i];
+                Graphic g = go.GetComponent<Graphic>();
+                if (g == null || !g.raycastTarget || !g.isActiveAndEnabled || !(go.transform is RectTransform rt)) continue;
+                if (!ScreenRectOf(rt).Contains(point)) continue;
+                int order = SortingOrder(go.transform);
+                if (best == null || order >= bestOrder)
+                {
+                    best = go;
+                    bestOrder = order;
+                }
+            }
+            return best;
+        }
+
+        private static int SortingOrder(Transform t)
+        {
+            for (; t != null; t = t.parent)
+            {
+                Canvas c = t.GetComponent<Canvas>();
+                if (c != null && (c.overrideSorting || t.parent == null)) return c.sortingOrder;
+            }
+            return 0;
+        }
+
+        /// <summary>The nearest object up the parents that has a handler of type T.</summary>
+        public static GameObject GetEventHandler<T>(GameObject go) where T : IEventSystemHandler
+        {
+            for (Transform t = go == null ? null : go.transform; t != null; t = t.parent)
+            {
+                foreach (Component c in t.gameObject.GetComponents<Component>())
+                {
+                    if (c is T && (!(c is Behaviour b) || b.isActiveAndEnabled)) return t.gameObject;
+                }
+            }
+            return null;
+        }
+
+        private static GameObject Execute<T>(GameObject target, Action<T> call) where T : IEventSystemHandler
+        {
+            GameObject handler = GetEventHandler<T>(target);
+            if (handler == null) return null;
+            foreach (T h in handler.GetComponents<T>()) call(h);
+            return handler;
+        }
+
+        public void PointerDown(Vector2 point)
+        {
+            Input.mousePosition = point;
+            Input.SetMouseButton(0, true);
+            GameObject hit = RaycastAt(point);
+            RaycastResult result = new RaycastResult { gameObject = hit, screenPosition = point };
+            m_Pointer = new PointerEventData(this)
+            {
+                position = point, pressPosition = point, pointerCurrentRaycast = result, pointerPressRaycast = result,
+                pointerEnter = hit, rawPointerPress = hit, eligibleForClick = true, pointerId = 0,
+            };
+            m_Pointer.pointerPress = Execute<IPointerDownHandler>(hit, h => h.OnPointerDown(m_Pointer)) ?? GetEventHandler<IPointerClickHandler>(hit);
+        }
+
+        public void PointerMove(Vector2 point)
+        {
+            Input.mousePosition = point;
+            if (m_Pointer == null) return;
+            m_Pointer.delta = point - m_Pointer.position;
+            m_Pointer.position = point;
+        }
+
+        public void PointerUp(Vector2 point)
+        {
+            PointerMove(point);
+            Input.SetMouseButton(0, false);
+            if (m_Pointer == null) return;
+            PointerEventData data = m_Pointer;
+            m_Pointer = null;
+            GameObject hit = RaycastAt(point);
+            data.pointerCurrentRaycast = new RaycastResult { gameObject = hit, screenPosition = point };
+            if (data.pointerPress != null) Execute<IPointerUpHandler>(data.pointerPress, h => h.OnPointerUp(data));
+            if (data.pointerPress != null && data.pointerPress == GetEventHandler<IPointerClickHandler>(hit))
+            {
+                data.clickCount = data.pointerPress == m_LastClicked && Time.unscaledTime - m_LastClickTime < 0.3f ? 2 : 1;
+                data.clickTime = Time.unscaledTime;
+                m_LastClicked = data.pointerPress;
+                m_LastClickTime = Time.unscaledTime;
+                Execute<IPointerClickHandler>(data.pointerPress, h => h.OnPointerClick(data));
+            }
+            // A touch that ends leaves the object it was over.
+            if (data.pointerEnter != null) Execute<IPointerExitHandler>(data.pointerEnter, h => h.OnPointerExit(data));
+        }
+    }
+}
