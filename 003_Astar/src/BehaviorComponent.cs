@@ -200,3 +200,10 @@ public class BehaviorComponent : IComponentData
         return exists != null;
     }
 }
+
+public interface ITimeFrame
+{
+    void OnEnter();
+
+    void OnExit();
+}

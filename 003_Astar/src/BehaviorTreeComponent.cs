@@ -789,3 +789,18 @@ public class BehaviorTreeComponent : IComponentData
 
     #endregion
 }
+
+
+// 行为树注册的类
+public class BehaviorTreeTick : ITimeFrame
+{
+    public void OnEnter()
+    {
+        UnityEngine.Debug.Log("BehaviorTreeTickOnEnter");
+    }
+
+    public void OnExit()
+    {
+        UnityEngine.Debug.Log("BehaviorTreeExitOnEnter");
+    }
+}

@@ -1,5 +1,4 @@
 using UnityEngine;
-public delegate void OnVariableChanged<T>(T newVar);
 /// <summary>
 /// Writes through Val notify only when object.Equals reports a difference. Direct writes to
 /// m_Variable in subclasses never notify.

@@ -3,7 +3,7 @@ using Unity.Entities;
 using Unity.Transforms;
 using UnityEngine;
 using UnityEngine.Serialization;
-using Framework;
+using static Framework;
 
 /// <summary>
 /// DCEntity开放给外界使用的入口

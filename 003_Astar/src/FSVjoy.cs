@@ -1,7 +1,6 @@
 using System;
 using DG.Tweening;
-using Framework;
-using Framework.View;
+using static Framework;
 using Unity.Collections;
 using UnityEngine;
 using UnityEngine.EventSystems;

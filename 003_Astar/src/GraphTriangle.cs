@@ -2,6 +2,10 @@ using System;
 using Unity.Mathematics;
 using UnityEngine;
 
+// 算式三角形图 只是记录属性与内容  不改变图的结构
+// 记录所有的区域属性与内容
+// 使用区划划分的形式完成管理导航图  
+// 区划就是权重值与属性相同的一个区域
 /// <summary>
 /// Triangle used as a search node. FCost is gCost + hCost, and parentNodeIndex -1 means no parent.
 /// </summary>

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Unity.Entities;
 
+// GraphTile 与  GraphTriangle 一一对应
 /// <summary>
 /// Declared as a class, so this is a managed component and can hold a List.
 /// </summary>

@@ -1,5 +1,5 @@
 using System;
-using Framework;
+using static Framework;
 using Unity.Burst;
 using Unity.Collections;
 using Unity.Entities;

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Framework;
+using static Framework;
 using Unity.Collections;
 using Unity.Mathematics;
 using Unity.Transforms;
