@@ -444,6 +444,14 @@ namespace UnityEngine
         public Vector3 max => center + extents;
 
         public bool Contains(Vector3 p) => p.x >= min.x && p.x <= max.x && p.y >= min.y && p.y <= max.y && p.z >= min.z && p.z <= max.z;
+
+        /// <summary>Grows the box to hold the point.</summary>
+        public void Encapsulate(Vector3 point)
+        {
+            Vector3 lo = Vector3.Min(min, point), hi = Vector3.Max(max, point);
+            center = (lo + hi) * 0.5f;
+            extents = (hi - lo) * 0.5f;
+        }
     }
 
     public class ScriptableObject : Object
@@ -461,6 +469,7 @@ namespace UnityEngine
         public static void DrawWireSphere(Vector3 center, float radius) { }
         public static void DrawLine(Vector3 from, Vector3 to) { }
         public static void DrawRay(Vector3 from, Vector3 direction) { }
+        public static void DrawMesh(Mesh mesh) { }
     }
 
     [AttributeUsage(AttributeTargets.Field)]
