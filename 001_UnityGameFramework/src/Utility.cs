@@ -53,6 +53,22 @@ namespace Utility
             }
             return null;
         }
+
+        /// <summary>
+        /// 类型是否实现了某接口（接口自身不算）。
+        /// </summary>
+        public static bool DetectDerivedInterface(Type type, Type interfaceType)
+        {
+            return interfaceType.IsInterface && type != interfaceType && interfaceType.IsAssignableFrom(type);
+        }
+
+        /// <summary>
+        /// 类型是否就是某类型或派生自某类型。
+        /// </summary>
+        public static bool CompareBaseType(Type type, Type baseType)
+        {
+            return type == baseType || type.IsSubclassOf(baseType);
+        }
     }
 
     /// <summary>
@@ -81,6 +97,21 @@ namespace Utility
                 go.transform.localScale = UnityEngine.Vector3.one;
             }
             return t;
+        }
+
+        /// <summary>
+        /// 使holder下前count个子物体激活：不足时在holder下复制template补齐，多余的隐藏。
+        /// </summary>
+        public static void ReorganizeChildCount(UnityEngine.Transform holder, UnityEngine.Transform template, int count)
+        {
+            for (int i = holder.childCount; i < count; i++)
+            {
+                UnityEngine.Object.Instantiate(template.gameObject, holder, false);
+            }
+            for (int i = 0; i < holder.childCount; i++)
+            {
+                holder.GetChild(i).gameObject.SetActive(i < count);
+            }
         }
     }
 }
