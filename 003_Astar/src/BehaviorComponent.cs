@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Unity.Entities;
-using UnityEngine.Rendering;
 
 [GenerateAuthoringComponent]
 public class BehaviorComponent : IComponentData

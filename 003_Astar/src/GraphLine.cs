@@ -1,6 +1,5 @@
 using System;
 using Unity.Mathematics;
-using UnityEngine.Assertions;
 
 /// <summary>
 /// Edge between two distinct positions. Triangle indices stay -1 until assigned. A default value

@@ -59,7 +59,7 @@ public struct GraphTriangle: IEquatable<GraphTriangle>
         neighborTriangleIndex3 = -1;
         isCreated = true;
         center = 0;
-        Walkable = true;
+        _walkable = true;
         parentNodeIndex = -1;
         hCost = 0;
         gCost = 0;

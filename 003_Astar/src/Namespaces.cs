@@ -1,0 +1,8 @@
+// PaginationSubContent.cs 与 QuickXmlComponent.cs 引用的命名空间（这里没有其中的类型）
+namespace Xml
+{
+}
+
+namespace CCGame
+{
+}
