@@ -53,6 +53,22 @@ namespace Utility
             }
             return null;
         }
+
+        /// <summary>
+        /// 类型是否实现了某接口（接口自身不算）。
+        /// </summary>
+        public static bool DetectDerivedInterface(Type type, Type interfaceType)
+        {
+            return interfaceType.IsInterface && type != interfaceType && interfaceType.IsAssignableFrom(type);
+        }
+
+        /// <summary>
+        /// 类型是否就是某类型或派生自某类型。
+        /// </summary>
+        public static bool CompareBaseType(Type type, Type baseType)
+        {
+            return type == baseType || type.IsSubclassOf(baseType);
+        }
     }
 
     /// <summary>
@@ -84,26 +100,17 @@ namespace Utility
         }
 
         /// <summary>
-        /// 调整子物体数量：保留前count个并显示，不足的从模板（不在holder下）复制，多余的移走并销毁
+        /// 使holder下前count个子物体激活：不足时在holder下复制template补齐，多余的隐藏。
         /// </summary>
-        /// <param name="holder">父物体</param>
-        /// <param name="template">模板</param>
-        /// <param name="count">子物体数量</param>
         public static void ReorganizeChildCount(UnityEngine.Transform holder, UnityEngine.Transform template, int count)
         {
-            while (holder.childCount < count)
+            for (int i = holder.childCount; i < count; i++)
             {
                 UnityEngine.Object.Instantiate(template.gameObject, holder, false);
             }
-            while (holder.childCount > count)
+            for (int i = 0; i < holder.childCount; i++)
             {
-                UnityEngine.Transform extra = holder.GetChild(holder.childCount - 1);
-                extra.SetParent(null);
-                UnityEngine.Object.Destroy(extra.gameObject);
-            }
-            for (int i = 0; i < count; i++)
-            {
-                holder.GetChild(i).gameObject.SetActive(true);
+                holder.GetChild(i).gameObject.SetActive(i < count);
             }
         }
     }

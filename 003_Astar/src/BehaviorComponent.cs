@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Unity.Entities;
-using UnityEngine.Rendering;
 
 [GenerateAuthoringComponent]
 public class BehaviorComponent : IComponentData
@@ -199,4 +198,11 @@ public class BehaviorComponent : IComponentData
     {
         return exists != null;
     }
+}
+
+public interface ITimeFrame
+{
+    void OnEnter();
+
+    void OnExit();
 }

@@ -2,6 +2,7 @@ using System;
 using Unity.Mathematics;
 using UnityEngine;
 using Utility;
+using Math = System.Math;
 using static Unity.Mathematics.math;
 
 /// <summary>

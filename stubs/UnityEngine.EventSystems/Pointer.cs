@@ -14,12 +14,11 @@ namespace UnityEngine.EventSystems
         private GameObject m_LastClicked;
         private float m_LastClickTime = -10f;
 
-        /// <summary>The screen point at the centre of an object's rect (an overlay canvas maps world to pixels).</summary>
+        /// <summary>The screen point at the centre of an object's rect (on an overlay canvas world space is screen pixels).</summary>
         public static Vector2 ScreenPointOf(GameObject go)
         {
             RectTransform rt = go.transform as RectTransform;
-            Vector3 world = rt != null ? rt.TransformPoint(rt.rect.center) : go.transform.position;
-            return new Vector2(world.x + Screen.width / 2f, world.y + Screen.height / 2f);
+            return rt != null ? rt.TransformPoint(rt.rect.center) : go.transform.position;
         }
 
         /// <summary>The screen rect of an object: its lower left corner and its size.</summary>
@@ -27,7 +26,7 @@ namespace UnityEngine.EventSystems
         {
             Vector3[] corners = new Vector3[4];
             rt.GetWorldCorners(corners);
-            return new Rect(corners[0].x + Screen.width / 2f, corners[0].y + Screen.height / 2f, corners[2].x - corners[0].x, corners[2].y - corners[0].y);
+            return new Rect(corners[0].x, corners[0].y, corners[2].x - corners[0].x, corners[2].y - corners[0].y);
         }
 
         /// <summary>The topmost raycast target under the point, or null.</summary>

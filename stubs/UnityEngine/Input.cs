@@ -4,8 +4,27 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
+    public struct Touch
+    {
+        public int fingerId { get; set; }
+        public Vector2 position { get; set; }
+    }
+
     public static class Input
     {
+        private static readonly List<Touch> s_Touches = new List<Touch>();
+
+        public static int touchCount => s_Touches.Count;
+
+        public static Touch GetTouch(int index) => s_Touches[index];
+
+        /// <summary>Set by the host: the touches of this frame, replacing the previous ones.</summary>
+        public static void SetTouches(params Touch[] touches)
+        {
+            s_Touches.Clear();
+            s_Touches.AddRange(touches);
+        }
+
         private static readonly Dictionary<KeyCode, int> s_KeyDownFrame = new Dictionary<KeyCode, int>();
         private static readonly bool[] s_MouseHeld = new bool[3];
         private static readonly int[] s_MouseDownFrame = { -1, -1, -1 };

@@ -198,7 +198,13 @@ namespace UnityEngine
         /// <summary>Follows the anchors: the anchored position plus the anchors' reference point in the parent.</summary>
         public override Vector3 localPosition
         {
-            get { Vector2 p = m_AnchoredPosition + AnchorOffset(); return new Vector3(p.x, p.y, m_Z); }
+            get
+            {
+                // A root canvas covers the screen: its centre is the screen's, so world space is screen pixels.
+                if (IsRootCanvas) return new Vector3(Screen.width / 2f, Screen.height / 2f, m_Z);
+                Vector2 p = m_AnchoredPosition + AnchorOffset();
+                return new Vector3(p.x, p.y, m_Z);
+            }
             set { m_AnchoredPosition = (Vector2)value - AnchorOffset(); m_Z = value.z; }
         }
 
@@ -230,7 +236,7 @@ namespace UnityEngine
             get
             {
                 Vector2 size = ParentSize();
-                Vector2 own = Vector2.Scale(size, m_AnchorMax - m_AnchorMin) + m_SizeDelta;
+                Vector2 own = IsRootCanvas ? size : Vector2.Scale(size, m_AnchorMax - m_AnchorMin) + m_SizeDelta;
                 return new Rect(-own.x * m_Pivot.x, -own.y * m_Pivot.y, own.x, own.y);
             }
         }
@@ -285,6 +291,8 @@ namespace UnityEngine
                 pr.yMin + size.y * (m_AnchorMin.y + (m_AnchorMax.y - m_AnchorMin.y) * m_Pivot.y));
             return refPoint;
         }
+
+        private bool IsRootCanvas => parent == null && gameObject != null && gameObject.GetComponent<Canvas>() != null;
 
         private Vector2 ParentSize()
         {
