@@ -104,11 +104,11 @@ namespace Astar
                 // before the node array is copied for the job below.
                 worldGrid.CalculateUnwalkArea(astarFindPathOccupieds);
                 // 再把这两个实体的占位信息还原
-                if (!selfAstarFindPathOccupied.Equals(null))
+                if (selfAstarFindPathOccupied.owner.IsHas())
                 {
                     astarFindPathOccupieds.Add(selfAstarFindPathOccupied);
                 }
-                if (!anotherAstarFindPathOccupied.Equals(null))
+                if (anotherAstarFindPathOccupied.owner.IsHas())
                 {
                     astarFindPathOccupieds.Add(anotherAstarFindPathOccupied);
                 }

@@ -114,12 +114,12 @@ namespace Astar
             {
                 var currentNode = worldGridNodeArray[openList[0]];
                 int currentNodeIndex = 0;
-                // A node replaces the current pick only if its F cost is not higher and its H cost
-                // is strictly lower. With equal H, the first item in the list wins.
+                // The node with the lowest F cost is picked, the lower H cost on a tie. With equal
+                // F and H, the first item in the list wins.
                 for (int i = 1; i < openList.Length; i++)
                 {
                     var node = worldGridNodeArray[openList[i]];
-                    if (node.FCost <= currentNode.FCost && node.hCost < currentNode.hCost)
+                    if (node.FCost < currentNode.FCost || node.FCost == currentNode.FCost && node.hCost < currentNode.hCost)
                     {
                         currentNode = node;
                         currentNodeIndex = i;

@@ -351,9 +351,9 @@ namespace Astar
                 return false;
             }
             float3 realDir = target - current;
-            // An axis becomes 1 only where target exceeds current, otherwise 0. Only the faces on
-            // those positive sides are probed for obstacles.
-            int3 dir = new int3(realDir.x > 0 ? 1 : 0, realDir.y > 0 ? 1 : 0, realDir.z > 0 ? 1 : 0);
+            // Each axis becomes the sign of the step (1, -1 or 0), so the faces on the sides moved
+            // toward are probed for obstacles.
+            int3 dir = new int3(realDir.x > 0 ? 1 : realDir.x < 0 ? -1 : 0, realDir.y > 0 ? 1 : realDir.y < 0 ? -1 : 0, realDir.z > 0 ? 1 : realDir.z < 0 ? -1 : 0);
             WorldGridNode node;
             // A current position outside the grid is treated as blocked.
             if (!worldGrid.FindNode(current, out node))
