@@ -1,18 +1,29 @@
 using System.IO;
+using TotalOfNineShut_HotFix_Project;
 using UnityEngine;
 using UnityEngine.AddressableAssets;
 using Xunit;
 
 public class LaunchTests
 {
-    /// <summary>Starts the game's scene as the launcher does, with a fresh save folder, and runs the input.</summary>
-    internal static string Play(string input)
+    /// <summary>
+    /// Starts the game's scene as the launcher does, with a fresh save folder (or the last one, when
+    /// keepSave), where the game's own GameManager first saves the progress given, and runs the input.
+    /// </summary>
+    internal static string Play(string input, System.Action<GameManager> progress = null, bool keepSave = false)
     {
         PlayerLoop.Reset();
         FrameworkEntry.Shutdown();
         Application.dataPath = null;
-        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "tn-save-" + System.Guid.NewGuid().ToString("N"));
+        if (!keepSave) Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "tn-save-" + System.Guid.NewGuid().ToString("N"));
         PlayerPrefs.Reload();
+        if (progress != null)
+        {
+            GameManager game = new GameManager();
+            game.Initialize();
+            progress(game);
+            game.SaveData();
+        }
         Addressables.Refresh();
         Launcher.BuildScene();
         PlayerLoop.RunSeconds(1f);

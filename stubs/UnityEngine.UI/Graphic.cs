@@ -146,6 +146,20 @@ namespace UnityEngine.UI
             }
         }
 
+        /// <summary>The screen point at the middle of the index-th quad that OnPopulateMesh lays out; false past the last.</summary>
+        internal bool ScreenPointOfCharacter(int index, out Vector2 point)
+        {
+            VertexHelper vh = new VertexHelper();
+            OnPopulateMesh(vh);
+            point = Vector2.zero;
+            if (index < 0 || index * 4 + 2 >= vh.currentVertCount) return false;
+            UIVertex a = new UIVertex(), b = new UIVertex();
+            vh.PopulateUIVertex(ref a, index * 4);
+            vh.PopulateUIVertex(ref b, index * 4 + 2);
+            point = rectTransform.TransformPoint((a.position + b.position) / 2f);
+            return true;
+        }
+
         private void AddQuad(VertexHelper vh, float x, float top, float width, float height)
         {
             vh.AddVert(new Vector3(x, top), color);

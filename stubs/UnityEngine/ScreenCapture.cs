@@ -1,8 +1,12 @@
 // Stand-in for UnityEngine.ScreenCapture (Unity engine). Nothing is drawn here, so a capture of the
 // screen is the text of what it shows: each active object with a Text or a Button, by its path,
-// with its text and whether it is a button.
+// with its text and whether it is a button; for a clickable text, each <link> in it and the screen
+// point inside the link's first character (as a click aims).
 using System.IO;
+using System.Globalization;
 using System.Text;
+using System.Text.RegularExpressions;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 namespace UnityEngine
@@ -32,9 +36,26 @@ namespace UnityEngine
                 sb.Append(PlayerLoop.PathOf(go.transform));
                 if (isButton) sb.Append(" [button]");
                 if (showsText) sb.Append(" \"").Append(text.text).Append('"');
+                if (showsText && text is IPointerClickHandler) AppendLinks(sb, text);
                 sb.AppendLine();
             }
             return sb.ToString();
+        }
+
+        /// <summary>" link "name" at x y" for each link; a link's tags lay out no characters.</summary>
+        private static void AppendLinks(StringBuilder sb, Text text)
+        {
+            int tags = 0;
+            foreach (Match link in Regex.Matches(text.text, "<link>(.*?)</link>", RegexOptions.Singleline))
+            {
+                if (text.ScreenPointOfCharacter(link.Index - tags, out Vector2 p))
+                {
+                    sb.Append(" link \"").Append(link.Groups[1].Value).Append("\" at ")
+                        .Append(Mathf.RoundToInt(p.x).ToString(CultureInfo.InvariantCulture)).Append(' ')
+                        .Append(Mathf.RoundToInt(p.y).ToString(CultureInfo.InvariantCulture));
+                }
+                tags += "<link></link>".Length;
+            }
         }
     }
 }
