@@ -2,8 +2,8 @@
 // screen is the text of what it shows: each active object with a Text or a Button, by its path,
 // with its text and whether it is a button; for a clickable text, each <link> in it and the screen
 // point inside the link's first character (as a click aims).
-using System.IO;
 using System.Globalization;
+using System.IO;
 using System.Text;
 using System.Text.RegularExpressions;
 using UnityEngine.EventSystems;
