@@ -5,14 +5,15 @@ using Xunit;
 
 public class LaunchTests
 {
-    /// <summary>Starts the game's scene as the launcher does, with a fresh save folder, and runs the input.</summary>
-    internal static string Play(string input)
+    /// <summary>Starts the game's scene as the launcher does, with a fresh save folder (holding the saved game, if given), and runs the input.</summary>
+    internal static string Play(string input, string save = null)
     {
         PlayerLoop.Reset();
         FrameworkEntry.Shutdown();
         Application.dataPath = null;
         Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "tn-save-" + System.Guid.NewGuid().ToString("N"));
         PlayerPrefs.Reload();
+        if (save != null) PlayerPrefs.SetString("gamedata", save);
         Addressables.Refresh();
         Launcher.BuildScene();
         PlayerLoop.RunSeconds(1f);

@@ -33,6 +33,7 @@ namespace UnityEngine.EventSystems
         public static GameObject RaycastAt(Vector2 point)
         {
             foreach (VerticalLayoutGroup layout in UnityEngine.Object.FindObjectsOfType<VerticalLayoutGroup>()) layout.SetLayoutVertical();
+            foreach (GridLayoutGroup layout in UnityEngine.Object.FindObjectsOfType<GridLayoutGroup>()) layout.SetLayoutVertical();
             GameObject best = null;
             int bestOrder = int.MinValue;
             List<GameObject> all = PlayerLoop.SceneObjects();

@@ -1,4 +1,5 @@
-// Stand-in for Unity UI's GridLayoutGroup: the minimum size its cells need.
+// Stand-in for Unity UI's GridLayoutGroup: the minimum size its cells need, and the cells placed
+// row by row from the upper left corner.
 using System;
 using UnityEngine.EventSystems;
 
@@ -44,6 +45,28 @@ namespace UnityEngine.UI
                 return Size(rows, m_CellSize.y, m_Spacing.y);
             }
         }
+
+        /// <summary>Places the active children in cells of cellSize; the stand-in's event system calls it before it aims.</summary>
+        public void SetLayoutVertical()
+        {
+            RectTransform rt = (RectTransform)transform;
+            int columns = m_Constraint == Constraint.FixedColumnCount ? m_ConstraintCount
+                : Math.Max(1, (int)Math.Floor((rt.rect.width + m_Spacing.x + 0.001f) / (m_CellSize.x + m_Spacing.x)));
+            int i = 0;
+            foreach (Transform child in transform)
+            {
+                if (!child.gameObject.activeSelf || !(child is RectTransform c)) continue;
+                c.anchorMin = new Vector2(0.5f, 0.5f);
+                c.anchorMax = new Vector2(0.5f, 0.5f);
+                c.sizeDelta = m_CellSize;
+                float x = rt.rect.xMin + i % columns * (m_CellSize.x + m_Spacing.x) + m_CellSize.x * c.pivot.x;
+                float y = rt.rect.yMax - i / columns * (m_CellSize.y + m_Spacing.y) - m_CellSize.y * (1 - c.pivot.y);
+                c.localPosition = new Vector3(x, y, 0);
+                i++;
+            }
+        }
+
+        protected virtual void LateUpdate() => SetLayoutVertical();
 
         private int MinColumns()
         {

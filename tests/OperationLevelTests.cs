@@ -1,0 +1,172 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Levels 3, 5, 6 and 9, entered from a saved game in which the levels before them are written.</summary>
+public class OperationLevelTests
+{
+    private const string Cheat = "click CheatButton\nclick CheatButton\nclick ConfirmButton\nwait 0.1\n";
+
+    /// <summary>Seeds the game's randomness, starts with levels 1..level-1 written and continues into the level.</summary>
+    private static string[] PlayLevel(int level, string input, int seed = 1, string eggs = "[]")
+    {
+        Random.InitState(seed);
+        string save = "{\"levels\":[" + string.Join(",", Enumerable.Repeat("{\"isWritten\":true}", level - 1)) + "],\"eggs\":" + eggs + "}";
+        return LaunchTests.Play("click ContinueButton\nwait 1\n" + input, save).Split("--");
+    }
+
+    /// <summary>Goes on with more input in the running game.</summary>
+    private static string[] More(string input)
+    {
+        StringWriter output = new StringWriter();
+        Commands.Run(new StringReader(input), output);
+        return output.ToString().Split("--");
+    }
+
+    private static int[] Numbers(string screen) =>
+        Regex.Matches(screen, "NumberText \"(\\d*)\"").Select(m => m.Groups[1].Value.Length == 0 ? 0 : int.Parse(m.Groups[1].Value)).ToArray();
+
+    private static string Click(int cell, int times = 1) => string.Concat(Enumerable.Repeat($"click NumberElement(Clone)#{cell}\n", times));
+
+    /// <summary>The cells of level 6 in screen order, as the seeded shuffle lays out the numbers 1..9.</summary>
+    private static List<int> Level6Layout(int seed)
+    {
+        Random.InitState(seed);
+        List<int> numbers = Enumerable.Range(1, 9).ToList();
+        Utility.Math.RandomList(numbers);
+        return numbers;
+    }
+
+    /// <summary>Level 5: picks the first card, waits out the shuffle and asks the cheat where it went.</summary>
+    private static int PickAndFindTheCard(string eggs = "[]")
+    {
+        string[] s = PlayLevel(5, Click(1) + "wait 8\n" + Cheat + "show\n", eggs: eggs);
+        return int.Parse(Regex.Match(s[0], "第(\\d)个").Groups[1].Value);
+    }
+
+    [Fact]
+    public void Level3PressRaisesTheCellAndItsNeighboursAndEqualCellsWin()
+    {
+        Random.InitState(1);
+        int[] scramble = Enumerable.Range(0, 9).Select(_ => Random.Range(1, 9)).ToArray();
+        // Nine presses of a cell change nothing, so 9 - n more presses undo the scramble's n.
+        string undo = string.Concat(scramble.Select((n, i) => Click(i + 1, 9 - n - (i == 0 ? 1 : 0))));
+        string[] s = PlayLevel(3, "show\n" + Click(1) + "show\n" + undo + "wait 0.1\nshow\n");
+        int[] before = Numbers(s[0]), after = Numbers(s[1]);
+        int[] raised = { 0, 1, 3 };
+        for (int i = 0; i < 9; i++) Assert.Equal(raised.Contains(i) ? before[i] % 9 + 1 : before[i], after[i]);
+        Assert.All(Numbers(s[2]), n => Assert.Equal(9, n));
+        Assert.Contains("ContentText \"太厉害了！\"", s[2]);
+    }
+
+    [Fact]
+    public void Level5TheSameCardAfterTheShuffleWinsAndAnotherRestarts()
+    {
+        int card = PickAndFindTheCard();
+        string[] s = More("click ConfirmButton\n" + Click(card == 1 ? 2 : 1) + "show\nclick ConfirmButton\nwait 1\n" + Click(1) + "wait 8\n" + Cheat + "show\n");
+        Assert.Contains("ContentText \"错了！\"", s[0]);
+        Assert.Contains("ConfirmButtonContent \"重来\"", s[0]);
+        card = int.Parse(Regex.Match(s[1], "第(\\d)个").Groups[1].Value);
+        s = More("click ConfirmButton\n" + Click(card) + "show\nclick ConfirmButton\nwait 1\nshow\n");
+        Assert.Contains("ContentText \"太厉害了！\"", s[0]);
+        Assert.Contains("LevelNameText \"6.按下所有键\"", s[1]);
+    }
+
+    [Fact]
+    public void Level6PressingOneToNineInOrderWinsAndTheTimeoutRestarts()
+    {
+        List<int> layout = Level6Layout(1);
+        string inOrder = string.Concat(Enumerable.Range(1, 9).Select(n => Click(layout.IndexOf(n) + 1)));
+        string[] s = PlayLevel(6, inOrder + "wait 0.1\nshow\n");
+        Assert.Contains("ContentText \"太厉害了！\"", s[0]);
+        Assert.Contains("TimerText \"Time:19S\"", s[0]);
+
+        s = PlayLevel(6, Click(layout.IndexOf(1) + 1) + "wait 20.5\nshow\nclick ConfirmButton\nwait 1\nshow\n");
+        Assert.Contains("ContentText \"时间到！\"", s[0]);
+        Assert.Contains("TimerText \"Time:0S\"", s[0]);
+        Assert.Contains("TimerText \"\"", s[1]);
+        Assert.DoesNotContain("MessageBox", s[1]);
+    }
+
+    [Fact]
+    public void Level9SwipesSplitAndMergeAndAllOnesWin()
+    {
+        string[] s = PlayLevel(9, "drag NumberElement(Clone)#13 500 0\nshow\ndrag NumberElement(Clone)#13 500 0\nshow\n");
+        Assert.Equal(new[] { 1, 1, 1, 1, 1, 1 }, Numbers(s[0]).Skip(12).Take(6));
+        Assert.Equal(new[] { 0, 0, 0, 0, 0, 6 }, Numbers(s[1]).Skip(12).Take(6));
+        s = More("drag NumberElement(Clone)#18 -500 0\ndrag NumberElement(Clone)#1 200 0\ndrag NumberElement(Clone)#21 300 0\ndrag NumberElement(Clone)#30 0 -200\nwait 0.1\nshow\n");
+        Assert.All(Numbers(s[0]), n => Assert.Equal(1, n));
+        Assert.Contains("ContentText \"太厉害了！\"", s[0]);
+        Assert.Equal(6, (int)JObject.Parse(PlayerPrefs.GetString("gamedata"))["levels"][8]["stepNumber"]);
+
+        s = PlayLevel(9, "key Space\nwait 0.1\nshow\n");
+        Assert.Contains("ContentText \"太厉害了！\"", s[0]);
+    }
+
+    [Fact]
+    public void StrategyOpensAllHintsOrRowByRowAndLevel3ImagesEnlarge()
+    {
+        string[] s = PlayLevel(3, "click StrategyButton\nshow\nclick SelectedButton2\nclick ViewButton#2\nshow\nclick StrategyImage2#2\nshow\n");
+        Assert.Contains("SelectedText2 \"分3次查看攻略\"", s[0]);
+        Assert.Contains("StrategyText \"2.再把四个角的格子变成一样的数字（操作方法看图）\"", s[1]);
+        Assert.Equal(2, Regex.Matches(s[1], "ViewButton").Count);
+        Assert.Contains("AmplificationShowForm(Clone)/ContentText \"如图，对角变成了相同数字7", s[2]);
+
+        s = PlayLevel(3, "click StrategyButton\nclick SelectedButton1\nshow\n");
+        Assert.Equal(3, Regex.Matches(s[0], "StrategyText \"\\d\\.").Count);
+        Assert.DoesNotContain("ViewButton", s[0]);
+    }
+
+    [Fact]
+    public void ReopenRestartsTheLevelWithANewLayout()
+    {
+        string[] s = PlayLevel(3, "show\nclick ReopenButton\nwait 1\nshow\n");
+        Assert.NotEqual(Numbers(s[0]), Numbers(s[1]));
+        Assert.Equal(9, Numbers(s[1]).Length);
+    }
+
+    [Fact]
+    public void SkipAsksThenGoesOnWithTheLevelUnscored()
+    {
+        string[] s = PlayLevel(5, "click SkipButton\nshow\nclick ConfirmButton\nwait 1\nshow\n");
+        Assert.Contains("ContentText \"确定要跳过关卡吗？\"", s[0]);
+        Assert.Contains("LevelNameText \"6.按下所有键\"", s[1]);
+        JToken level5 = JObject.Parse(PlayerPrefs.GetString("gamedata"))["levels"][4];
+        Assert.True((bool)level5["isWritten"]);
+        Assert.False((bool)level5["isCompleted"]);
+    }
+
+    [Fact]
+    public void CheatAsksThenSolvesLevel3AndShowsTheNumbersOfLevel6()
+    {
+        string[] s = PlayLevel(3, "click CheatButton\nclick CheatButton\nshow\nclick ConfirmButton\nwait 0.1\nshow\n");
+        Assert.Contains("ContentText \"是否召唤作弊大神？\"", s[0]);
+        Assert.All(Numbers(s[1]), n => Assert.Equal(1, n));
+        Assert.Contains("ContentText \"太厉害了！\"", s[1]);
+
+        s = PlayLevel(6, "show\n" + Cheat + "show\n");
+        Assert.Empty(Numbers(s[0]));
+        Assert.Equal(Level6Layout(1), Numbers(s[1]));
+    }
+
+    [Fact]
+    public void TheOperationLevelsEggs()
+    {
+        const string Egg = "{\"isTrigger\":true}";
+        string[] s = PlayLevel(3, Click(5) + "show\n", eggs: "[{},{}," + Egg + "]");
+        Assert.Contains("ContentText \"身处中心总是事情多，假死特拉克皮剖\"", s[0]);
+
+        List<int> layout = Level6Layout(1);
+        string diagonal = string.Concat(new[] { 0, 2, 4 }.OrderBy(i => layout[i]).Select(i => Click(i + 1)));
+        s = PlayLevel(6, diagonal + "show\n", eggs: "[{},{},{},{},{}," + Egg + "]");
+        Assert.Contains("ContentText \"为什么，你是怎么想到的？\"", s[0]);
+
+        int card = PickAndFindTheCard("[{},{},{},{}," + Egg + "]");
+        s = More("click ConfirmButton\n" + Click(card) + "show\n");
+        Assert.Contains("ContentText \"辛亏你没来参赛", s[0]);
+    }
+}
