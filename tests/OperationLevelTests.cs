@@ -9,14 +9,18 @@ using Xunit;
 /// <summary>Levels 3, 5, 6 and 9, entered from a saved game in which the levels before them are written.</summary>
 public class OperationLevelTests
 {
+    private const int Seed = 1;
     private const string Cheat = "click CheatButton\nclick CheatButton\nclick ConfirmButton\nwait 0.1\n";
 
-    /// <summary>Seeds the game's randomness, starts with levels 1..level-1 written and continues into the level.</summary>
-    private static string[] PlayLevel(int level, string input, int seed = 1, string eggs = "[]")
+    /// <summary>Seeds the game's randomness, saves levels 1..level-1 as written (and the eggs given as triggered) and continues into the level.</summary>
+    private static string[] PlayLevel(int level, string input, params int[] eggs)
     {
-        Random.InitState(seed);
-        string save = "{\"levels\":[" + string.Join(",", Enumerable.Repeat("{\"isWritten\":true}", level - 1)) + "],\"eggs\":" + eggs + "}";
-        return LaunchTests.Play("click ContinueButton\nwait 1\n" + input, save).Split("--");
+        Random.InitState(Seed);
+        return LaunchTests.Play("click ContinueButton\nwait 1\n" + input, game =>
+        {
+            for (int i = 0; i < level - 1; i++) game.GetAllLevels()[i].isWritten = true;
+            foreach (int egg in eggs) game.GetEgg(egg).isTrigger = true;
+        }).Split("--");
     }
 
     /// <summary>Goes on with more input in the running game.</summary>
@@ -33,34 +37,35 @@ public class OperationLevelTests
     private static string Click(int cell, int times = 1) => string.Concat(Enumerable.Repeat($"click NumberElement(Clone)#{cell}\n", times));
 
     /// <summary>The cells of level 6 in screen order, as the seeded shuffle lays out the numbers 1..9.</summary>
-    private static List<int> Level6Layout(int seed)
+    private static List<int> Level6Layout()
     {
-        Random.InitState(seed);
+        Random.InitState(Seed);
         List<int> numbers = Enumerable.Range(1, 9).ToList();
         Utility.Math.RandomList(numbers);
         return numbers;
     }
 
     /// <summary>Level 5: picks the first card, waits out the shuffle and asks the cheat where it went.</summary>
-    private static int PickAndFindTheCard(string eggs = "[]")
+    private static int PickAndFindTheCard(params int[] eggs)
     {
-        string[] s = PlayLevel(5, Click(1) + "wait 8\n" + Cheat + "show\n", eggs: eggs);
+        string[] s = PlayLevel(5, Click(1) + "wait 8\n" + Cheat + "show\n", eggs);
         return int.Parse(Regex.Match(s[0], "第(\\d)个").Groups[1].Value);
     }
 
     [Fact]
     public void Level3PressRaisesTheCellAndItsNeighboursAndEqualCellsWin()
     {
-        Random.InitState(1);
+        Random.InitState(Seed);
         int[] scramble = Enumerable.Range(0, 9).Select(_ => Random.Range(1, 9)).ToArray();
         // Nine presses of a cell change nothing, so 9 - n more presses undo the scramble's n.
         string undo = string.Concat(scramble.Select((n, i) => Click(i + 1, 9 - n - (i == 0 ? 1 : 0))));
-        string[] s = PlayLevel(3, "show\n" + Click(1) + "show\n" + undo + "wait 0.1\nshow\n");
+        string[] s = PlayLevel(3, "show\n" + Click(1) + "show\n" + undo + "wait 0.1\nshow\nclick ConfirmButton\nwait 1\nshow\n");
         int[] before = Numbers(s[0]), after = Numbers(s[1]);
         int[] raised = { 0, 1, 3 };
         for (int i = 0; i < 9; i++) Assert.Equal(raised.Contains(i) ? before[i] % 9 + 1 : before[i], after[i]);
         Assert.All(Numbers(s[2]), n => Assert.Equal(9, n));
         Assert.Contains("ContentText \"太厉害了！\"", s[2]);
+        Assert.Contains("LevelNameText \"4.经典小明\"", s[3]);
     }
 
     [Fact]
@@ -79,7 +84,7 @@ public class OperationLevelTests
     [Fact]
     public void Level6PressingOneToNineInOrderWinsAndTheTimeoutRestarts()
     {
-        List<int> layout = Level6Layout(1);
+        List<int> layout = Level6Layout();
         string inOrder = string.Concat(Enumerable.Range(1, 9).Select(n => Click(layout.IndexOf(n) + 1)));
         string[] s = PlayLevel(6, inOrder + "wait 0.1\nshow\n");
         Assert.Contains("ContentText \"太厉害了！\"", s[0]);
@@ -150,22 +155,21 @@ public class OperationLevelTests
 
         s = PlayLevel(6, "show\n" + Cheat + "show\n");
         Assert.Empty(Numbers(s[0]));
-        Assert.Equal(Level6Layout(1), Numbers(s[1]));
+        Assert.Equal(Level6Layout(), Numbers(s[1]));
     }
 
     [Fact]
     public void TheOperationLevelsEggs()
     {
-        const string Egg = "{\"isTrigger\":true}";
-        string[] s = PlayLevel(3, Click(5) + "show\n", eggs: "[{},{}," + Egg + "]");
+        string[] s = PlayLevel(3, Click(5) + "show\n", 2);
         Assert.Contains("ContentText \"身处中心总是事情多，假死特拉克皮剖\"", s[0]);
 
-        List<int> layout = Level6Layout(1);
+        List<int> layout = Level6Layout();
         string diagonal = string.Concat(new[] { 0, 2, 4 }.OrderBy(i => layout[i]).Select(i => Click(i + 1)));
-        s = PlayLevel(6, diagonal + "show\n", eggs: "[{},{},{},{},{}," + Egg + "]");
+        s = PlayLevel(6, diagonal + "show\n", 5);
         Assert.Contains("ContentText \"为什么，你是怎么想到的？\"", s[0]);
 
-        int card = PickAndFindTheCard("[{},{},{},{}," + Egg + "]");
+        int card = PickAndFindTheCard(4);
         s = More("click ConfirmButton\n" + Click(card) + "show\n");
         Assert.Contains("ContentText \"辛亏你没来参赛", s[0]);
     }
