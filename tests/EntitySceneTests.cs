@@ -85,3 +85,49 @@ public class EntitySceneTests
         Assert.Contains(errors, x => x.Contains("UIGroup script is not find in group !Plain"));
     }
 }
+
+public class SceneTests
+{
+    private const string SceneConfig = "<Root><SceneGroup GroupName=\"Levels\" GroupType=\"0\"><SceneInfo SceneName=\"Level1\" AddressableKey=\"Level1\" LoadSceneMode=\"1\" SetActive=\"true\"/><SceneInfo SceneName=\"Level2\" LoadSceneMode=\"1\" SetActive=\"false\"/></SceneGroup></Root>";
+
+    private static SceneComponent StartScenes()
+    {
+        FrameworkScene.NewAssets(("SceneConfig.xml", SceneConfig));
+        SceneManager.LoadScene("Start");
+        GameObject go = FrameworkScene.Build(g => g.GetComponent<SceneComponent>().textAsset = Addressables.LoadAssetAsync<TextAsset>("SceneConfig").WaitForCompletion(), typeof(SceneComponent));
+        PlayerLoop.RunFrames(2);
+        return go.GetComponent<SceneComponent>();
+    }
+
+    [Fact]
+    public void ASceneOfAGroupOfTypeZeroUnloadsTheGroupsLoadedScenesFirst()
+    {
+        SceneComponent scenes = StartScenes();
+        List<string> done = new List<string>();
+        scenes.LoadSceneAsync("Level1", _ => done.Add(SceneManager.GetActiveScene().name));
+        Assert.True(scenes.IsLoading);
+        PlayerLoop.RunFrames(2);
+        Assert.False(scenes.IsLoading);
+        Assert.Equal(new[] { "Level1" }, done);
+
+        scenes.LoadSceneAsync("Level2", _ => done.Add("Level2"));
+        PlayerLoop.RunFrames(4);
+        Assert.Equal(new[] { "Level1", "Level2" }, done);
+        Assert.False(SceneManager.GetSceneByName("Level1").IsValid());
+        Assert.True(SceneManager.GetSceneByName("Level2").IsValid());
+    }
+
+    [Fact]
+    public void AnUnknownSceneThrowsAndALoadWhileLoadingIsDropped()
+    {
+        SceneComponent scenes = StartScenes();
+        Exception e = Assert.ThrowsAny<Exception>(() => scenes.LoadSceneAsync("NoSuchScene", null));
+        Assert.Contains("NoSuchScene is no in config", e.Message);
+        bool dropped = true;
+        scenes.LoadSceneAsync("Level1", null);
+        scenes.LoadSceneAsync("Level2", _ => dropped = false);
+        PlayerLoop.RunFrames(4);
+        Assert.True(dropped);
+        Assert.False(SceneManager.GetSceneByName("Level2").IsValid());
+    }
+}
