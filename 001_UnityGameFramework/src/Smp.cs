@@ -76,7 +76,7 @@ public sealed class Smp
             {
                 // A child is started only when none exists or a different enumerator was yielded.
                 // It joins the run list at the end of RunSmp.
-                if (m_SubSmp.IsNull() || (m_SubSmp.IsValid && m_SubSmp.m_Tor != ie))
+                if (m_SubSmp.IsNull() || m_SubSmp.m_Tor != ie)
                 {
                     // An enumerator that this Smp or one of its parents is already running would
                     // have to wait on itself.
@@ -114,7 +114,7 @@ public sealed class Smp
             {
                 // A yielded existing Smp gets m_ParSmp but not hasParentSmp, so it does not stop
                 // along with this one.
-                if (m_SubSmpExisted.IsNull() || (m_SubSmpExisted.IsValid && m_SubSmpExisted != smp))
+                if (m_SubSmpExisted.IsNull() || m_SubSmpExisted != smp)
                 {
                     if (CheckNestConflict(smp))
                     {
