@@ -100,4 +100,15 @@ public class CoroutineTests
         Assert.Contains(errors, e => e.Contains("发生协程嵌套"));
         Assert.False(self.IsValid);
     }
+
+    [Fact]
+    public void TripsRunEveryIntervalThenTheirLastCallOnce()
+    {
+        StartMono();
+        TripSystem trips = new TripSystem();
+        Trip trip = trips.AddTrip(1f, 0.25f, () => Add("every"), () => Add("last"));
+        PlayerLoop.RunSeconds(2);
+        Assert.Equal("every@15, every@30, every@46, every@61, last@61", string.Join(", ", m_Got));
+        Assert.Same(trip, trips.GetTrip(trip.GetHashCode()));
+    }
 }

@@ -15,6 +15,18 @@ namespace UnityGameFramework.Runtime
         public TripSystem()
         {
             m_TripLinkedList = new LinkedList<Trip>();
+            SmpManager.Start(UpdateEveryFrame());
+        }
+        /// <summary>
+        /// 每帧遍历（由MonoComponent运行的SmpManager驱动）
+        /// </summary>
+        private System.Collections.IEnumerator UpdateEveryFrame()
+        {
+            while (true)
+            {
+                UpdateTrip();
+                yield return null;
+            }
         }
         /// <summary>
         /// 事件加入链表
