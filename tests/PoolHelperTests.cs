@@ -56,4 +56,54 @@ public class PoolHelperTests
             Assert.Empty(ModuleTests.Steps);
         }
     }
+
+    [Fact]
+    public void ASegmentIsEqualByItsSourceAndBoundsAndRefusesBadBounds()
+    {
+        string source = "abcdef";
+        DataTableSegment<string> segment = new DataTableSegment<string>(source, 1, 3);
+        Assert.True(segment == new DataTableSegment<string>(source, 1, 3));
+        Assert.True(segment != new DataTableSegment<string>(source, 3, 1));
+        Assert.Equal("source is invalid", Assert.ThrowsAny<Exception>(() => new DataTableSegment<string>(null, 0, 1)).Message);
+        Assert.Equal("offset is invalid", Assert.ThrowsAny<Exception>(() => new DataTableSegment<string>(source, -1, 1)).Message);
+        Assert.Equal("length is invalid", Assert.ThrowsAny<Exception>(() => new DataTableSegment<string>(source, 0, 0)).Message);
+    }
+
+    [Fact]
+    public void AMatrixBuiltByTheExtensionsGivesBackItsRotationPositionAndScale()
+    {
+        Matrix4x4 m = Matrix4x4.identity.Matrix4x4_Rotation(Vector3.up, 90).Matrix4x4_Position(new Vector3(1, 2, 3));
+        Quaternion quarterTurn = new Quaternion(0, Mathf.Sqrt(0.5f), 0, Mathf.Sqrt(0.5f));
+        Assert.True(m.GetRotation() == quarterTurn);
+        Assert.True(m.GetPostion() == new Vector3(1, 2, 3));
+        Assert.True(Matrix4x4.identity.Matrix4x4_Scale(new Vector3(2, 3, 4)).GetScale() == new Vector3(2, 3, 4));
+        float4x4 f = ((float4x4)Matrix4x4.identity).Matrix4x4_Rotation(Vector3.up, 90).Matrix4x4_Position(new Vector3(1, 2, 3));
+        Assert.True(f.GetRotation() == quarterTurn && f.GetPostion() == new Vector3(1, 2, 3) && f.GetScale() == Vector3.one);
+        Assert.True(((float4x4)Matrix4x4.identity).Matrix4x4_Scale(new Vector3(2, 3, 4)).GetScale() == new Vector3(2, 3, 4));
+        Assert.True(Matrix4x4.identity.Matrix4x4_Rotation(Vector3.right, 90).GetRotation() == new Quaternion(Mathf.Sqrt(0.5f), 0, 0, Mathf.Sqrt(0.5f)));
+        Assert.True(Matrix4x4.identity.Matrix4x4_Rotation(Vector3.forward, 90).GetRotation() == new Quaternion(0, 0, Mathf.Sqrt(0.5f), Mathf.Sqrt(0.5f)));
+    }
+
+    [Fact]
+    public void ListStringAndObjectExtensions()
+    {
+        Assert.True(new List<object> { 1, "a" }.Contains<object, string>("a"));
+        Assert.False(new List<object> { 1 }.Contains<object, string>("a"));
+        Assert.False(((List<object>)null).Contains<object, int>(1));
+
+        Assert.True("12".ToInt(out int i) && i == 12);
+        Assert.False("x".ToInt(out _));
+        Assert.True("1.5".ToFloat(out float f) && f == 1.5f);
+        Assert.Equal(new[] { "1", "2" }, new List<int> { 1, 2 }.ToStrings());
+        Assert.Null(((List<int>)null).ToStrings());
+        Assert.True("".IsNullOrEmpty() && ((string)null).IsNullOrEmpty() && !"a".IsNullOrEmpty());
+
+        PlayerLoop.Reset();
+        GameObject go = new GameObject("Gone");
+        Assert.False(go.IsNull());
+        UnityEngine.Object.Destroy(go);
+        PlayerLoop.RunFrames(1);
+        Assert.True(go.IsNull() && ((object)null).IsNull());
+        Assert.False(new object().IsNull());
+    }
 }
