@@ -108,7 +108,7 @@ public class CoroutineTests
         TripSystem trips = new TripSystem();
         Trip trip = trips.AddTrip(1f, 0.25f, () => Add("every"), () => Add("last"));
         PlayerLoop.RunSeconds(2);
-        Assert.Equal("every@15, every@30, every@46, every@61, last@61", string.Join(", ", m_Got));
+        Assert.Equal("every@15, every@30, every@45, every@60, last@60", string.Join(", ", m_Got));
         Assert.Same(trip, trips.GetTrip(trip.GetHashCode()));
     }
 }

@@ -108,8 +108,9 @@ public class OperationLevelTests
         Assert.Contains("ContentText \"太厉害了！\"", s[0]);
         Assert.Equal(6, (int)JObject.Parse(PlayerPrefs.GetString("gamedata"))["levels"][8]["stepNumber"]);
 
-        s = PlayLevel(9, "key Space\nwait 0.1\nshow\n");
+        s = PlayLevel(9, "key Space\nwait 0.1\nshow\nclick ConfirmButton\nwait 5\nshow\n");
         Assert.Contains("ContentText \"太厉害了！\"", s[0]);
+        Assert.Contains("GameMainForm(Clone)", s[1]);
     }
 
     [Fact]

@@ -10,7 +10,7 @@ namespace GameFramework
     {
         private readonly float m_Duration;
         private readonly float m_Interval;
-        private float m_Elapsed;
+        private double m_Elapsed;
         private float m_NextEvery;
 
         public Action everyTodo;
