@@ -548,14 +548,14 @@ public class BehaviorTreeComponent : IComponentData
             {
                 if (t > 0 && behaviorState.Timer.x >= behaviorState.Timer.y)
                 {
-                    // Removing inside the forward loop shifts the list, so the next behaviour is
-                    // skipped for this frame.
+                    // Removing shifts the list, so the index steps back to run the next behaviour.
                     RemoveBehavior(behaviorState);
+                    i--;
                 }
-
-                if (t < 0 && behaviorState.Timer.x <= 0)
+                else if (t < 0 && behaviorState.Timer.x <= 0)
                 {
                     RemoveBehavior(behaviorState);
+                    i--;
                 }
             }
         }
