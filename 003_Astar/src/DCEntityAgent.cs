@@ -19,10 +19,12 @@ public class DCEntityAgent : UnitDataAgent
     }
     
     /// <summary>
-    /// Empty override: deserialized content is not applied by this override.
+    /// Adds the DCEntity of the entity, then the components that the unit data lists.
     /// </summary>
     public override void AddDeserializableDataToEntity(Entity entity, string content)
 	{
+		entity.AddComponentObject(new DCEntity { entity = entity });
+		base.AddDeserializableDataToEntity(entity, content);
 	}
     
     public override string GetSerializableData(Entity entity)

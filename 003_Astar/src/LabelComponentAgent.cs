@@ -7,8 +7,12 @@ public class LabelComponentAgent : ComponentDataAgent
 {
     public List<GameEnum.Label> labels = null;
 
+    /// <summary>
+    /// Adds a LabelComponent with the labels that the authoring component copied here.
+    /// </summary>
     public override void AddAuthoringDataToEntity(Entity entity)
     {
+        entity.AddComponentObject(new LabelComponent { labels = labels.ToList() });
     }
 
     public override void AddDeserializableDataToEntity(Entity entity, string content)

@@ -36,9 +36,9 @@ public abstract class UnitDataAgent : AgentBase
     }
     public override void AddDeserializableDataToEntity(Entity entity, string content)
     {
-        // Parsed as UnitDataAgent only to read componentDatas; other members of the result are not
-        // used.
-        var unitData = Deserializable<UnitDataAgent>(content);
+        // Parsed as this agent's own type (UnitDataAgent is abstract) only to read componentDatas;
+        // other members of the result are not used.
+        var unitData = (UnitDataAgent)Deserializable(content, GetType());
         if (unitData?.componentDatas == null) { return; }
         foreach (var data in unitData.componentDatas)
         {

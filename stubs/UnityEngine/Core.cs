@@ -390,7 +390,8 @@ namespace UnityEngine
             this.name = name;
         }
 
-        public string text => System.Text.Encoding.UTF8.GetString(m_Bytes);
+        /// <summary>The bytes decoded as UTF-8, or as the encoding a byte order mark names (the mark is not part of the text).</summary>
+        public string text => new System.IO.StreamReader(new System.IO.MemoryStream(m_Bytes), System.Text.Encoding.UTF8, true).ReadToEnd();
         public byte[] bytes => m_Bytes;
         public override string ToString() => text;
     }

@@ -111,7 +111,7 @@ namespace UnityEngine
             {
                 foreach (Type needed in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
                 {
-                    if (needed != null && GetComponent(needed) == null) AddComponent(needed);
+                    if (needed != null && typeof(Component).IsAssignableFrom(needed) && GetComponent(needed) == null) AddComponent(needed);
                 }
             }
             Component c = (Component)Activator.CreateInstance(componentType, true);
