@@ -1,9 +1,12 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using Unity.Entities;
 using Unity.Mathematics;
 
 /// <summary>
-/// 导航图测试命令：把Testing发布的点连成三角形扇（第一个点与相邻两点），交给Testing.navTriangles显示。
+/// 导航图测试命令：把Testing发布的点按x、z坐标排成网格（GraphAxis），每个点与右、前、右前的点连成边（GraphLine），
+/// 四条边围成的四边形（GraphQuadrilateral）沿对角线分成两个三角形，交给Testing.navTriangles显示。
 /// Not created by the default world, so it runs only after being added to a world explicitly.
 /// </summary>
 [DisableAutoCreation]
@@ -14,36 +17,90 @@ public class NavigationGraphCommandTesting : ComponentSystem
     /// </summary>
     public static float3[] points;
 
-    public static NavigationGraph navigationGraph = new NavigationGraph { graphTiles = new List<GraphTile>() };
-
     protected override void OnUpdate()
     {
-        if (points == null || points.Length < 3)
+        if (points == null)
         {
             return;
         }
 
-        GraphTile graphTile = new GraphTile();
-        graphTile.points.AddRange(points);
-        List<GraphTriangle> graphTriangles = new List<GraphTriangle>();
-        for (int i = 1; i < points.Length - 1; i++)
+        List<GraphAxis> xAxes = Axes(p => p.x), zAxes = Axes(p => p.z);
+        Dictionary<int2, GraphPoint> grid = new Dictionary<int2, GraphPoint>();
+        for (int i = 0; i < points.Length; i++)
         {
-            float3 p0 = points[0], p1 = points[i], p2 = points[i + 1];
-            // 三个点必须不相同，否则GraphTriangle会抛出异常
-            if (p0.Equals(p1) || p0.Equals(p2) || p1.Equals(p2))
+            int2 axisIndex = new int2(xAxes.FindIndex(a => a.fv == points[i].x), zAxes.FindIndex(a => a.fv == points[i].z));
+            grid[axisIndex] = new GraphPoint { index = i, axisIndex = axisIndex, position = points[i] };
+        }
+
+        List<GraphLine> lines = new List<GraphLine>();
+        List<GraphTriangle> triangles = new List<GraphTriangle>();
+        foreach (GraphPoint graphPoint in grid.Values)
+        {
+            GraphPoint point = graphPoint;
+            point.sameAxisRight = Opponent(grid, point.axisIndex.x + 1, point.axisIndex.y);
+            point.sameAxisForward = Opponent(grid, point.axisIndex.x, point.axisIndex.y + 1);
+            point.quadrantRightUpper = Opponent(grid, point.axisIndex.x + 1, point.axisIndex.y + 1);
+            if (!point.sameAxisRight.isCreated || !point.sameAxisForward.isCreated || !point.quadrantRightUpper.isCreated)
             {
                 continue;
             }
 
-            GraphTriangle graphTriangle = new GraphTriangle(p0, p1, p2);
-            graphTriangle.index = graphTriangles.Count;
-            graphTriangle.center = (p0 + p1 + p2) / 3f;
-            graphTriangles.Add(graphTriangle);
+            // 左下角为vertex1，右下vertex2，右上vertex3，左上vertex4
+            GraphQuadrilateral quadrilateral = new GraphQuadrilateral(AddLine(lines, new GraphLine(point, point.sameAxisRight)));
+            quadrilateral.TryFillCompleted(AddLine(lines, new GraphLine(point, point.sameAxisForward)), out _);
+            quadrilateral.TryFillCompleted(AddLine(lines, new GraphLine(point.sameAxisRight, point.quadrantRightUpper)), out _);
+            quadrilateral.TryFillCompleted(AddLine(lines, new GraphLine(point.quadrantRightUpper, point.sameAxisForward)), out bool completed);
+            if (!completed)
+            {
+                continue;
+            }
+
+            int diagonal = AddLine(lines, new GraphLine(point, point.quadrantRightUpper)).index;
+            triangles.Add(Triangle(triangles.Count, quadrilateral.vertex1, quadrilateral.vertex2, quadrilateral.vertex3, quadrilateral.sideIndex1, quadrilateral.sideIndex3, diagonal));
+            triangles.Add(Triangle(triangles.Count, quadrilateral.vertex1, quadrilateral.vertex3, quadrilateral.vertex4, diagonal, quadrilateral.sideIndex4, quadrilateral.sideIndex2));
         }
 
-        graphTile.graphTriangles = graphTriangles.ToArray();
-        navigationGraph.graphTiles.Clear();
-        navigationGraph.graphTiles.Add(graphTile);
-        Testing.navTriangles = graphTile.graphTriangles;
+        Testing.navTriangles = triangles.ToArray();
+    }
+
+    /// <summary>
+    /// 一个坐标的每个不同值（从小到大）为一条轴，记下轴上的点数
+    /// </summary>
+    private static List<GraphAxis> Axes(Func<float3, float> coordinate)
+    {
+        return points.Select(coordinate).Distinct().OrderBy(v => v)
+            .Select(v => new GraphAxis(points.Count(p => coordinate(p) == v), v)).ToList();
+    }
+
+    private static GraphPoint_Opponent Opponent(Dictionary<int2, GraphPoint> grid, int x, int z)
+    {
+        return grid.TryGetValue(new int2(x, z), out GraphPoint p) ? new GraphPoint_Opponent(p.index, p.axisIndex, p.position, -1, true) : default;
+    }
+
+    /// <summary>
+    /// 相同的边只记一次，返回带编号的边
+    /// </summary>
+    private static GraphLine AddLine(List<GraphLine> lines, GraphLine line)
+    {
+        int index = lines.IndexOf(line);
+        if (index < 0)
+        {
+            index = lines.Count;
+            line.index = index;
+            lines.Add(line);
+        }
+
+        return lines[index];
+    }
+
+    private static GraphTriangle Triangle(int index, float3 v1, float3 v2, float3 v3, int side1, int side2, int side3)
+    {
+        GraphTriangle triangle = new GraphTriangle(v1, v2, v3);
+        triangle.index = index;
+        triangle.center = (v1 + v2 + v3) / 3f;
+        triangle.sideIndex1 = side1;
+        triangle.sideIndex2 = side2;
+        triangle.sideIndex3 = side3;
+        return triangle;
     }
 }

@@ -1,0 +1,50 @@
+using Unity.Entities;
+using Unity.Mathematics;
+using UnityEngine;
+using Xunit;
+
+public class NavigationGraphTests
+{
+    [Fact]
+    public void TestingPointsOnAGridBecomeTwoTrianglesACell()
+    {
+        PlayerLoop.Reset();
+        GameObject markers = new GameObject("Markers");
+        markers.AddComponent<Testing>();
+        foreach (Vector3 p in new[] { new Vector3(0, 0, 0), new Vector3(1, 0, 0), new Vector3(2, 0, 0), new Vector3(0, 0, 1), new Vector3(1, 0, 1), new Vector3(2, 0, 1), new Vector3(5, 0, 5) })
+        {
+            GameObject marker = new GameObject("Marker");
+            marker.AddComponent<MeshRenderer>();
+            marker.transform.SetParent(markers.transform);
+            marker.transform.position = p;
+        }
+        PlayerLoop.RunFrames(1);
+        new World("Navigation").GetOrCreateSystem<NavigationGraphCommandTesting>().Update();
+
+        GraphTriangle[] triangles = Testing.navTriangles;
+        Assert.Equal(4, triangles.Length);
+        Assert.Equal((new float3(0, 0, 0), new float3(1, 0, 0), new float3(1, 0, 1)), (triangles[0].vertex1, triangles[0].vertex2, triangles[0].vertex3));
+        Assert.Equal((new float3(0, 0, 0), new float3(1, 0, 1), new float3(0, 0, 1)), (triangles[1].vertex1, triangles[1].vertex2, triangles[1].vertex3));
+        Assert.Equal(new float3(2, 0, 1) / 3f, triangles[0].center);
+        // The two triangles of a cell share the diagonal; neighbouring cells share a side.
+        Assert.Equal(triangles[0].sideIndex3, triangles[1].sideIndex1);
+        Assert.Equal(triangles[0].sideIndex2, triangles[3].sideIndex3);
+        Assert.True(triangles[3].index == 3 && triangles[3].HasVertex(new float3(2, 0, 1)) && triangles[3].Walkable);
+        markers.GetComponent<Testing>().OnDrawGizmos();
+    }
+
+    [Fact]
+    public void AGraphTransformMapsPointsBackThroughItsInverse()
+    {
+        GraphTransform moved = new GraphTransform(Matrix4x4.Translate(new Vector3(2.5f, 0, 3)));
+        Assert.True(moved.onlyTranslational && !moved.identity);
+        Assert.Equal(new Vector3(-2.5f, 0, -3), moved.InverseTransform(Vector3.zero));
+        Assert.Equal(new int3(-2, 0, -3), moved.InverseTransform(new int3(0, 0, 0)));
+
+        GraphTransform turned = moved * Matrix4x4.Rotate(Quaternion.Euler(0, 90, 0));
+        Assert.False(turned.onlyTranslational);
+        Assert.True(Vector3.Distance(new Vector3(1, 0, 0), turned.TransformVector(Vector3.forward)) < 1e-5f);
+        Assert.True(Vector3.Distance(Vector3.forward, turned.InverseTransform(new Vector3(3.5f, 0, 3))) < 1e-5f);
+        Assert.Equal(new int3(0, 0, 1), turned.InverseTransform(new int3(4, 0, 3)));
+    }
+}
