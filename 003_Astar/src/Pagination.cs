@@ -120,7 +120,7 @@ public class Pagination : MonoBehaviour
         }
         // Head points are created after Initialize, so Initialize does not register them as
         // headers.
-        Initialize();
+        Initialize(datas);
 
         for (int i = 0; i < datas.Count; i++)
         {
@@ -132,21 +132,21 @@ public class Pagination : MonoBehaviour
     }
 
     /// <summary>
-    /// Registers headers and contents. Headers get data equal to their child index. Then the first
+    /// Registers headers and contents. Headers get the given data, or else their child index. Then the first
     /// header flagged isDefaultHeader is selected. If none is flagged, nothing is selected and
     /// content visibility stays as it was.
     /// </summary>
-    void Initialize()
+    void Initialize(List<int> datas = null)
     {
         for (int i = 0; i < headerHolder.childCount; i++)
         {
             Transform headerT = headerHolder.GetChild(i);
             PaginationHeader paginationHeader = headerT.gameObject.GetOrAddComponent<PaginationHeader>();
-            paginationHeader.data = i;
+            paginationHeader.data = datas != null && i < datas.Count ? datas[i] : i;
             paginationHeaders.Add(paginationHeader);
             EventTriggerListener.Get(headerT).onClick = (PointerEventData eventData) =>
             {
-                SelectHeader(eventData.selectedObject.GetComponent<PaginationHeader>());
+                SelectHeader(paginationHeader);
             };
         }
 
