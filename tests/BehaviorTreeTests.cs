@@ -95,5 +95,7 @@ public class BehaviorTreeTests
         // Two behaviours that end in the same step both leave.
         tree.Runtimeline(1f);
         Assert.Equal(0, tree.GetCount("skill"));
+        Assert.True(tree.EnterBehavior(State("everywhere", -1, 9, 0, 9, 0, 1, 0, "all")));
+        Assert.Equal((3, 1), (tree.GetCount("move"), tree.GetCount("skill")));
     }
 }

@@ -99,7 +99,8 @@ public class EntityTests
         DCEntity fast = DCEntityCommand.SpawnEntityOfConvert("Unit", true);
         Assert.Equal(("Unit", "Unit"), (slow.nameCollection.AssetName, fast.nameCollection.AssetName));
         Assert.Same(slow, slow.entity.DCEntity());
-        Assert.True(fast.IsHas() && fast.LabelComponent != null);
+        Assert.Same(fast, fast.entity.DCEntity());
+        Assert.NotNull(fast.LabelComponent);
     }
 
     [Fact]

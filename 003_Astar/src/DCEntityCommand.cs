@@ -40,9 +40,9 @@ public class DCEntityCommand:ComponentSystem
             foreach (var t in entityConverter.GetComponents<Component>())
             {
                 // Maps each component type "XAuthoring" to the type "X". Only types that resolve
-                // and implement IComponentData are added.
+                // and implement IComponentData are added; the DCEntity made above is kept.
                 var type = Type.GetType($"{t.GetType().Name.Replace("Authoring", "")}");
-                if(type!=null&&Utility.Assembly.DetectDerivedInterface(type,typeof(IComponentData)))
+                if(type!=null&&type!=typeof(DCEntity)&&Utility.Assembly.DetectDerivedInterface(type,typeof(IComponentData)))
                 dCEntity.AddComponentObject(type);
             }
             return dCEntity;
