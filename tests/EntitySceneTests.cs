@@ -26,11 +26,11 @@ public class TestEntity : MonoBehaviour, IEntity, IObject
 
 public class EntitySceneTests
 {
-    private const string EntityConfig = "<Root><EntityGroup groupName=\"Monsters\" groupAddressKey=\"Monsters\"><Entity entityName=\"Ball\" entityAddressKey=\"Ball\"/></EntityGroup></Root>";
+    private const string EntityConfig = "<Root><EntityGroup groupName=\"Monsters\" groupAddressKey=\"Monsters\"><Entity entityName=\"PetBall\" entityAddressKey=\"Ball\" entityGroupName=\"Pets\"/><Entity entityName=\"Ball\" entityAddressKey=\"Ball\"/></EntityGroup></Root>";
 
     private static EntityComponent StartEntities(string config, Action<GameObject> setup = null)
     {
-        FrameworkScene.NewAssets(("EntityConfig.xml", config), ("Ball.prefab", "<GameObject name=\"Ball\"><TestEntity/></GameObject>"));
+        FrameworkScene.NewAssets(("EntityConfig.xml", config), ("Ball.prefab", "<GameObject name=\"Ball\"><TestEntity/></GameObject>"), ("PetBall.prefab", "<GameObject name=\"PetBall\"><TestEntity/></GameObject>"));
         GameObject go = FrameworkScene.Build(g =>
         {
             setup?.Invoke(g);
@@ -67,6 +67,8 @@ public class EntitySceneTests
         Assert.False(monsters.gameObject.activeSelf);
         entities.OpenEntityGroup("Monsters");
         Assert.True(monsters.gameObject.activeSelf);
+        // An entity's own group name holds for that entity only.
+        Assert.Equal("Pets", entities.OpenEntityInDefaultGroup<TestEntity>("PetBall").transform.parent.name);
     }
 
     [Fact]

@@ -26,12 +26,12 @@ public class DefaultLoadEntityInfoHelper : ILoadEntityInfoHelper
 
         foreach (XmlElement entityGroupElement in entityGroupNodeList)
         {
-            // GetAttribute returns an empty string, not null, when the group has no groupName.
-            string entityGroupName = entityGroupElement.GetAttribute("groupName");
             var entityNodeList = entityGroupElement.SelectNodes("Entity");
             //遍历实体配置表
             foreach (XmlElement entityElement in entityNodeList)
             {
+                // GetAttribute returns an empty string, not null, when the group has no groupName.
+                string entityGroupName = entityGroupElement.GetAttribute("groupName");
                 // Missing attributes stay empty strings, so the callback never receives null
                 // names.
                 string entityName = string.Empty;
@@ -49,8 +49,8 @@ public class DefaultLoadEntityInfoHelper : ILoadEntityInfoHelper
                         case "entityGroupName":
                             {
                                 // An entity may override its enclosing group name; an empty
-                                // override keeps the parent group. The override is not reset, so
-                                // later entities in the same group inherit it.
+                                // override keeps the parent group. Each entity starts from the
+                                // group's own name.
                                 if (!attribute.Value.IsNullOrEmpty())
                                 {
                                     entityGroupName = attribute.Value;
