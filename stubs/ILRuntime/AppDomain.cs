@@ -111,9 +111,6 @@ namespace ILRuntime.Runtime.Enviorment
         }
 
         public void PushObject(object obj) => m_Pushed.Add(obj);
-        public void PushInteger(int value) => m_Pushed.Add(value);
-        public void PushFloat(float value) => m_Pushed.Add(value);
-        public void PushBool(bool value) => m_Pushed.Add(value);
 
         public void Invoke()
         {

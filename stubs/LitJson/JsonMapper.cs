@@ -31,8 +31,6 @@ namespace LitJson
 
     public struct PropertyMetadata
     {
-        public MemberInfo Info;
-        public bool IsField;
         public Type Type;
     }
 }

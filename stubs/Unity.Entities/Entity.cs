@@ -37,7 +37,6 @@ namespace Unity.Entities
         public static ComponentType ReadWrite<T>() => new ComponentType(typeof(T));
 
         public bool IsManagedComponent => m_Type != null && m_Type.IsClass;
-        public bool IsBuffer => m_Type != null && typeof(IBufferElementData).IsAssignableFrom(m_Type);
 
         public Type GetManagedType() => m_Type;
 

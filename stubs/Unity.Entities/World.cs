@@ -18,7 +18,6 @@ namespace Unity.Entities
 
         public string Name { get; }
         public EntityManager EntityManager { get; }
-        public IReadOnlyList<ComponentSystemBase> Systems => m_Systems;
 
         public World(string name)
         {

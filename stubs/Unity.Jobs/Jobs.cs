@@ -10,7 +10,6 @@ namespace Unity.Jobs
 
     public struct JobHandle
     {
-        public bool IsCompleted => true;
 
         public void Complete() { }
 

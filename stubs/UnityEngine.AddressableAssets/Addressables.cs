@@ -135,12 +135,6 @@ namespace UnityEngine.ResourceManagement.ResourceProviders
     {
         public SceneManagement.Scene Scene { get; internal set; }
 
-        public AsyncOperation ActivateAsync()
-        {
-            AsyncOperation op = new AsyncOperation();
-            op.Complete();
-            return op;
-        }
     }
 }
 
@@ -165,7 +159,6 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
         public TObject Result => m_Op.m_Result;
         public bool IsDone => m_Op.m_Status != AsyncOperationStatus.None;
         public AsyncOperationStatus Status => m_Op.m_Status;
-        public System.Exception OperationException => m_Op.m_Exception;
         public bool IsValid() => m_Op != null;
 
         /// <summary>Raised when the load ends; at once when it has already ended.</summary>

@@ -20,24 +20,12 @@ namespace UnityEngine.EventSystems
 
         public EventSystem eventSystem { get; }
         public BaseInputModule currentInputModule { get; }
-        public GameObject selectedObject { get; set; }
-    }
-
-    public enum MoveDirection
-    {
-        Left,
-        Up,
-        Right,
-        Down,
-        None,
     }
 
     public class AxisEventData : BaseEventData
     {
         public AxisEventData(EventSystem eventSystem) : base(eventSystem) { }
 
-        public Vector2 moveVector { get; set; }
-        public MoveDirection moveDir { get; set; }
     }
 
     public struct RaycastResult
@@ -64,8 +52,6 @@ namespace UnityEngine.EventSystems
         public GameObject pointerEnter { get; set; }
         public GameObject pointerPress { get; set; }
         public GameObject rawPointerPress { get; set; }
-        public GameObject pointerDrag { get; set; }
-        public GameObject lastPress { get; set; }
         public RaycastResult pointerCurrentRaycast { get; set; }
         public RaycastResult pointerPressRaycast { get; set; }
         public bool eligibleForClick { get; set; }
@@ -75,13 +61,8 @@ namespace UnityEngine.EventSystems
         public Vector2 pressPosition { get; set; }
         public float clickTime { get; set; }
         public int clickCount { get; set; }
-        public Vector2 scrollDelta { get; set; }
-        public bool useDragThreshold { get; set; } = true;
-        public bool dragging { get; set; }
         public InputButton button { get; set; }
-        public Camera enterEventCamera => null;
         public Camera pressEventCamera => null;
-        public bool IsPointerMoving() => delta.sqrMagnitude > 0f;
     }
 
     public abstract class UIBehaviour : MonoBehaviour

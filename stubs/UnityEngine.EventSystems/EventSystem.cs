@@ -5,9 +5,6 @@ namespace UnityEngine.EventSystems
     {
         public static EventSystem current { get; set; }
 
-        public GameObject currentSelectedGameObject { get; private set; }
-
-        public void SetSelectedGameObject(GameObject selected) => currentSelectedGameObject = selected;
 
         protected virtual void OnEnable()
         {

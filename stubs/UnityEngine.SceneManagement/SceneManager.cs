@@ -19,12 +19,8 @@ namespace UnityEngine.SceneManagement
         public int handle => m_Handle;
         public string name => SceneManager.NameOf(m_Handle);
         public string path => name;
-        public bool isLoaded => SceneManager.IsLoaded(m_Handle);
-        public int buildIndex => -1;
-        public int rootCount => 0;
 
         public bool IsValid() => SceneManager.IsLoaded(m_Handle);
-        public GameObject[] GetRootGameObjects() => new GameObject[0];
 
         public static bool operator ==(Scene a, Scene b) => a.m_Handle == b.m_Handle;
         public static bool operator !=(Scene a, Scene b) => a.m_Handle != b.m_Handle;
@@ -43,7 +39,6 @@ namespace UnityEngine.SceneManagement
         public static event UnityAction<Scene> sceneUnloaded;
         public static event UnityAction<Scene, Scene> activeSceneChanged;
 
-        public static int sceneCount => s_Loaded.Count;
 
         internal static string NameOf(int handle) => s_Loaded.TryGetValue(handle, out string n) ? n : null;
         internal static bool IsLoaded(int handle) => s_Loaded.ContainsKey(handle);

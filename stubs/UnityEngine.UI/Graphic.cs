@@ -64,9 +64,7 @@ namespace UnityEngine.UI
 
     public abstract class MaskableGraphic : Graphic
     {
-        [SerializeField] private bool m_Maskable = true;
 
-        public bool maskable { get => m_Maskable; set => m_Maskable = value; }
     }
 
     public class Text : MaskableGraphic

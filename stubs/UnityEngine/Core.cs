@@ -17,19 +17,13 @@ namespace UnityEngine
         /// <summary>The fixed step of one frame of the stand-in's player loop.</summary>
         public static float captureDeltaTime { get; set; } = 1f / 60f;
         public static float timeScale { get; set; } = 1f;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float maximumDeltaTime { get; set; } = 0.3333333f;
         public static int frameCount => s_FrameCount;
         public static float deltaTime => captureDeltaTime * timeScale;
         public static float unscaledDeltaTime => captureDeltaTime;
-        public static float smoothDeltaTime => deltaTime;
         public static float time => (float)s_Time;
         public static double timeAsDouble => s_Time;
         public static float unscaledTime => (float)s_RealTime;
-        public static float realtimeSinceStartup => (float)s_RealTime;
         public static double realtimeSinceStartupAsDouble => s_RealTime;
-        public static float timeSinceLevelLoad => (float)s_Time;
-        public static float fixedTime => (float)s_Time;
 
         internal static void Advance()
         {
@@ -58,7 +52,6 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static bool isDebugBuild => true;
 
         private static void Write(LogType type, object message)
         {
@@ -70,10 +63,8 @@ namespace UnityEngine
 
         public static void Log(object message) => Write(LogType.Log, message);
         public static void Log(object message, Object context) => Write(LogType.Log, message);
-        public static void LogFormat(string format, params object[] args) => Write(LogType.Log, string.Format(format, args));
         public static void LogWarning(object message) => Write(LogType.Warning, message);
         public static void LogWarning(object message, Object context) => Write(LogType.Warning, message);
-        public static void LogWarningFormat(string format, params object[] args) => Write(LogType.Warning, string.Format(format, args));
         public static void LogError(object message) => Write(LogType.Error, message);
         public static void LogError(object message, Object context) => Write(LogType.Error, message);
         public static void LogErrorFormat(string format, params object[] args) => Write(LogType.Error, string.Format(format, args));
@@ -85,12 +76,6 @@ namespace UnityEngine
         public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0f) { }
         public static void DrawRay(Vector3 start, Vector3 dir) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration = 0f) { }
-        public static void Break() { }
-    }
-
-    public enum RuntimePlatform
-    {
-        LinuxPlayer = 13,
     }
 
     public static class Application
@@ -109,14 +94,9 @@ namespace UnityEngine
         internal static void RaiseLog(string condition, string stackTrace, LogType type) => logMessageReceived?.Invoke(condition, stackTrace, type);
 
         public static bool isPlaying => true;
-        public static bool isEditor => false;
-        public static bool isMobilePlatform => false;
-        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
         public static string companyName { get; set; } = "DefaultCompany";
         public static string productName { get; set; } = "TotalOfNineShut";
         public static string version => "1.0";
-        public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
 
         /// <summary>The project's Assets folder: the nearest one above the program or the working folder (or UNITY_DATA_PATH).</summary>
         public static string dataPath
@@ -141,7 +121,6 @@ namespace UnityEngine
             set => s_PersistentDataPath = value;
         }
 
-        public static string temporaryCachePath => Path.Combine(Path.GetTempPath(), companyName, productName);
 
         private static string FindDataPath()
         {
@@ -171,21 +150,6 @@ namespace UnityEngine
     {
         public static int width { get; set; } = 1080;
         public static int height { get; set; } = 1920;
-        public static float dpi => 96f;
-        public static bool fullScreen { get; set; }
-        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
-        public static int sleepTimeout { get; set; }
-        public static Rect safeArea => new Rect(0, 0, width, height);
-        public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
-    }
-
-    public enum ScreenOrientation
-    {
-        Portrait = 1,
-        PortraitUpsideDown = 2,
-        LandscapeLeft = 3,
-        LandscapeRight = 4,
-        AutoRotation = 5,
     }
 
     public static class Random
@@ -202,25 +166,7 @@ namespace UnityEngine
         /// <summary>A float from min to max, both inclusive.</summary>
         public static float Range(float min, float max) => min + (float)s_Random.NextDouble() * (max - min);
 
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                double a = s_Random.NextDouble() * Math.PI * 2, r = Math.Sqrt(s_Random.NextDouble());
-                return new Vector2((float)(Math.Cos(a) * r), (float)(Math.Sin(a) * r));
-            }
-        }
 
-        public static Vector3 onUnitSphere
-        {
-            get
-            {
-                double z = s_Random.NextDouble() * 2 - 1, a = s_Random.NextDouble() * Math.PI * 2, r = Math.Sqrt(1 - z * z);
-                return new Vector3((float)(Math.Cos(a) * r), (float)(Math.Sin(a) * r), (float)z);
-            }
-        }
-
-        public static Vector3 insideUnitSphere => onUnitSphere * (float)Math.Pow(s_Random.NextDouble(), 1.0 / 3.0);
 
         public static Quaternion rotation => Quaternion.Euler(Range(0f, 360f), Range(0f, 360f), Range(0f, 360f));
     }
@@ -251,8 +197,6 @@ namespace UnityEngine
         public static void Reload() => s_Values = null;
 
         public static void SetString(string key, string value) => Values[key] = value;
-        public static void SetInt(string key, int value) => Values[key] = (long)value;
-        public static void SetFloat(string key, float value) => Values[key] = (double)value;
 
         public static string GetString(string key) => GetString(key, string.Empty);
         public static string GetString(string key, string defaultValue) => Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
@@ -262,7 +206,6 @@ namespace UnityEngine
         public static float GetFloat(string key, float defaultValue) => Values.TryGetValue(key, out object v) && v is double d ? (float)d : defaultValue;
 
         public static bool HasKey(string key) => Values.ContainsKey(key);
-        public static void DeleteKey(string key) => Values.Remove(key);
         public static void DeleteAll() => Values.Clear();
 
         public static void Save()
@@ -313,12 +256,8 @@ namespace UnityEngine
 
         public static Color red => new Color(1, 0, 0);
         public static Color green => new Color(0, 1, 0);
-        public static Color blue => new Color(0, 0, 1);
         public static Color white => new Color(1, 1, 1);
         public static Color black => new Color(0, 0, 0);
-        public static Color yellow => new Color(1, 0.92156863f, 0.015686275f);
-        public static Color cyan => new Color(0, 1, 1);
-        public static Color magenta => new Color(1, 0, 1);
         public static Color gray => new Color(0.5f, 0.5f, 0.5f);
         public static Color grey => gray;
         public static Color clear => new Color(0, 0, 0, 0);
@@ -366,11 +305,6 @@ namespace UnityEngine
             return true;
         }
 
-        public static string ToHtmlStringRGB(Color c)
-        {
-            Color32 c32 = c;
-            return string.Format("{0:X2}{1:X2}{2:X2}", c32.r, c32.g, c32.b);
-        }
     }
 
     public class TextAsset : Object
@@ -410,9 +344,7 @@ namespace UnityEngine
             this.height = height;
         }
 
-        public void ReadPixels(Rect source, int destX, int destY) { }
         public void Apply() { }
-        public byte[] EncodeToPNG() => new byte[0];
     }
 
     public class Sprite : Object
@@ -465,9 +397,7 @@ namespace UnityEngine
         public static Color color { get; set; } = Color.white;
         public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
         public static void DrawCube(Vector3 center, Vector3 size) { }
-        public static void DrawWireCube(Vector3 center, Vector3 size) { }
         public static void DrawSphere(Vector3 center, float radius) { }
-        public static void DrawWireSphere(Vector3 center, float radius) { }
         public static void DrawLine(Vector3 from, Vector3 to) { }
         public static void DrawRay(Vector3 from, Vector3 direction) { }
         public static void DrawMesh(Mesh mesh) { }
@@ -475,9 +405,6 @@ namespace UnityEngine
 
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class SerializeField : Attribute { }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class SerializeReference : Attribute { }
 
     [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
     public sealed class HideInInspector : Attribute { }
@@ -489,21 +416,10 @@ namespace UnityEngine
     public sealed class ExecuteInEditMode : Attribute { }
 
     [AttributeUsage(AttributeTargets.Class)]
-    public sealed class ExecuteAlways : Attribute { }
-
-    [AttributeUsage(AttributeTargets.Class)]
     public sealed class AddComponentMenu : Attribute
     {
         public AddComponentMenu(string menuName) { }
         public AddComponentMenu(string menuName, int order) { }
-    }
-
-    [AttributeUsage(AttributeTargets.Class)]
-    public sealed class CreateAssetMenuAttribute : Attribute
-    {
-        public string menuName { get; set; }
-        public string fileName { get; set; }
-        public int order { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Method)]

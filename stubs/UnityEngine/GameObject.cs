@@ -228,14 +228,6 @@ namespace UnityEngine
         /// <summary>Finds an active object by name, or by a path of names from a root object.</summary>
         public static GameObject Find(string name) => PlayerLoop.Find(name);
 
-        public static GameObject FindWithTag(string tag)
-        {
-            foreach (GameObject go in PlayerLoop.SceneObjects())
-            {
-                if (go.activeInHierarchy && go.tag == tag) return go;
-            }
-            return null;
-        }
 
         public SceneManagement.Scene scene => SceneManagement.SceneManager.GetActiveScene();
     }

@@ -6,7 +6,6 @@ namespace UnityEngine
 {
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
     }
 
@@ -27,7 +26,6 @@ namespace UnityEngine
 
         private static readonly Dictionary<KeyCode, int> s_KeyDownFrame = new Dictionary<KeyCode, int>();
         private static readonly bool[] s_MouseHeld = new bool[3];
-        private static readonly int[] s_MouseDownFrame = { -1, -1, -1 };
         private static readonly int[] s_MouseUpFrame = { -1, -1, -1 };
 
         /// <summary>The pointer's screen position in pixels, set by the host.</summary>
@@ -37,7 +35,6 @@ namespace UnityEngine
 
         public static bool GetMouseButton(int button) => s_MouseHeld[button];
 
-        public static bool GetMouseButtonDown(int button) => s_MouseDownFrame[button] == Time.frameCount;
 
         public static bool GetMouseButtonUp(int button) => s_MouseUpFrame[button] == Time.frameCount;
 
@@ -49,8 +46,7 @@ namespace UnityEngine
         {
             if (s_MouseHeld[button] == down) return;
             s_MouseHeld[button] = down;
-            if (down) s_MouseDownFrame[button] = Time.frameCount;
-            else s_MouseUpFrame[button] = Time.frameCount;
+            if (!down) s_MouseUpFrame[button] = Time.frameCount;
         }
     }
 }

@@ -10,7 +10,6 @@ namespace UnityEngine
     {
         [NonSerialized] internal readonly List<Coroutine> m_Coroutines = new List<Coroutine>();
 
-        public bool useGUILayout { get; set; } = true;
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
@@ -55,9 +54,7 @@ namespace UnityEngine
             PlayerLoop.Call(this, methodName);
         }
 
-        public void CancelInvoke() { }
 
-        public static void print(object message) => Debug.Log(message);
     }
 
     public class YieldInstruction
@@ -80,8 +77,6 @@ namespace UnityEngine
             m_Routine = routine;
             m_Stack.Push(routine);
         }
-
-        internal bool WaitsForEndOfFrame => m_Waiting is WaitForEndOfFrame;
 
         internal void Stop()
         {
@@ -160,10 +155,6 @@ namespace UnityEngine
     {
     }
 
-    public sealed class WaitForFixedUpdate : YieldInstruction
-    {
-    }
-
     public abstract class CustomYieldInstruction : IEnumerator
     {
         public abstract bool keepWaiting { get; }
@@ -205,7 +196,6 @@ namespace UnityEngine
     {
         public bool isDone { get; internal set; }
         public float progress => isDone ? 1f : 0f;
-        public bool allowSceneActivation { get; set; } = true;
         public event Action<AsyncOperation> completed;
 
         internal void Complete()

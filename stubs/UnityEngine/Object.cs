@@ -14,9 +14,7 @@ namespace UnityEngine
         private string m_Name = string.Empty;
 
         public virtual string name { get => m_Name; set => m_Name = value; }
-        public HideFlags hideFlags { get; set; }
 
-        public int GetInstanceID() => m_InstanceId;
 
         public static implicit operator bool(Object o) => !IsDead(o);
 
@@ -70,7 +68,6 @@ namespace UnityEngine
 
         public static void DestroyImmediate(Object obj) => PlayerLoop.DestroyNow(obj);
 
-        public static void DontDestroyOnLoad(Object target) { }
 
         public static T FindObjectOfType<T>() where T : Object
         {
@@ -101,17 +98,4 @@ namespace UnityEngine
         }
     }
 
-    [Flags]
-    public enum HideFlags
-    {
-        None = 0,
-        HideInHierarchy = 1,
-        HideInInspector = 2,
-        DontSaveInEditor = 4,
-        NotEditable = 8,
-        DontSaveInBuild = 16,
-        DontUnloadUnusedAsset = 32,
-        DontSave = 52,
-        HideAndDontSave = 61,
-    }
 }

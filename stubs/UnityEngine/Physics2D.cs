@@ -8,7 +8,6 @@ namespace UnityEngine
     public class Collision2D
     {
         public Collider2D collider { get; set; }
-        public Collider2D otherCollider { get; set; }
         public GameObject gameObject => collider != null ? collider.gameObject : null;
     }
 }

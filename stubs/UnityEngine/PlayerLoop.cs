@@ -77,7 +77,6 @@ namespace UnityEngine
             return list;
         }
 
-        public static IEnumerable<GameObject> Roots => s_Roots.ToArray();
 
         /// <summary>Finds an active object by name, or by a path of names from a root.</summary>
         public static GameObject Find(string name)

@@ -41,7 +41,6 @@ namespace UnityEngine
         public virtual Vector3 localPosition { get => m_LocalPosition; set => m_LocalPosition = value; }
         public Quaternion localRotation { get => m_LocalRotation; set => m_LocalRotation = value; }
         public Vector3 localScale { get => m_LocalScale; set => m_LocalScale = value; }
-        public Vector3 localEulerAngles { get => m_LocalRotation.eulerAngles; set => m_LocalRotation = Quaternion.Euler(value); }
 
         public Vector3 position
         {
@@ -72,7 +71,6 @@ namespace UnityEngine
             }
         }
 
-        public Matrix4x4 worldToLocalMatrix => localToWorldMatrix.inverse;
 
         public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
 
@@ -83,8 +81,6 @@ namespace UnityEngine
             return new Vector3(s.x == 0 ? 0 : local.x / s.x, s.y == 0 ? 0 : local.y / s.y, s.z == 0 ? 0 : local.z / s.z);
         }
 
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
-        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
         public Vector3 TransformVector(Vector3 v) => rotation * Vector3.Scale(lossyScale, v);
 
         public void Translate(Vector3 translation) => position += rotation * translation;
@@ -128,17 +124,7 @@ namespace UnityEngine
             m_Parent.m_Children.Insert(index, this);
         }
 
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
 
-        public bool IsChildOf(Transform p)
-        {
-            for (Transform t = this; t != null; t = t.m_Parent)
-            {
-                if (t == p) return true;
-            }
-            return false;
-        }
 
         /// <summary>Finds a child by name, or by a path of names such as "A/B".</summary>
         public Transform Find(string n)
@@ -157,12 +143,7 @@ namespace UnityEngine
             return current;
         }
 
-        public Transform FindChild(string n) => Find(n);
 
-        public void DetachChildren()
-        {
-            foreach (Transform c in m_Children.ToArray()) c.SetParent(null);
-        }
 
         public IEnumerator GetEnumerator() => new List<Transform>(m_Children).GetEnumerator();
 
@@ -241,27 +222,7 @@ namespace UnityEngine
             }
         }
 
-        public void SetSizeWithCurrentAnchors(Axis axis, float size)
-        {
-            Vector2 parentSize = ParentSize();
-            int i = (int)axis;
-            Vector2 sd = m_SizeDelta;
-            sd[i] = size - parentSize[i] * (m_AnchorMax[i] - m_AnchorMin[i]);
-            m_SizeDelta = sd;
-        }
 
-        public void SetInsetAndSizeFromParentEdge(Edge edge, float inset, float size)
-        {
-            int axis = edge == Edge.Top || edge == Edge.Bottom ? 1 : 0;
-            bool end = edge == Edge.Top || edge == Edge.Right;
-            Vector2 min = m_AnchorMin, max = m_AnchorMax, sd = m_SizeDelta, ap = m_AnchoredPosition;
-            min[axis] = end ? 1 : 0;
-            max[axis] = end ? 1 : 0;
-            sd[axis] = size;
-            ap[axis] = end ? -inset - size * (1 - m_Pivot[axis]) : inset + size * m_Pivot[axis];
-            m_AnchorMin = min; m_AnchorMax = max; m_SizeDelta = sd;
-            anchoredPosition = ap;
-        }
 
         public void GetWorldCorners(Vector3[] corners)
         {
@@ -272,14 +233,6 @@ namespace UnityEngine
             corners[3] = TransformPoint(new Vector3(r.xMax, r.yMin, 0));
         }
 
-        public void GetLocalCorners(Vector3[] corners)
-        {
-            Rect r = rect;
-            corners[0] = new Vector3(r.xMin, r.yMin, 0);
-            corners[1] = new Vector3(r.xMin, r.yMax, 0);
-            corners[2] = new Vector3(r.xMax, r.yMax, 0);
-            corners[3] = new Vector3(r.xMax, r.yMin, 0);
-        }
 
         /// <summary>Where the anchors' reference point lies in the parent's local space.</summary>
         private Vector2 AnchorOffset()
@@ -300,18 +253,5 @@ namespace UnityEngine
             return new Vector2(Screen.width, Screen.height);
         }
 
-        public enum Axis
-        {
-            Horizontal,
-            Vertical,
-        }
-
-        public enum Edge
-        {
-            Left,
-            Right,
-            Top,
-            Bottom,
-        }
     }
 }
