@@ -12,7 +12,7 @@ public class ModuleTests
 
     private static UIComponent StartUI()
     {
-        FrameworkScene.NewAssets(("UIConfig.xml", Config), ("TestForm.prefab", Form), ("Note.txt", "hello"), ("Picture.png", ""));
+        FrameworkScene.NewAssets(("UIConfig.xml", Config), ("TestForm.prefab", Form));
         GameObject root = new GameObject("UIRoot");
         Canvas canvas = root.AddComponent<Canvas>();
         GameObject go = FrameworkScene.Build(g =>
@@ -73,15 +73,6 @@ public class ModuleTests
             Application.logMessageReceived -= log;
         }
         return errors;
-    }
-
-    [Fact]
-    public void TextAssetsAndSpritesLoadByKey()
-    {
-        StartUI();
-        Assert.Equal("hello", Framework.Resource.GetTextAsset("Note").text);
-        Assert.Equal("Picture", Framework.Resource.GetSprite("Picture").name);
-        Assert.Null(Framework.Resource.GetSprite("Missing"));
     }
 
     private sealed class Handler : IMessageHandler

@@ -30,7 +30,6 @@ public class NavigationGraphTests
         Assert.Equal(triangles[0].sideIndex3, triangles[1].sideIndex1);
         Assert.Equal(triangles[0].sideIndex2, triangles[3].sideIndex3);
         Assert.True(triangles[3].index == 3 && triangles[3].HasVertex(new float3(2, 0, 1)) && triangles[3].Walkable);
-        markers.GetComponent<Testing>().OnDrawGizmos();
     }
 
     [Fact]

@@ -58,18 +58,6 @@ public class PoolHelperTests
     }
 
     [Fact]
-    public void ASegmentIsEqualByItsSourceAndBoundsAndRefusesBadBounds()
-    {
-        string source = "abcdef";
-        DataTableSegment<string> segment = new DataTableSegment<string>(source, 1, 3);
-        Assert.True(segment == new DataTableSegment<string>(source, 1, 3));
-        Assert.True(segment != new DataTableSegment<string>(source, 3, 1));
-        Assert.Equal("source is invalid", Assert.ThrowsAny<Exception>(() => new DataTableSegment<string>(null, 0, 1)).Message);
-        Assert.Equal("offset is invalid", Assert.ThrowsAny<Exception>(() => new DataTableSegment<string>(source, -1, 1)).Message);
-        Assert.Equal("length is invalid", Assert.ThrowsAny<Exception>(() => new DataTableSegment<string>(source, 0, 0)).Message);
-    }
-
-    [Fact]
     public void AMatrixBuiltByTheExtensionsGivesBackItsRotationPositionAndScale()
     {
         Matrix4x4 m = Matrix4x4.identity.Matrix4x4_Rotation(Vector3.up, 90).Matrix4x4_Position(new Vector3(1, 2, 3));

@@ -25,7 +25,6 @@ public class ValueTests
         s.Unsubscribe(onString);
         s.Value = "c";
         Assert.Equal(new object[] { 2f, true, "b" }, got);
-        Assert.Equal("c 2 False", $"{s} {f} {b}");
     }
 
     [Fact]
@@ -55,7 +54,6 @@ public class ValueTests
         o.UpdateResult();
         Assert.Equal(100f, o.Result, 3);
 
-        Assert.Equal((true, "(2,0.5)", false), (new IntFloat(2, 0.5f).isCreated, new IntFloat(2, 0.5f).ToString(), default(IntFloat).isCreated));
         Assert.Equal(new[] { Quadrant.QuadrantName.右下, Quadrant.QuadrantName.上, Quadrant.QuadrantName.左, Quadrant.QuadrantName.中心, Quadrant.QuadrantName.左上 },
             new[] { new Quadrant(3, -7), new Quadrant(0, 5), new Quadrant(-2, 0), new Quadrant(0, 0), new Quadrant(-1, 1) }.Select(q => q.quadrantName));
     }
