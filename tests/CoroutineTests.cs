@@ -43,6 +43,15 @@ public class CoroutineTests
             string.Join(", ", m_Got));
     }
 
+    [Fact]
+    public void EveryTodoStopsAtItsTimerWhenTheIntervalDoesNotDivideIt()
+    {
+        MonoComponent mono = StartMono();
+        mono.WaitEveryTodo(2.5f, 1f, () => Add("every"), () => Add("last"));
+        PlayerLoop.RunSeconds(4);
+        Assert.Equal("every@0, every@60, every@120, last@150", string.Join(", ", m_Got));
+    }
+
     private IEnumerator Child(string name, int frames)
     {
         Add(name);

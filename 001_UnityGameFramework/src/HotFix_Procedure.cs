@@ -30,7 +30,7 @@ public class HotFix_Procedure : ProcedureBase
     public IFsm<IProcedureManager> ProcedureOwner { get; private set; }
 
     /// <summary>
-    /// Throws on an empty name, so IsCreated is false only on an instance that is never returned.
+    /// Throws on an empty name; IsCreated is false when the hot-fix DLL holds no such type.
     /// </summary>
     public HotFix_Procedure(string hotFixTypeName)
     {
@@ -55,20 +55,20 @@ public class HotFix_Procedure : ProcedureBase
         string fullName = string.Format("{0}.{1}", Framework.HotFix.hotFixDLLName, HotFixTypeName);
         TargetType = Framework.HotFix.Appdomain.GetType(fullName);
         TargetILTypeInstance = Framework.HotFix.Appdomain.Instantiate(fullName, new object[] { });
+        if (TargetType == null)
+        {
+            UnityEngine.Debug.LogError("get hot fix type error");
+            IsCreated = false;
+            return;
+        }
 
         Framework.HotFix.Appdomain.Invoke(fullName, "SetHotFix_Procedure", TargetILTypeInstance, this);
-        // This runs before the null check below, so an unknown type throws here rather than being
-        // logged.
         onInitMethod = TargetType.GetMethod("OnInit", 0, true);
         onEnterMethod = TargetType.GetMethod("OnEnter", 0, true);
         onUpdateMethod = TargetType.GetMethod("OnUpdate", 0, true);
         onLeaveMethod = TargetType.GetMethod("OnLeave", 0, true);
         onDestroyMethod = TargetType.GetMethod("OnDestroy", 0, true);
 
-        if (TargetType == null)
-        {
-            UnityEngine.Debug.LogError("get hot fix type error");
-        }
         if (TargetILTypeInstance == null)
         {
             UnityEngine.Debug.LogError("instantiate hot fix type error");

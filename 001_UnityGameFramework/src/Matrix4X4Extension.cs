@@ -32,13 +32,13 @@ public static class Matrix4x4Extension
     }
 
     /// <summary>
-    /// Takes the length of each row. For diag(2,3,4) this gives (2,3,4).
+    /// Takes the length of each column, so a rotation does not mix the axes of the scale.
     /// </summary>
     public static Vector3 GetScale(this Matrix4x4 matrix4X4)
     {
-        var x = Mathf.Sqrt(matrix4X4.m00 * matrix4X4.m00 + matrix4X4.m01 * matrix4X4.m01 + matrix4X4.m02 * matrix4X4.m02);
-        var y = Mathf.Sqrt(matrix4X4.m10 * matrix4X4.m10 + matrix4X4.m11 * matrix4X4.m11 + matrix4X4.m12 * matrix4X4.m12);
-        var z = Mathf.Sqrt(matrix4X4.m20 * matrix4X4.m20 + matrix4X4.m21 * matrix4X4.m21 + matrix4X4.m22 * matrix4X4.m22);
+        var x = Mathf.Sqrt(matrix4X4.m00 * matrix4X4.m00 + matrix4X4.m10 * matrix4X4.m10 + matrix4X4.m20 * matrix4X4.m20);
+        var y = Mathf.Sqrt(matrix4X4.m01 * matrix4X4.m01 + matrix4X4.m11 * matrix4X4.m11 + matrix4X4.m21 * matrix4X4.m21);
+        var z = Mathf.Sqrt(matrix4X4.m02 * matrix4X4.m02 + matrix4X4.m12 * matrix4X4.m12 + matrix4X4.m22 * matrix4X4.m22);
         return new Vector3(x, y, z);
     }
 
@@ -66,9 +66,9 @@ public static class Matrix4x4Extension
     public static Vector3 GetScale(this float4x4 float4X4)
     {
         Matrix4x4 matrix4X4 = float4X4;
-        var x = Mathf.Sqrt(matrix4X4.m00 * matrix4X4.m00 + matrix4X4.m01 * matrix4X4.m01 + matrix4X4.m02 * matrix4X4.m02);
-        var y = Mathf.Sqrt(matrix4X4.m10 * matrix4X4.m10 + matrix4X4.m11 * matrix4X4.m11 + matrix4X4.m12 * matrix4X4.m12);
-        var z = Mathf.Sqrt(matrix4X4.m20 * matrix4X4.m20 + matrix4X4.m21 * matrix4X4.m21 + matrix4X4.m22 * matrix4X4.m22);
+        var x = Mathf.Sqrt(matrix4X4.m00 * matrix4X4.m00 + matrix4X4.m10 * matrix4X4.m10 + matrix4X4.m20 * matrix4X4.m20);
+        var y = Mathf.Sqrt(matrix4X4.m01 * matrix4X4.m01 + matrix4X4.m11 * matrix4X4.m11 + matrix4X4.m21 * matrix4X4.m21);
+        var z = Mathf.Sqrt(matrix4X4.m02 * matrix4X4.m02 + matrix4X4.m12 * matrix4X4.m12 + matrix4X4.m22 * matrix4X4.m22);
         return new Vector3(x, y, z);
     }
 

@@ -131,13 +131,13 @@ public sealed class MonoComponent : UnityFrameworkComponent
     private IEnumerator IE_WaitToDo_EveryDo(float timer, float intervalTimer, Action everyTimeTodo, Action lastTodo,
         bool useUpdateTime, Func<bool> condition = null)
     {
-        // Example with timer 2.5 and interval 1: everyTimeTodo runs at 0, 1, 2 and 3, and timer
-        // ends at -0.5. The final wait then lasts 0.5, so lastTodo runs at about 3.5.
+        // Example with timer 2.5 and interval 1: everyTimeTodo runs at 0, 1 and 2; the final wait
+        // takes the 0.5 left, so lastTodo runs at 2.5.
         everyTimeTodo?.Invoke(); //进来先执行下初始化
         // When timer is shorter than the interval, only the first call and lastTodo happen.
         if (timer >= intervalTimer)
         {
-            while (timer > 0)
+            while (timer > 0 && timer >= intervalTimer)
             {
                 // A positive interval waits in scaled seconds. Zero or less ticks every frame,
                 // using the time source chosen by useUpdateTime.
