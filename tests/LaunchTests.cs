@@ -43,4 +43,16 @@ public class LaunchTests
         Assert.Contains("AnswerText \"左边\"", screens[1]);
         Assert.DoesNotContain("PrefaceTextTitle", screens[1]);
     }
+
+    [Fact]
+    public void ASaveThatIsNotJsonStartsAFreshGameAtThePreface()
+    {
+        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "tn-save-" + System.Guid.NewGuid().ToString("N"));
+        PlayerPrefs.Reload();
+        PlayerPrefs.SetString("gamedata", "{not json");
+        PlayerPrefs.Save();
+        string[] screens = Play("show\nclick ContinueButton\nwait 1\nshow\n", keepSave: true).Split("--");
+        Assert.Contains("PrefaceTextTitle \"一共九关\"", screens[0]);
+        Assert.Contains("LevelNameText \"1.小伙爱", screens[1]);
+    }
 }

@@ -615,11 +615,11 @@ namespace TotalOfNineShut_HotFix_Project
             {
                 return false;
             }
-            // Parsing happens outside the try, so malformed JSON throws to the caller instead of
-            // clearing the prefs.
-            GameData gameData = JsonMapper.ToObject<GameData>(readJson);
+            // A save that is not JSON throws while parsing, before anything is copied, so the game
+            // keeps its defaults; the catch deletes all prefs, as for any failure below.
             try
             {
+                GameData gameData = JsonMapper.ToObject<GameData>(readJson);
                 isFinishTest = gameData.isFinishTest;
                 #region 读取levels数据
                 // Indexes allLevels by the saved position. A save holding more entries than there
