@@ -45,6 +45,52 @@ public class OperationLevelTests
         return numbers;
     }
 
+    /// <summary>Level 6 as its strategy plays it: each round presses the cells still up one after another and keeps
+    /// the smallest down, read from the gray of a pressed number's image (a larger one goes up again on a press of
+    /// the smallest, a smaller one lifts the smallest and is pressed itself), until the level is won.</summary>
+    private static string[] PlayLevel6ByTheScreen()
+    {
+        PlayLevel(6, "");
+        List<int> up = Enumerable.Range(1, 9).ToList();
+        while (up.Count > 0)
+        {
+            int smallest = up[0];
+            More(Click(smallest));
+            foreach (int cell in up.Skip(1))
+            {
+                string[] shown = More(Click(cell) + "show\n");
+                if (shown[0].Contains("太厉害了！")) return shown;
+                if (!Regex.Matches(shown[0], "NumberImage image.*")[cell - 1].Value.Contains("color 0.5 0.5 0.5")) smallest = cell;
+                More(Click(smallest));
+            }
+            up.Remove(smallest);
+        }
+        return More("wait 0.1\nshow\n");
+    }
+
+    /// <summary>Level 5: picks the first card, then shows the screen every 0.05 s through the shuffle.</summary>
+    private static readonly string PickAndWatch = Click(1) + "wait 0.5\nshow\n" + string.Concat(Enumerable.Repeat("wait 0.05\nshow\n", 160));
+
+    /// <summary>Follows the picked card on the screens of PickAndWatch: while a swap runs, the card's button and
+    /// one other leave their places, and once they are back the card stands in the other's place.</summary>
+    private static int FollowTheCard(string[] s)
+    {
+        Assert.Contains("NumberElement(Clone)/NumberImage image at 280 820", s[0]);
+        string[] places = Places(s[0]);
+        int card = 0, other = -1;
+        foreach (string screen in s.Skip(1).Take(160))
+        {
+            string[] at = Places(screen);
+            int[] moving = Enumerable.Range(0, 9).Where(i => at[i] != places[i]).ToArray();
+            if (moving.Contains(card)) other = moving.Single(i => i != card);
+            else if (other >= 0) (card, other) = (other, -1);
+        }
+        return card + 1;
+    }
+
+    private static string[] Places(string screen) =>
+        Regex.Matches(screen, "NumberElement\\(Clone\\) \\[button\\] image at (\\d+ \\d+)").Select(m => m.Groups[1].Value).ToArray();
+
     /// <summary>Level 5: picks the first card, waits out the shuffle and asks the cheat where it went.</summary>
     private static int PickAndFindTheCard(params int[] eggs)
     {
@@ -69,14 +115,14 @@ public class OperationLevelTests
     }
 
     [Fact]
-    public void Level5TheSameCardAfterTheShuffleWinsAndAnotherRestarts()
+    public void Level5TheCardFollowedThroughTheShuffleWinsAndAnotherRestarts()
     {
-        int card = PickAndFindTheCard();
-        string[] s = More("click ConfirmButton\n" + Click(card == 1 ? 2 : 1) + "show\nclick ConfirmButton\nwait 1\n" + Click(1) + "wait 8\n" + Cheat + "show\n");
+        int card = FollowTheCard(PlayLevel(5, PickAndWatch));
+        string[] s = More(Click(card % 9 + 1) + "show\nclick ConfirmButton\nwait 1\n" + PickAndWatch);
         Assert.Contains("ContentText \"错了！\"", s[0]);
         Assert.Contains("ConfirmButtonContent \"重来\"", s[0]);
-        card = int.Parse(Regex.Match(s[1], "第(\\d)个").Groups[1].Value);
-        s = More("click ConfirmButton\n" + Click(card) + "show\nclick ConfirmButton\nwait 1\nshow\n");
+        card = FollowTheCard(s.Skip(1).ToArray());
+        s = More(Click(card) + "show\nclick ConfirmButton\nwait 1\nshow\n");
         Assert.Contains("ContentText \"太厉害了！\"", s[0]);
         Assert.Contains("LevelNameText \"6.按下所有键\"", s[1]);
     }
@@ -84,12 +130,11 @@ public class OperationLevelTests
     [Fact]
     public void Level6PressingOneToNineInOrderWinsAndTheTimeoutRestarts()
     {
-        List<int> layout = Level6Layout();
-        string inOrder = string.Concat(Enumerable.Range(1, 9).Select(n => Click(layout.IndexOf(n) + 1)));
-        string[] s = PlayLevel(6, inOrder + "wait 0.1\nshow\n");
+        string[] s = PlayLevel6ByTheScreen();
         Assert.Contains("ContentText \"太厉害了！\"", s[0]);
-        Assert.Contains("TimerText \"Time:19S\"", s[0]);
+        Assert.Contains("TimerText \"Time:17S\"", s[0]);
 
+        List<int> layout = Level6Layout();
         s = PlayLevel(6, Click(layout.IndexOf(1) + 1) + "wait 20.5\nshow\nclick ConfirmButton\nwait 1\nshow\n");
         Assert.Contains("ContentText \"时间到！\"", s[0]);
         Assert.Contains("TimerText \"Time:0S\"", s[0]);

@@ -1,6 +1,8 @@
 // Stand-in for Unity UI's GridLayoutGroup: the minimum size its cells need, and the cells placed
 // row by row from the upper left corner.
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -18,6 +20,8 @@ namespace UnityEngine.UI
         [SerializeField] private Vector2 m_Spacing = Vector2.zero;
         [SerializeField] private Constraint m_Constraint = Constraint.Flexible;
         [SerializeField] private int m_ConstraintCount = 2;
+        [NonSerialized] private List<Transform> m_Placed = new List<Transform>();
+        [NonSerialized] private Rect m_PlacedIn;
 
         public Vector2 cellSize { get => m_CellSize; set => m_CellSize = value; }
         public Vector2 spacing { get => m_Spacing; set => m_Spacing = value; }
@@ -66,7 +70,18 @@ namespace UnityEngine.UI
             }
         }
 
-        protected virtual void LateUpdate() => SetLayoutVertical();
+        /// <summary>Places the children again only when its rect or its active children or their order changed, as a
+        /// layout is marked for rebuild; a child that a tween moves in between stays where it was moved.</summary>
+        protected virtual void LateUpdate()
+        {
+            List<Transform> active = new List<Transform>();
+            foreach (Transform child in transform) if (child.gameObject.activeSelf) active.Add(child);
+            Rect rect = ((RectTransform)transform).rect;
+            if (rect == m_PlacedIn && active.SequenceEqual(m_Placed)) return;
+            m_PlacedIn = rect;
+            m_Placed = active;
+            SetLayoutVertical();
+        }
 
         private int MinColumns()
         {

@@ -1,7 +1,8 @@
 // Stand-in for UnityEngine.ScreenCapture (Unity engine). Nothing is drawn here, so a capture of the
-// screen is the text of what it shows: each active object with a Text or a Button, by its path,
-// with its text and whether it is a button; for a clickable text, each <link> in it and the screen
-// point inside the link's first character (as a click aims).
+// screen is the text of what it shows: each active object with a Text, a Button or an Image, by its
+// path, with its text, whether it is a button, the image's sprite name and its colour when not
+// white, and for a button or an image the screen point at its centre (as a click aims); for a
+// clickable text, each <link> in it and the screen point inside the link's first character.
 using System.Globalization;
 using System.IO;
 using System.Text;
@@ -21,7 +22,7 @@ namespace UnityEngine
             File.WriteAllText(path, Describe());
         }
 
-        /// <summary>One line per active object that shows a text or is a button.</summary>
+        /// <summary>One line per active object that shows a text or an image or is a button.</summary>
         public static string Describe()
         {
             StringBuilder sb = new StringBuilder();
@@ -30,13 +31,20 @@ namespace UnityEngine
                 if (!go.activeInHierarchy) continue;
                 Text text = go.GetComponent<Text>();
                 Button button = go.GetComponent<Button>();
+                Image image = go.GetComponent<Image>();
                 bool showsText = text != null && text.enabled;
                 bool isButton = button != null && button.enabled;
-                if (!showsText && !isButton) continue;
+                bool showsImage = image != null && image.enabled;
+                if (!showsText && !isButton && !showsImage) continue;
                 sb.Append(PlayerLoop.PathOf(go.transform));
                 if (isButton) sb.Append(" [button]");
                 if (showsText) sb.Append(" \"").Append(text.text).Append('"');
                 if (showsText && text is IPointerClickHandler) AppendLinks(sb, text);
+                if (showsImage) sb.Append(" image");
+                if (showsImage && image.sprite != null) sb.Append(" \"").Append(image.sprite.name).Append('"');
+                if (showsImage && image.color != Color.white)
+                    sb.Append(string.Format(CultureInfo.InvariantCulture, " color {0} {1} {2} {3}", image.color.r, image.color.g, image.color.b, image.color.a));
+                if (isButton || showsImage) AppendPoint(sb, " at ", EventSystem.ScreenPointOf(go));
                 sb.AppendLine();
             }
             return sb.ToString();
@@ -49,13 +57,13 @@ namespace UnityEngine
             foreach (Match link in Regex.Matches(text.text, "<link>(.*?)</link>", RegexOptions.Singleline))
             {
                 if (text.ScreenPointOfCharacter(link.Index - tags, out Vector2 p))
-                {
-                    sb.Append(" link \"").Append(link.Groups[1].Value).Append("\" at ")
-                        .Append(Mathf.RoundToInt(p.x).ToString(CultureInfo.InvariantCulture)).Append(' ')
-                        .Append(Mathf.RoundToInt(p.y).ToString(CultureInfo.InvariantCulture));
-                }
+                    AppendPoint(sb, " link \"" + link.Groups[1].Value + "\" at ", p);
                 tags += "<link></link>".Length;
             }
         }
+
+        private static void AppendPoint(StringBuilder sb, string label, Vector2 p) =>
+            sb.Append(label).Append(Mathf.RoundToInt(p.x).ToString(CultureInfo.InvariantCulture)).Append(' ')
+                .Append(Mathf.RoundToInt(p.y).ToString(CultureInfo.InvariantCulture));
     }
 }
