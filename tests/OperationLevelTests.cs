@@ -166,6 +166,7 @@ public class OperationLevelTests
         Assert.Contains("StrategyText \"2.再把四个角的格子变成一样的数字（操作方法看图）\"", s[1]);
         Assert.Equal(2, Regex.Matches(s[1], "ViewButton").Count);
         Assert.Contains("AmplificationShowForm(Clone)/ContentText \"如图，对角变成了相同数字7", s[2]);
+        Assert.Contains("AmplificationShowForm(Clone)/Graphic image \"Lv3StrategySprite\"", s[2]);
 
         s = PlayLevel(3, "click StrategyButton\nclick SelectedButton1\nshow\n");
         Assert.Equal(3, Regex.Matches(s[0], "StrategyText \"\\d\\.").Count);
