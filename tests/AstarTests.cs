@@ -136,4 +136,19 @@ public class AstarTests
         Assert.Equal(new float3(2, 0, 0), pos);
         Assert.False(grid.MoveTowards(new float3(2, 0, 0), new float3(1, 0, 0), 0.2f, out pos));
     }
+
+    [Fact]
+    public void AUnitWalksItsPathPastTheMidpointOfACellBeforeAWall()
+    {
+        // A wall at x = 2, z 0..1: the path from (0,0) to (4,0) goes round it, and its first step
+        // ends at (1,0), next to the wall.
+        WorldGrid grid = NewGrid(5, 3);
+        Block(grid, 2, 0);
+        Block(grid, 2, 1);
+        List<Vector3> path = Find(grid, float3.zero, new float3(4, 0, 0));
+        float3 pos = float3.zero;
+        for (int i = path.Count - 1; i >= 0; i--)
+            while (grid.MoveTowards(pos, path[i], 0.25f, out float3 next) && !next.Equals(pos)) pos = next;
+        Assert.Equal(new float3(4, 0, 0), pos);
+    }
 }

@@ -350,16 +350,18 @@ namespace Astar
             {
                 return false;
             }
-            float3 realDir = target - current;
-            // Each axis becomes the sign of the step (1, -1 or 0), so the faces on the sides moved
-            // toward are probed for obstacles.
-            int3 dir = new int3(realDir.x > 0 ? 1 : realDir.x < 0 ? -1 : 0, realDir.y > 0 ? 1 : realDir.y < 0 ? -1 : 0, realDir.z > 0 ? 1 : realDir.z < 0 ? -1 : 0);
             WorldGridNode node;
             // A current position outside the grid is treated as blocked.
             if (!worldGrid.FindNode(current, out node))
             {
                 return false;
             }
+            // The direction runs from the centre of the cell the unit rounds into, not from its
+            // raw position, so a unit past a cell's midpoint does not probe the cell beyond its
+            // target. Each axis becomes the sign (1, -1 or 0), and the faces on the sides moved
+            // toward are probed for obstacles.
+            float3 realDir = target - node.position;
+            int3 dir = new int3(realDir.x > 0 ? 1 : realDir.x < 0 ? -1 : 0, realDir.y > 0 ? 1 : realDir.y < 0 ? -1 : 0, realDir.z > 0 ? 1 : realDir.z < 0 ? -1 : 0);
             // Any obstacle on a probed face cancels the whole step, and the unit is not moved part
             // of the way.
             if (worldGrid.GetSpecifyQuadrantObstacleNode(node, dir, out WorldGridNode node2))
