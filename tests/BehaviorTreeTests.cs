@@ -98,4 +98,20 @@ public class BehaviorTreeTests
         Assert.True(tree.EnterBehavior(State("everywhere", -1, 9, 0, 9, 0, 1, 0, "all")));
         Assert.Equal((3, 1), (tree.GetCount("move"), tree.GetCount("skill")));
     }
+
+    [Fact]
+    public void APausedBehaviourRunsAgainOnceThePausingOneLeaves()
+    {
+        BehaviorTreeComponent tree = Tree("move");
+        BehaviorState walk = State("walk", -1, 1, 0, 1, 0, 1, 0, "move");
+        Assert.True(tree.EnterBehavior(walk));
+        Assert.True(tree.EnterBehavior(State("stun", 0.5f, 1, 0, 9, 0, 1, 9, "move")));
+        tree.Runtimeline(0.5f);
+        tree.Runtimeline(0.25f);
+        Assert.Equal(0.25f, walk.Timer.x);
+        Assert.True(tree.EnterBehavior(State("stun", 0.5f, 1, 0, 9, 0, 1, 9, "move")));
+        tree.RemoveBehavior("stun");
+        tree.Runtimeline(0.25f);
+        Assert.Equal(0.5f, walk.Timer.x);
+    }
 }

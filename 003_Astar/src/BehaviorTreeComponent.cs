@@ -474,6 +474,9 @@ public class BehaviorTreeComponent : IComponentData
                 }
             }
         }
+
+        //更新行为暂停关系，被它暂停的行为恢复
+        UpdateBehaviorPause();
         
         try
         {
