@@ -190,4 +190,18 @@ public class WidgetTests
         xml.CreateNullXmlFile();
         Assert.Equal("<Root><Kept/></Root>", File.ReadAllText(file));
     }
+
+    [Fact]
+    public void AnAdaptiveColumnKeepsItsHeightAsChildrenCome()
+    {
+        Transform canvas = Canvas();
+        RectTransform row = Ui("Row", canvas, typeof(AdaptiveSize));
+        row.GetComponent<AdaptiveSize>().offset = new Vector2(10, 4);
+        Ui("A", row).sizeDelta = new Vector2(30, 20);
+        Ui("B", row).sizeDelta = new Vector2(40, 20);
+        PlayerLoop.RunFrames(2);
+        Ui("C", row).sizeDelta = new Vector2(25, 20);
+        PlayerLoop.RunFrames(2);
+        Assert.Equal(new Vector2(105, 100), row.sizeDelta);
+    }
 }

@@ -49,8 +49,7 @@ public class AdaptiveSize : MonoBehaviour
             rect = GetComponent<RectTransform>();
         }
 
-        // column sets only the width and row only the height. Offset is still added to both axes,
-        // so the other axis grows by offset every resize.
+        // column sets only the width and row only the height; only that axis takes its offset.
         switch (adaptiveType)
         {
             case AdaptiveType.column:
@@ -58,11 +57,11 @@ public class AdaptiveSize : MonoBehaviour
                 if (gridLayoutGroup)
                 {
                     // With a grid, its minWidth is used instead of the summed child widths.
-                    rect.sizeDelta = new Vector2(gridLayoutGroup.minWidth, rect.sizeDelta.y) + offset;
+                    rect.sizeDelta = new Vector2(gridLayoutGroup.minWidth + offset.x, rect.sizeDelta.y);
                 }
                 else
                 {
-                    rect.sizeDelta = new Vector2(width, rect.sizeDelta.y) + offset;
+                    rect.sizeDelta = new Vector2(width + offset.x, rect.sizeDelta.y);
                 }
 
                 break;
@@ -70,11 +69,11 @@ public class AdaptiveSize : MonoBehaviour
                 float height = GetChildensHeight();
                 if (gridLayoutGroup)
                 {
-                    rect.sizeDelta = new Vector2(rect.sizeDelta.x, gridLayoutGroup.minHeight) + offset;
+                    rect.sizeDelta = new Vector2(rect.sizeDelta.x, gridLayoutGroup.minHeight + offset.y);
                 }
                 else
                 {
-                    rect.sizeDelta = new Vector2(rect.sizeDelta.x, height) + offset;
+                    rect.sizeDelta = new Vector2(rect.sizeDelta.x, height + offset.y);
                 }
 
                 break;
