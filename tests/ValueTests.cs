@@ -59,4 +59,16 @@ public class ValueTests
         Assert.Equal(new[] { Quadrant.QuadrantName.右下, Quadrant.QuadrantName.上, Quadrant.QuadrantName.左, Quadrant.QuadrantName.中心, Quadrant.QuadrantName.左上 },
             new[] { new Quadrant(3, -7), new Quadrant(0, 5), new Quadrant(-2, 0), new Quadrant(0, 0), new Quadrant(-1, 1) }.Select(q => q.quadrantName));
     }
+
+    [Fact]
+    public void APriorityBoolNotifiesWhenItsClaimsChangeTheValue()
+    {
+        List<bool> got = new List<bool>();
+        PriorityBool p = true;
+        p.Subscribe(got.Add);
+        p.SetValue(false, 2, "stun");
+        p.SetValue(true, 1, "walk");
+        p.Remove("stun");
+        Assert.Equal(new[] { false, true }, got);
+    }
 }

@@ -1,8 +1,7 @@
 using System.Collections.Generic;
 /// <summary>
 /// The bool is decided by titled claims. Claims are kept highest priority first, and the value
-/// follows the first claim. SetValue and Remove write m_Variable directly, so subscribers are not
-/// notified.
+/// follows the first claim. SetValue and Remove notify subscribers when the value changes.
 /// </summary>
 public class PriorityBool : ChangeVariable<bool>
 {
@@ -23,7 +22,7 @@ public class PriorityBool : ChangeVariable<bool>
             {
                 priorityBoolNodes.AddFirst(new PriorityBoolNode(value, priority, title));  
             }
-            m_Variable = value;
+            Val = value;
             return;
         }
         // An untitled write applies only if its priority is at least the top claim's. It is not
@@ -32,7 +31,7 @@ public class PriorityBool : ChangeVariable<bool>
         {
             if (priority >= priorityBoolNodes.First.Value.priority)
             {
-                m_Variable = value;
+                Val = value;
             }
         }
         else
@@ -50,11 +49,11 @@ public class PriorityBool : ChangeVariable<bool>
             Insert(new PriorityBoolNode(value, priority, title));
             if (priorityBoolNodes.Count >0)
             {
-                m_Variable = priorityBoolNodes.First.Value.value;
+                Val = priorityBoolNodes.First.Value.value;
             }
             else
             {
-                m_Variable = value;
+                Val = value;
             }
         }
 
@@ -76,7 +75,7 @@ public class PriorityBool : ChangeVariable<bool>
         }
         if (priorityBoolNodes.Count > 0)
         {
-            m_Variable = priorityBoolNodes.First.Value.value;
+            Val = priorityBoolNodes.First.Value.value;
         }
     }
 
