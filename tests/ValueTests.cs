@@ -71,4 +71,14 @@ public class ValueTests
         p.Remove("stun");
         Assert.Equal(new[] { false, true }, got);
     }
+
+    [Fact]
+    public void AnOriginModifierCountsOnceOnEveryUpdate()
+    {
+        OriginFloat o = new OriginFloat("hp", 100);
+        o.AddOrOverlap(new OriginFloat.OriginAdd { title = "x", lable = "x", val = 10, isModifyOrigin = true });
+        o.UpdateResult();
+        o.UpdateResult();
+        Assert.Equal("(100,10,110)", $"{o}");
+    }
 }

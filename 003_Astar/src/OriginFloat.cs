@@ -69,17 +69,15 @@ public class OriginFloat : IFormattable {
 
     private string m_Title;
     /// <summary>
-    /// 原始值，使用时会被修正成（Result）结果值
+    /// 原始值，每次更新都从它算起，更新不改变它
     /// </summary>
     private float m_Origin;
     private float m_Addition;
-    private float m_Result;
     public OriginFloat()
     {
         m_Title = string.Empty;
         m_Origin = 0;
         m_Addition = 0;
-        m_Result = 0;
         originAdds = new LinkedList<OriginAdd>();
         originMultiplies = new LinkedList<OriginMultiply>();
         originResultMultiplies = new LinkedList<OriginResultMultiply>();
@@ -159,11 +157,11 @@ public class OriginFloat : IFormattable {
     }
 
     /// <summary>
-    /// Addition is rebuilt from zero, but isModifyOrigin modifiers change the origin itself, so
-    /// each call applies them again. Example: origin 100, add 10 (modify origin), add 5, multiply
-    /// 0.5 (modify origin), multiply 0.2, result multiplies 0.1 and 0.1. Origin becomes 110 then
-    /// 165. Addition becomes 5 + 33 = 38. Then 203 * 0.2 adds 40.6, giving addition 78.6 and Result
-    /// 243.6.
+    /// Every call starts from the stored origin, and isModifyOrigin modifiers change a working copy
+    /// of it, whose rise goes into addition. Example: origin 100, add 10 (modify origin), add 5,
+    /// multiply 0.5 (modify origin), multiply 0.2, result multiplies 0.1 and 0.1. The working origin
+    /// becomes 110 then 165, and 5 + 33 = 38 is added. Then 203 * 0.2 adds 40.6, giving Result
+    /// 243.6 (addition 143.6) on every call.
     /// </summary>
     public void UpdateResult()
     {
@@ -215,7 +213,7 @@ public class OriginFloat : IFormattable {
     public static implicit operator OriginFloat(float v) => new OriginFloat(v);
     public string ToString(string format, IFormatProvider formatProvider)
     {
-        return string.Format("({0},{1},{2})", m_Origin, m_Addition, m_Result);
+        return string.Format("({0},{1},{2})", m_Origin, m_Addition, Result);
     }
 
     /// <summary>
@@ -316,13 +314,14 @@ public class OriginFloat : IFormattable {
 
         public void UpdateResult(OriginFloat originFloat)
         {
-            // Only addition is reset. Origin keeps everything applied by earlier calls.
+            // The stored origin is left as it is; modifiers of the origin change this copy.
+            float origin = originFloat.m_Origin;
             originFloat.m_Addition = 0;
             for (var node = originFloat.originAdds.First; node != null; node = node.Next)
             {
                 if (node.Value.isModifyOrigin)
                 {
-                    originFloat.m_Origin += node.Value.val;
+                    origin += node.Value.val;
                 }
                 else
                 {
@@ -331,20 +330,20 @@ public class OriginFloat : IFormattable {
                 
             }
             // Multipliers read the origin after the additions. With 100, add 10 (modify origin)
-            // and multiply 0.5 (modify origin), origin ends at 165, not 160.
+            // and multiply 0.5 (modify origin), the copy ends at 165, not 160.
             for (var node = originFloat.originMultiplies.First; node != null; node = node.Next)
             {
                 if (node.Value.isModifyOrigin)
                 {
-                    originFloat.m_Origin += (originFloat.m_Origin * node.Value.val);
+                    origin += (origin * node.Value.val);
                 }
                 else
                 {
-                    originFloat.m_Addition += (originFloat.m_Origin * node.Value.val);
+                    originFloat.m_Addition += (origin * node.Value.val);
                 }
                 
             }
-            var result = originFloat.m_Origin + originFloat.m_Addition;
+            var result = origin + originFloat.m_Addition;
             // Result multipliers are summed and applied once, not compounded. 0.1 and 0.1 add 0.2
             // of the result, not 0.21.
             var resultAll = 0f;
@@ -352,7 +351,7 @@ public class OriginFloat : IFormattable {
             {
                 resultAll +=  node.Value.val;
             }
-            originFloat.m_Addition += result * resultAll;
+            originFloat.m_Addition += result * resultAll + origin - originFloat.m_Origin;
         }
 
 
