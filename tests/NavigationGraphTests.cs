@@ -1,3 +1,4 @@
+using System.Linq;
 using Unity.Entities;
 using Unity.Mathematics;
 using UnityEngine;
@@ -5,13 +6,13 @@ using Xunit;
 
 public class NavigationGraphTests
 {
-    [Fact]
-    public void TestingPointsOnAGridBecomeTwoTrianglesACell()
+    /// <summary>A new scene: a Testing object with a marker child at each point; one frame publishes them, then the command triangulates them.</summary>
+    private static GameObject Triangulate(params Vector3[] points)
     {
         PlayerLoop.Reset();
         GameObject markers = new GameObject("Markers");
         markers.AddComponent<Testing>();
-        foreach (Vector3 p in new[] { new Vector3(0, 0, 0), new Vector3(1, 0, 0), new Vector3(2, 0, 0), new Vector3(0, 0, 1), new Vector3(1, 0, 1), new Vector3(2, 0, 1), new Vector3(5, 0, 5) })
+        foreach (Vector3 p in points)
         {
             GameObject marker = new GameObject("Marker");
             marker.AddComponent<MeshRenderer>();
@@ -20,6 +21,13 @@ public class NavigationGraphTests
         }
         PlayerLoop.RunFrames(1);
         new World("Navigation").GetOrCreateSystem<NavigationGraphCommandTesting>().Update();
+        return markers;
+    }
+
+    [Fact]
+    public void TestingPointsOnAGridBecomeTwoTrianglesACell()
+    {
+        GameObject markers = Triangulate(new Vector3(0, 0, 0), new Vector3(1, 0, 0), new Vector3(2, 0, 0), new Vector3(0, 0, 1), new Vector3(1, 0, 1), new Vector3(2, 0, 1), new Vector3(5, 0, 5));
 
         GraphTriangle[] triangles = Testing.navTriangles;
         Assert.Equal(4, triangles.Length);
@@ -46,5 +54,15 @@ public class NavigationGraphTests
         Assert.True(Vector3.Distance(new Vector3(1, 0, 0), turned.TransformVector(Vector3.forward)) < 1e-5f);
         Assert.True(Vector3.Distance(Vector3.forward, turned.InverseTransform(new Vector3(3.5f, 0, 3))) < 1e-5f);
         Assert.Equal(new int3(0, 0, 1), turned.InverseTransform(new int3(4, 0, 3)));
+    }
+
+    [Fact]
+    public void AMarkerOffTheLatticeLeavesTheOtherCellsWhole()
+    {
+        // A 3×3 lattice less its corner (4,4), with the corner (4,0) moved off it to (5,1).
+        Triangulate(new Vector3(0, 0, 0), new Vector3(2, 0, 0), new Vector3(5, 0, 1), new Vector3(0, 0, 2), new Vector3(2, 0, 2), new Vector3(4, 0, 2), new Vector3(0, 0, 4), new Vector3(2, 0, 4));
+        // The two intact cells give two triangles each, and each cell's triangles start at its lower
+        // left corner, the end of the diagonal they list as a side.
+        Assert.Equal(new[] { new float3(0, 0, 0), new float3(0, 0, 0), new float3(0, 0, 2), new float3(0, 0, 2) }, Testing.navTriangles.Select(t => t.vertex1));
     }
 }

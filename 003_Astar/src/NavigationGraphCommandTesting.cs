@@ -37,9 +37,9 @@ public class NavigationGraphCommandTesting : ComponentSystem
         foreach (GraphPoint graphPoint in grid.Values)
         {
             GraphPoint point = graphPoint;
-            point.sameAxisRight = Opponent(grid, point.axisIndex.x + 1, point.axisIndex.y);
-            point.sameAxisForward = Opponent(grid, point.axisIndex.x, point.axisIndex.y + 1);
-            point.quadrantRightUpper = Opponent(grid, point.axisIndex.x + 1, point.axisIndex.y + 1);
+            point.sameAxisRight = Next(grid, point.axisIndex, 1, 0);
+            point.sameAxisForward = Next(grid, point.axisIndex, 0, 1);
+            point.quadrantRightUpper = Opponent(grid, point.sameAxisRight.axisIndex.x, point.sameAxisForward.axisIndex.y);
             if (!point.sameAxisRight.isCreated || !point.sameAxisForward.isCreated || !point.quadrantRightUpper.isCreated)
             {
                 continue;
@@ -78,7 +78,23 @@ public class NavigationGraphCommandTesting : ComponentSystem
     }
 
     /// <summary>
-    /// 相同的边只记一次，返回带编号的边
+    /// 沿同一条轴往右（dx=1）或往前（dz=1）找下一个存在的点，轴上缺的位置跳过
+    /// </summary>
+    private static GraphPoint_Opponent Next(Dictionary<int2, GraphPoint> grid, int2 axisIndex, int dx, int dz)
+    {
+        for (int x = axisIndex.x + dx, z = axisIndex.y + dz; x < points.Length && z < points.Length; x += dx, z += dz)
+        {
+            if (grid.ContainsKey(new int2(x, z)))
+            {
+                return Opponent(grid, x, z);
+            }
+        }
+
+        return default;
+    }
+
+    /// <summary>
+    /// 相同的边只记一次，返回带编号的边；边保持传入的方向（可能与记下的相反），四边形的顶点顺序由它定
     /// </summary>
     private static GraphLine AddLine(List<GraphLine> lines, GraphLine line)
     {
@@ -90,7 +106,8 @@ public class NavigationGraphCommandTesting : ComponentSystem
             lines.Add(line);
         }
 
-        return lines[index];
+        line.index = index;
+        return line;
     }
 
     private static GraphTriangle Triangle(int index, float3 v1, float3 v2, float3 v3, int side1, int side2, int side3)
