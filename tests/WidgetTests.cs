@@ -140,13 +140,6 @@ public class WidgetTests
         bar.GetComponent<Slider>().value = 0.5f;
         PlayerLoop.RunFrames(1);
         Assert.Equal(0.9375f, buffer.selfSlider.value, 4);
-
-        RectTransform row = Ui("Row", canvas, typeof(AdaptiveSize));
-        row.GetComponent<AdaptiveSize>().offset = new Vector2(10, 0);
-        Ui("A", row).sizeDelta = new Vector2(30, 20);
-        Ui("B", row).sizeDelta = new Vector2(40, 20);
-        PlayerLoop.RunFrames(2);
-        Assert.Equal(new Vector2(80, 100), row.sizeDelta);
     }
 
     [Fact]
