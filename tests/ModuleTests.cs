@@ -133,6 +133,6 @@ public class ModuleTests
         List<string> errors = Logged(() => PlayerLoop.RunFrames(4));
         Assert.Equal(new[] { "enter first", "leave first", "enter second" }, Steps);
         Assert.IsType<SecondProcedure>(Framework.Procedure.CurrentProcedure);
-        Assert.Contains(errors, e => e.Contains("can not change state to 'NoSuchProcedure'"));
+        Assert.Contains(errors, e => e.Contains("no state 'NoSuchProcedure'"));
     }
 }

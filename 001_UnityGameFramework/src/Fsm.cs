@@ -53,19 +53,11 @@ namespace GameFramework.Fsm
 
         public Fsm(string name, T owner, FsmState<T>[] states)
         {
-            if (states == null || states.Length < 1)
-            {
-                throw new Exception("FSM states is invalid.");
-            }
             Name = name;
             Owner = owner;
             m_States = new List<FsmState<T>>(states);
             foreach (FsmState<T> state in m_States)
             {
-                if (state == null)
-                {
-                    throw new Exception("FSM states is invalid.");
-                }
                 state.OnInit(this);
             }
         }
@@ -98,24 +90,16 @@ namespace GameFramework.Fsm
 
         public void Start(Type stateType)
         {
-            Start(GetState(stateType), stateType.FullName);
+            Start(GetState(stateType));
         }
 
         public void Start(string stateName)
         {
-            Start(GetState(stateName), stateName);
+            Start(GetState(stateName));
         }
 
-        private void Start(FsmState<T> state, string stateName)
+        private void Start(FsmState<T> state)
         {
-            if (IsRunning)
-            {
-                throw new Exception("FSM is running, can not start again.");
-            }
-            if (state == null)
-            {
-                throw new Exception(string.Format("FSM '{0}' can not start state '{1}' which is not exist.", Name, stateName));
-            }
             CurrentState = state;
             CurrentState.OnEnter(this);
         }
@@ -135,13 +119,9 @@ namespace GameFramework.Fsm
 
         private void ChangeState(FsmState<T> state, string stateName)
         {
-            if (CurrentState == null)
-            {
-                throw new Exception("Current state is invalid.");
-            }
             if (state == null)
             {
-                throw new Exception(string.Format("FSM '{0}' can not change state to '{1}' which is not exist.", Name, stateName));
+                throw new Exception("There is no state '" + stateName + "' to change to.");
             }
             CurrentState.OnLeave(this, false);
             CurrentState = state;

@@ -21,10 +21,6 @@ namespace GameFramework.Fsm
         public Fsm<T> CreateFsm<T>(string name, T owner, params FsmState<T>[] states) where T : class
         {
             string key = Key<T>(name);
-            if (m_Updates.ContainsKey(key))
-            {
-                throw new Exception(string.Format("Already exist FSM '{0}'.", key));
-            }
             Fsm<T> fsm = new Fsm<T>(name, owner, states);
             m_Updates.Add(key, fsm.Update);
             m_Shutdowns.Add(key, fsm.Shutdown);

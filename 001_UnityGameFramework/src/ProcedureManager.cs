@@ -15,39 +15,23 @@ internal sealed class ProcedureManager : FrameworkModule, IProcedureManager
     {
         get
         {
-            if (m_ProcedureFsm == null)
-            {
-                throw new Exception("You must initialize procedure first.");
-            }
             return (ProcedureBase)m_ProcedureFsm.CurrentState;
         }
     }
 
     public void Initialize(IFsmManager fsmManager, params ProcedureBase[] procedures)
     {
-        if (fsmManager == null)
-        {
-            throw new Exception("FSM manager is invalid.");
-        }
         m_FsmManager = fsmManager;
         m_ProcedureFsm = m_FsmManager.CreateFsm<IProcedureManager>(string.Empty, this, procedures);
     }
 
     public void StartProcedure(Type procedureType)
     {
-        if (m_ProcedureFsm == null)
-        {
-            throw new Exception("You must initialize procedure first.");
-        }
         m_ProcedureFsm.Start(procedureType);
     }
 
     public void StartProcedure(string procedureTypeName)
     {
-        if (m_ProcedureFsm == null)
-        {
-            throw new Exception("You must initialize procedure first.");
-        }
         m_ProcedureFsm.Start(procedureTypeName);
     }
 

@@ -1,21 +1,9 @@
-using System;
-using System.Collections.Generic;
-
 /// <summary>
-/// 引用池。
+/// 框架关闭时由 FrameworkEntry 调用；本项目没有放进池里的引用，所以无事可做
 /// </summary>
 public static class ReferencePool
 {
-    private static readonly Dictionary<Type, Queue<object>> s_ReferenceCollections = new Dictionary<Type, Queue<object>>();
-
-    /// <summary>
-    /// 清除所有引用池。
-    /// </summary>
     public static void ClearAll()
     {
-        lock (s_ReferenceCollections)
-        {
-            s_ReferenceCollections.Clear();
-        }
     }
 }

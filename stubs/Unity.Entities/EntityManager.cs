@@ -142,7 +142,7 @@ namespace Unity.Entities
             int i = IndexOf(entity, type);
             if (i < 0)
             {
-                throw new ArgumentException(string.Format("A component with type:{0} has not been added to the entity.", type.Name));
+                throw new ArgumentException("The entity has no " + type.Name + " component.");
             }
             return m_Components[entity.Index][i].Value;
         }

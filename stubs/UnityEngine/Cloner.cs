@@ -15,7 +15,6 @@ namespace UnityEngine
 
         internal static Object Clone(Object original, Transform parent, bool worldPositionStays)
         {
-            if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject sourceRoot = original as GameObject ?? (original as Component)?.gameObject;
             if (sourceRoot == null)
             {

@@ -16,7 +16,7 @@ namespace UnityEngine
             if (routine == null) throw new NullReferenceException("routine is null");
             if (gameObject == null || !gameObject.activeInHierarchy)
             {
-                Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
+                Debug.LogError("StartCoroutine on '" + name + "' does nothing: its GameObject is not active.");
                 return null;
             }
             Coroutine c = new Coroutine(this, routine);

@@ -1,4 +1,4 @@
-// Stand-in for Unity's math structs (Unity engine): Vector2/3/4, Vector2Int/3Int, Quaternion,
+// Stand-in for Unity's math structs (Unity engine): Vector2/3/4, Quaternion,
 // Matrix4x4, Rect and Mathf, computing real results.
 using System;
 
@@ -41,14 +41,13 @@ namespace UnityEngine
         public static Vector2 operator *(float d, Vector2 a) => new Vector2(a.x * d, a.y * d);
         public static Vector2 operator *(Vector2 a, Vector2 b) => new Vector2(a.x * b.x, a.y * b.y);
         public static Vector2 operator /(Vector2 a, float d) => new Vector2(a.x / d, a.y / d);
-        public static bool operator ==(Vector2 a, Vector2 b) => (a - b).sqrMagnitude < 9.99999944E-11f;
+        public static bool operator ==(Vector2 a, Vector2 b) => (Vector3)a == (Vector3)b;
         public static bool operator !=(Vector2 a, Vector2 b) => !(a == b);
         public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
         public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
 
         public bool Equals(Vector2 other) => x == other.x && y == other.y;
         public override bool Equals(object obj) => obj is Vector2 v && Equals(v);
-        public override int GetHashCode() => x.GetHashCode() ^ (y.GetHashCode() << 2);
         public override string ToString() => string.Format("({0:F1}, {1:F1})", x, y);
     }
 
@@ -99,12 +98,6 @@ namespace UnityEngine
             float m = d.magnitude;
             return m <= maxDelta || m == 0 ? target : current + d / m * maxDelta;
         }
-        public static float Angle(Vector3 from, Vector3 to)
-        {
-            float denominator = (float)Math.Sqrt(from.sqrMagnitude * to.sqrMagnitude);
-            if (denominator < 1e-15f) return 0f;
-            return (float)Math.Acos(Mathf.Clamp(Dot(from, to) / denominator, -1f, 1f)) * Mathf.Rad2Deg;
-        }
 
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
@@ -112,12 +105,11 @@ namespace UnityEngine
         public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
         public static Vector3 operator *(float d, Vector3 a) => new Vector3(a.x * d, a.y * d, a.z * d);
         public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
-        public static bool operator ==(Vector3 a, Vector3 b) => (a - b).sqrMagnitude < 9.99999944E-11f;
+        public static bool operator ==(Vector3 a, Vector3 b) => (Vector4)a == (Vector4)b;
         public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
 
         public bool Equals(Vector3 other) => x == other.x && y == other.y && z == other.z;
         public override bool Equals(object obj) => obj is Vector3 v && Equals(v);
-        public override int GetHashCode() => x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2);
         public override string ToString() => string.Format("({0:F1}, {1:F1}, {2:F1})", x, y, z);
     }
 
@@ -142,53 +134,14 @@ namespace UnityEngine
         public static Vector4 operator +(Vector4 a, Vector4 b) => new Vector4(a.x + b.x, a.y + b.y, a.z + b.z, a.w + b.w);
         public static Vector4 operator -(Vector4 a, Vector4 b) => new Vector4(a.x - b.x, a.y - b.y, a.z - b.z, a.w - b.w);
         public static Vector4 operator *(Vector4 a, float d) => new Vector4(a.x * d, a.y * d, a.z * d, a.w * d);
-        public static bool operator ==(Vector4 a, Vector4 b) { Vector4 d = a - b; return d.x * d.x + d.y * d.y + d.z * d.z + d.w * d.w < 9.99999944E-11f; }
+        /// <summary>Near enough: no component differs by 1e-5 or more.</summary>
+        public static bool operator ==(Vector4 a, Vector4 b) => Math.Max(Math.Max(Math.Abs(a.x - b.x), Math.Abs(a.y - b.y)), Math.Max(Math.Abs(a.z - b.z), Math.Abs(a.w - b.w))) < 1e-5f;
         public static bool operator !=(Vector4 a, Vector4 b) => !(a == b);
         public static implicit operator Vector4(Vector3 v) => new Vector4(v.x, v.y, v.z, 0);
         public static implicit operator Vector3(Vector4 v) => new Vector3(v.x, v.y, v.z);
         public bool Equals(Vector4 o) => x == o.x && y == o.y && z == o.z && w == o.w;
         public override bool Equals(object obj) => obj is Vector4 v && Equals(v);
-        public override int GetHashCode() => x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1);
         public override string ToString() => string.Format("({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w);
-    }
-
-    [Serializable]
-    public struct Vector2Int : IEquatable<Vector2Int>
-    {
-        public int x;
-        public int y;
-        public Vector2Int(int x, int y) { this.x = x; this.y = y; }
-        public static Vector2Int zero => new Vector2Int(0, 0);
-        public static Vector2Int one => new Vector2Int(1, 1);
-        public static Vector2Int operator +(Vector2Int a, Vector2Int b) => new Vector2Int(a.x + b.x, a.y + b.y);
-        public static Vector2Int operator -(Vector2Int a, Vector2Int b) => new Vector2Int(a.x - b.x, a.y - b.y);
-        public static bool operator ==(Vector2Int a, Vector2Int b) => a.x == b.x && a.y == b.y;
-        public static bool operator !=(Vector2Int a, Vector2Int b) => !(a == b);
-        public static implicit operator Vector2(Vector2Int v) => new Vector2(v.x, v.y);
-        public bool Equals(Vector2Int o) => this == o;
-        public override bool Equals(object obj) => obj is Vector2Int v && Equals(v);
-        public override int GetHashCode() => x ^ (y << 2);
-        public override string ToString() => string.Format("({0}, {1})", x, y);
-    }
-
-    [Serializable]
-    public struct Vector3Int : IEquatable<Vector3Int>
-    {
-        public int x;
-        public int y;
-        public int z;
-        public Vector3Int(int x, int y, int z) { this.x = x; this.y = y; this.z = z; }
-        public static Vector3Int zero => new Vector3Int(0, 0, 0);
-        public static Vector3Int one => new Vector3Int(1, 1, 1);
-        public static Vector3Int operator +(Vector3Int a, Vector3Int b) => new Vector3Int(a.x + b.x, a.y + b.y, a.z + b.z);
-        public static Vector3Int operator -(Vector3Int a, Vector3Int b) => new Vector3Int(a.x - b.x, a.y - b.y, a.z - b.z);
-        public static bool operator ==(Vector3Int a, Vector3Int b) => a.x == b.x && a.y == b.y && a.z == b.z;
-        public static bool operator !=(Vector3Int a, Vector3Int b) => !(a == b);
-        public static implicit operator Vector3(Vector3Int v) => new Vector3(v.x, v.y, v.z);
-        public bool Equals(Vector3Int o) => this == o;
-        public override bool Equals(object obj) => obj is Vector3Int v && Equals(v);
-        public override int GetHashCode() => x ^ (y << 2) ^ (z >> 2);
-        public override string ToString() => string.Format("({0}, {1}, {2})", x, y, z);
     }
 
     [Serializable]
@@ -216,7 +169,7 @@ namespace UnityEngine
             return v + q.w * t + Vector3.Cross(u, t);
         }
 
-        public static bool operator ==(Quaternion a, Quaternion b) => Dot(a, b) > 0.999999f;
+        public static bool operator ==(Quaternion a, Quaternion b) => new Vector4(a.x, a.y, a.z, a.w) == new Vector4(b.x, b.y, b.z, b.w);
         public static bool operator !=(Quaternion a, Quaternion b) => !(a == b);
 
         public static float Dot(Quaternion a, Quaternion b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
@@ -261,7 +214,7 @@ namespace UnityEngine
         public static Quaternion FromToRotation(Vector3 from, Vector3 to)
         {
             Vector3 axis = Vector3.Cross(from, to);
-            float angle = Vector3.Angle(from, to);
+            float angle = (float)Math.Atan2(axis.magnitude, Vector3.Dot(from, to)) * Mathf.Rad2Deg;
             if (axis.sqrMagnitude < 1e-12f)
             {
                 if (Vector3.Dot(from, to) > 0) return identity;
@@ -325,16 +278,8 @@ namespace UnityEngine
             return new Quaternion(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t).normalized;
         }
 
-
-        public static float Angle(Quaternion a, Quaternion b)
-        {
-            float dot = Math.Min(Math.Abs(Dot(a, b)), 1f);
-            return dot > 0.999999f ? 0f : (float)Math.Acos(dot) * 2f * Mathf.Rad2Deg;
-        }
-
         public bool Equals(Quaternion o) => x == o.x && y == o.y && z == o.z && w == o.w;
         public override bool Equals(object obj) => obj is Quaternion q && Equals(q);
-        public override int GetHashCode() => x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1);
         public override string ToString() => string.Format("({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w);
     }
 
@@ -354,58 +299,14 @@ namespace UnityEngine
             m03 = c3.x; m13 = c3.y; m23 = c3.z; m33 = c3.w;
         }
 
-        public float this[int row, int column]
-        {
-            get => this[row + column * 4];
-            set => this[row + column * 4] = value;
-        }
-
-        public float this[int index]
-        {
-            get
-            {
-                switch (index)
-                {
-                    case 0: return m00; case 1: return m10; case 2: return m20; case 3: return m30;
-                    case 4: return m01; case 5: return m11; case 6: return m21; case 7: return m31;
-                    case 8: return m02; case 9: return m12; case 10: return m22; case 11: return m32;
-                    case 12: return m03; case 13: return m13; case 14: return m23; case 15: return m33;
-                    default: throw new IndexOutOfRangeException("Invalid matrix index!");
-                }
-            }
-            set
-            {
-                switch (index)
-                {
-                    case 0: m00 = value; break; case 1: m10 = value; break; case 2: m20 = value; break; case 3: m30 = value; break;
-                    case 4: m01 = value; break; case 5: m11 = value; break; case 6: m21 = value; break; case 7: m31 = value; break;
-                    case 8: m02 = value; break; case 9: m12 = value; break; case 10: m22 = value; break; case 11: m32 = value; break;
-                    case 12: m03 = value; break; case 13: m13 = value; break; case 14: m23 = value; break; case 15: m33 = value; break;
-                    default: throw new IndexOutOfRangeException("Invalid matrix index!");
-                }
-            }
-        }
-
         public static Matrix4x4 identity => new Matrix4x4(new Vector4(1, 0, 0, 0), new Vector4(0, 1, 0, 0), new Vector4(0, 0, 1, 0), new Vector4(0, 0, 0, 1));
         public static Matrix4x4 zero => new Matrix4x4();
         public bool isIdentity => Equals(identity);
 
-        public Vector4 GetColumn(int i) => new Vector4(this[0, i], this[1, i], this[2, i], this[3, i]);
+        public Vector4 GetColumn(int i) => i == 0 ? new Vector4(m00, m10, m20, m30) : i == 1 ? new Vector4(m01, m11, m21, m31) : i == 2 ? new Vector4(m02, m12, m22, m32) : new Vector4(m03, m13, m23, m33);
 
-        public static Matrix4x4 operator *(Matrix4x4 a, Matrix4x4 b)
-        {
-            Matrix4x4 r = new Matrix4x4();
-            for (int i = 0; i < 4; i++)
-            {
-                for (int j = 0; j < 4; j++)
-                {
-                    float s = 0;
-                    for (int k = 0; k < 4; k++) s += a[i, k] * b[k, j];
-                    r[i, j] = s;
-                }
-            }
-            return r;
-        }
+        /// <summary>Each column of the product is a applied to that column of b.</summary>
+        public static Matrix4x4 operator *(Matrix4x4 a, Matrix4x4 b) => new Matrix4x4(a * b.GetColumn(0), a * b.GetColumn(1), a * b.GetColumn(2), a * b.GetColumn(3));
 
         public static Vector4 operator *(Matrix4x4 m, Vector4 v) => new Vector4(
             m.m00 * v.x + m.m01 * v.y + m.m02 * v.z + m.m03 * v.w,
@@ -435,13 +336,12 @@ namespace UnityEngine
         {
             get
             {
-                float[] a = new float[16];
-                for (int i = 0; i < 16; i++) a[i] = this[i % 4, i / 4];
                 float[,] aug = new float[4, 8];
-                for (int r = 0; r < 4; r++)
+                for (int c = 0; c < 4; c++)
                 {
-                    for (int c = 0; c < 4; c++) aug[r, c] = this[r, c];
-                    aug[r, r + 4] = 1;
+                    Vector4 column = GetColumn(c);
+                    for (int r = 0; r < 4; r++) aug[r, c] = column[r];
+                    aug[c, c + 4] = 1;
                 }
                 for (int c = 0; c < 4; c++)
                 {
@@ -458,20 +358,19 @@ namespace UnityEngine
                         for (int k = 0; k < 8; k++) aug[r, k] -= f * aug[c, k];
                     }
                 }
-                Matrix4x4 inv = new Matrix4x4();
-                for (int r = 0; r < 4; r++) for (int c = 0; c < 4; c++) inv[r, c] = aug[r, c + 4];
-                return inv;
+                Vector4[] inv = new Vector4[4];
+                for (int c = 0; c < 4; c++) inv[c] = new Vector4(aug[0, c + 4], aug[1, c + 4], aug[2, c + 4], aug[3, c + 4]);
+                return new Matrix4x4(inv[0], inv[1], inv[2], inv[3]);
             }
         }
 
         public bool Equals(Matrix4x4 o)
         {
-            for (int i = 0; i < 16; i++) if (this[i] != o[i]) return false;
+            for (int i = 0; i < 4; i++) if (!GetColumn(i).Equals(o.GetColumn(i))) return false;
             return true;
         }
 
         public override bool Equals(object obj) => obj is Matrix4x4 m && Equals(m);
-        public override int GetHashCode() => GetColumn(0).GetHashCode() ^ (GetColumn(1).GetHashCode() << 2) ^ (GetColumn(2).GetHashCode() >> 2) ^ (GetColumn(3).GetHashCode() >> 1);
     }
 
     [Serializable]
@@ -502,8 +401,6 @@ namespace UnityEngine
         public static bool operator !=(Rect a, Rect b) => !a.Equals(b);
         public bool Equals(Rect o) => x == o.x && y == o.y && width == o.width && height == o.height;
         public override bool Equals(object obj) => obj is Rect r && Equals(r);
-        public override int GetHashCode() => x.GetHashCode() ^ (width.GetHashCode() << 2) ^ (y.GetHashCode() >> 2) ^ (height.GetHashCode() >> 1);
-        public override string ToString() => string.Format("(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height);
     }
 
     public static class Mathf
