@@ -95,7 +95,7 @@ public class SceneTests
     private static SceneComponent StartScenes()
     {
         FrameworkScene.NewAssets(("SceneConfig.xml", SceneConfig));
-        SceneManager.LoadScene("Start");
+        SceneManager.LoadSceneAsync("Start");
         GameObject go = FrameworkScene.Build(g => g.GetComponent<SceneComponent>().textAsset = Addressables.LoadAssetAsync<TextAsset>("SceneConfig").WaitForCompletion(), typeof(SceneComponent));
         PlayerLoop.RunFrames(2);
         return go.GetComponent<SceneComponent>();

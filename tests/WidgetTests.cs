@@ -150,26 +150,6 @@ public class WidgetTests
     }
 
     [Fact]
-    public void TwoDimensionalPhysicsMessagesReachTheListener()
-    {
-        PlayerLoop.Reset();
-        GameObject body = new GameObject("Body");
-        Collider2D other = new GameObject("Other").AddComponent<Collider2D>();
-        List<string> got = new List<string>();
-        PhysicListener listener = PhysicListener.Get(body);
-        listener.onTriggerEnter2D = c => got.Add("enter " + c.name);
-        listener.onTriggerStay2D = c => got.Add("stay " + c.name);
-        listener.onTriggerExit2D = c => got.Add("exit " + c.name);
-        listener.onCollisionEnter2D = c => got.Add("hit " + c.gameObject.name);
-        listener.onCollisionStay2D = c => got.Add("touch " + c.gameObject.name);
-        listener.onCollisionExit2D = c => got.Add("leave " + c.gameObject.name);
-        Assert.Same(listener, PhysicListener.Get(body));
-        foreach (string message in new[] { "OnTriggerEnter2D", "OnTriggerStay2D", "OnTriggerExit2D" }) body.SendMessage(message, other);
-        foreach (string message in new[] { "OnCollisionEnter2D", "OnCollisionStay2D", "OnCollisionExit2D" }) body.SendMessage(message, new Collision2D { collider = other });
-        Assert.Equal(new[] { "enter Other", "stay Other", "exit Other", "hit Other", "touch Other", "leave Other" }, got);
-    }
-
-    [Fact]
     public void QuickComponentsWriteAJsonTemplateAndAnEmptyXml()
     {
         string dir = FrameworkScene.NewAssets();

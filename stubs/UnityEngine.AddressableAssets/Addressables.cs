@@ -98,7 +98,7 @@ namespace UnityEngine.AddressableAssets
         {
             Object asset = Load(key.ToString(), typeof(T));
             AsyncOperationHandle<T> handle = new AsyncOperationHandle<T>(new AsyncOperationHandle<T>.Operation());
-            if (asset == null) handle.m_Op.Fail(new InvalidKeyException(key));
+            if (asset == null) handle.m_Op.Fail();
             else handle.m_Op.Succeed((T)(object)asset);
             return handle;
         }
@@ -109,23 +109,6 @@ namespace UnityEngine.AddressableAssets
             PlayerLoop.Later(() => handle.m_Op.Succeed(new SceneInstance { Scene = SceneManager.Finish(key.ToString(), loadMode) }));
             return handle;
         }
-
-        public static AsyncOperationHandle<SceneInstance> UnloadSceneAsync(SceneInstance scene, bool autoReleaseHandle = true)
-        {
-            AsyncOperationHandle<SceneInstance> handle = new AsyncOperationHandle<SceneInstance>(new AsyncOperationHandle<SceneInstance>.Operation());
-            AsyncOperation op = SceneManager.UnloadSceneAsync(scene.Scene);
-            op.completed += _ => handle.m_Op.Succeed(scene);
-            return handle;
-        }
-
-        public static void Release<T>(T obj) { }
-
-        public static void Release<T>(AsyncOperationHandle<T> handle) { }
-    }
-
-    public class InvalidKeyException : Exception
-    {
-        public InvalidKeyException(object key) : base("No asset with the key " + key) { }
     }
 }
 
@@ -159,7 +142,6 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
         public TObject Result => m_Op.m_Result;
         public bool IsDone => m_Op.m_Status != AsyncOperationStatus.None;
         public AsyncOperationStatus Status => m_Op.m_Status;
-        public bool IsValid() => m_Op != null;
 
         /// <summary>Raised when the load ends; at once when it has already ended.</summary>
         public event System.Action<AsyncOperationHandle<TObject>> Completed
@@ -182,7 +164,6 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
         {
             internal TObject m_Result;
             internal AsyncOperationStatus m_Status;
-            internal System.Exception m_Exception;
             internal System.Action<AsyncOperationHandle<TObject>> m_Completed;
 
             internal void Succeed(TObject result)
@@ -192,9 +173,8 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
                 m_Completed?.Invoke(new AsyncOperationHandle<TObject>(this));
             }
 
-            internal void Fail(System.Exception e)
+            internal void Fail()
             {
-                m_Exception = e;
                 m_Status = AsyncOperationStatus.Failed;
                 m_Completed?.Invoke(new AsyncOperationHandle<TObject>(this));
             }

@@ -11,8 +11,6 @@ namespace UnityEngine.EventSystems
     public partial class EventSystem
     {
         private PointerEventData m_Pointer;
-        private GameObject m_LastClicked;
-        private float m_LastClickTime = -10f;
 
         /// <summary>The screen point at the centre of an object's rect (on an overlay canvas world space is screen pixels).</summary>
         public static Vector2 ScreenPointOf(GameObject go)
@@ -89,11 +87,9 @@ namespace UnityEngine.EventSystems
             Input.mousePosition = point;
             Input.SetMouseButton(0, true);
             GameObject hit = RaycastAt(point);
-            RaycastResult result = new RaycastResult { gameObject = hit, screenPosition = point };
             m_Pointer = new PointerEventData(this)
             {
-                position = point, pressPosition = point, pointerCurrentRaycast = result, pointerPressRaycast = result,
-                pointerEnter = hit, rawPointerPress = hit, eligibleForClick = true, pointerId = 0,
+                position = point, pointerCurrentRaycast = new RaycastResult { gameObject = hit }, pointerEnter = hit,
             };
             m_Pointer.pointerPress = Execute<IPointerDownHandler>(hit, h => h.OnPointerDown(m_Pointer)) ?? GetEventHandler<IPointerClickHandler>(hit);
         }
@@ -102,7 +98,6 @@ namespace UnityEngine.EventSystems
         {
             Input.mousePosition = point;
             if (m_Pointer == null) return;
-            m_Pointer.delta = point - m_Pointer.position;
             m_Pointer.position = point;
         }
 
@@ -114,14 +109,10 @@ namespace UnityEngine.EventSystems
             PointerEventData data = m_Pointer;
             m_Pointer = null;
             GameObject hit = RaycastAt(point);
-            data.pointerCurrentRaycast = new RaycastResult { gameObject = hit, screenPosition = point };
+            data.pointerCurrentRaycast = new RaycastResult { gameObject = hit };
             if (data.pointerPress != null) Execute<IPointerUpHandler>(data.pointerPress, h => h.OnPointerUp(data));
             if (data.pointerPress != null && data.pointerPress == GetEventHandler<IPointerClickHandler>(hit))
             {
-                data.clickCount = data.pointerPress == m_LastClicked && Time.unscaledTime - m_LastClickTime < 0.3f ? 2 : 1;
-                data.clickTime = Time.unscaledTime;
-                m_LastClicked = data.pointerPress;
-                m_LastClickTime = Time.unscaledTime;
                 Execute<IPointerClickHandler>(data.pointerPress, h => h.OnPointerClick(data));
             }
             // A touch that ends leaves the object it was over.

@@ -16,9 +16,7 @@ namespace UnityEngine.SceneManagement
     {
         internal int m_Handle;
 
-        public int handle => m_Handle;
         public string name => SceneManager.NameOf(m_Handle);
-        public string path => name;
 
         public bool IsValid() => SceneManager.IsLoaded(m_Handle);
 
@@ -36,9 +34,6 @@ namespace UnityEngine.SceneManagement
         private static int s_Active = 1;
 
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
-        public static event UnityAction<Scene> sceneUnloaded;
-        public static event UnityAction<Scene, Scene> activeSceneChanged;
-
 
         internal static string NameOf(int handle) => s_Loaded.TryGetValue(handle, out string n) ? n : null;
         internal static bool IsLoaded(int handle) => s_Loaded.ContainsKey(handle);
@@ -57,15 +52,9 @@ namespace UnityEngine.SceneManagement
         public static bool SetActiveScene(Scene scene)
         {
             if (!scene.IsValid()) return false;
-            Scene old = GetActiveScene();
             s_Active = scene.m_Handle;
-            activeSceneChanged?.Invoke(old, scene);
             return true;
         }
-
-        public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
-
-        public static void LoadScene(string sceneName, LoadSceneMode mode) => Finish(sceneName, mode);
 
         public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
 
@@ -108,8 +97,7 @@ namespace UnityEngine.SceneManagement
 
         private static void Unload(int handle)
         {
-            if (!s_Loaded.Remove(handle)) return;
-            sceneUnloaded?.Invoke(new Scene { m_Handle = handle });
+            s_Loaded.Remove(handle);
         }
     }
 }

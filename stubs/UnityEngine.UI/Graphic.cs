@@ -5,7 +5,6 @@
 // rect's width; lines below the rect are kept.
 using System;
 using System.Text.RegularExpressions;
-using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -185,26 +184,13 @@ namespace UnityEngine.UI
 
     public class Selectable : UIBehaviour
     {
-        [SerializeField] private bool m_Interactable = true;
-
-        public bool interactable { get => m_Interactable; set => m_Interactable = value; }
     }
 
+    /// <summary>Takes the clicks on its object, as a button does; nothing here listens to them.</summary>
     public class Button : Selectable, IPointerClickHandler
     {
-        [Serializable]
-        public class ButtonClickedEvent : UnityEvent
-        {
-        }
-
-        [SerializeField] private ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
-
-        public ButtonClickedEvent onClick { get => m_OnClick; set => m_OnClick = value; }
-
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (eventData.button != PointerEventData.InputButton.Left || !IsActive() || !interactable) return;
-            onClick.Invoke();
         }
     }
 }

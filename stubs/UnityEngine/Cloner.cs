@@ -61,7 +61,6 @@ namespace UnityEngine
             GameObject copy = new GameObject(source.name, true);
             copy.m_ActiveSelf = source.m_ActiveSelf;
             copy.layer = source.layer;
-            copy.tag = source.tag;
             map[source] = copy;
             foreach (Component c in source.m_Components)
             {

@@ -23,7 +23,6 @@ namespace UnityEngine
         public static float time => (float)s_Time;
         public static double timeAsDouble => s_Time;
         public static float unscaledTime => (float)s_RealTime;
-        public static double realtimeSinceStartupAsDouble => s_RealTime;
 
         internal static void Advance()
         {
@@ -63,8 +62,6 @@ namespace UnityEngine
 
         public static void Log(object message) => Write(LogType.Log, message);
         public static void Log(object message, Object context) => Write(LogType.Log, message);
-        public static void LogWarning(object message) => Write(LogType.Warning, message);
-        public static void LogWarning(object message, Object context) => Write(LogType.Warning, message);
         public static void LogError(object message) => Write(LogType.Error, message);
         public static void LogError(object message, Object context) => Write(LogType.Error, message);
         public static void LogErrorFormat(string format, params object[] args) => Write(LogType.Error, string.Format(format, args));
@@ -72,10 +69,6 @@ namespace UnityEngine
         public static void LogException(Exception exception, Object context) => Write(LogType.Exception, exception);
         public static void Assert(bool condition) { if (!condition) Write(LogType.Assert, "Assertion failed"); }
         public static void Assert(bool condition, object message) { if (!condition) Write(LogType.Assert, message); }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0f) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration = 0f) { }
     }
 
     public static class Application
@@ -96,7 +89,6 @@ namespace UnityEngine
         public static bool isPlaying => true;
         public static string companyName { get; set; } = "DefaultCompany";
         public static string productName { get; set; } = "TotalOfNineShut";
-        public static string version => "1.0";
 
         /// <summary>The project's Assets folder: the nearest one above the program or the working folder (or UNITY_DATA_PATH).</summary>
         public static string dataPath
@@ -142,8 +134,6 @@ namespace UnityEngine
         internal static void RaiseQuitting() => quitting?.Invoke();
 
         public static void Quit() => PlayerLoop.Quit();
-
-        public static void OpenURL(string url) => Debug.Log("OpenURL " + url);
     }
 
     public static class Screen
@@ -165,10 +155,6 @@ namespace UnityEngine
 
         /// <summary>A float from min to max, both inclusive.</summary>
         public static float Range(float min, float max) => min + (float)s_Random.NextDouble() * (max - min);
-
-
-
-        public static Quaternion rotation => Quaternion.Euler(Range(0f, 360f), Range(0f, 360f), Range(0f, 360f));
     }
 
     /// <summary>Kept in memory and written to persistentDataPath/PlayerPrefs.json on Save and on quit.</summary>
@@ -200,10 +186,6 @@ namespace UnityEngine
 
         public static string GetString(string key) => GetString(key, string.Empty);
         public static string GetString(string key, string defaultValue) => Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
-        public static int GetInt(string key) => GetInt(key, 0);
-        public static int GetInt(string key, int defaultValue) => Values.TryGetValue(key, out object v) && v is long l ? (int)l : defaultValue;
-        public static float GetFloat(string key) => GetFloat(key, 0f);
-        public static float GetFloat(string key, float defaultValue) => Values.TryGetValue(key, out object v) && v is double d ? (float)d : defaultValue;
 
         public static bool HasKey(string key) => Values.ContainsKey(key);
         public static void DeleteAll() => Values.Clear();
@@ -257,10 +239,7 @@ namespace UnityEngine
         public static Color red => new Color(1, 0, 0);
         public static Color green => new Color(0, 1, 0);
         public static Color white => new Color(1, 1, 1);
-        public static Color black => new Color(0, 0, 0);
         public static Color gray => new Color(0.5f, 0.5f, 0.5f);
-        public static Color grey => gray;
-        public static Color clear => new Color(0, 0, 0, 0);
 
         public static Color operator *(Color c, float f) => new Color(c.r * f, c.g * f, c.b * f, c.a * f);
         public static Color operator +(Color x, Color y) => new Color(x.r + y.r, x.g + y.g, x.b + y.b, x.a + y.a);
@@ -341,8 +320,6 @@ namespace UnityEngine
             this.width = width;
             this.height = height;
         }
-
-        public void Apply() { }
     }
 
     public class Sprite : Object
@@ -385,19 +362,11 @@ namespace UnityEngine
         }
     }
 
-    public class ScriptableObject : Object
-    {
-        public static T CreateInstance<T>() where T : ScriptableObject => (T)Activator.CreateInstance(typeof(T), true);
-    }
-
     public static class Gizmos
     {
         public static Color color { get; set; } = Color.white;
-        public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
         public static void DrawCube(Vector3 center, Vector3 size) { }
         public static void DrawSphere(Vector3 center, float radius) { }
-        public static void DrawLine(Vector3 from, Vector3 to) { }
-        public static void DrawRay(Vector3 from, Vector3 direction) { }
         public static void DrawMesh(Mesh mesh) { }
     }
 
@@ -412,19 +381,6 @@ namespace UnityEngine
 
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class ExecuteInEditMode : Attribute { }
-
-    [AttributeUsage(AttributeTargets.Class)]
-    public sealed class AddComponentMenu : Attribute
-    {
-        public AddComponentMenu(string menuName) { }
-        public AddComponentMenu(string menuName, int order) { }
-    }
-
-    [AttributeUsage(AttributeTargets.Method)]
-    public sealed class ContextMenu : Attribute
-    {
-        public ContextMenu(string itemName) { }
-    }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
@@ -442,44 +398,6 @@ namespace UnityEngine
     public abstract class PropertyAttribute : Attribute
     {
         public int order { get; set; }
-    }
-
-    public sealed class HeaderAttribute : PropertyAttribute
-    {
-        public readonly string header;
-        public HeaderAttribute(string header) { this.header = header; }
-    }
-
-    public sealed class TooltipAttribute : PropertyAttribute
-    {
-        public readonly string tooltip;
-        public TooltipAttribute(string tooltip) { this.tooltip = tooltip; }
-    }
-
-    public sealed class RangeAttribute : PropertyAttribute
-    {
-        public readonly float min;
-        public readonly float max;
-        public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
-    }
-
-    public sealed class SpaceAttribute : PropertyAttribute
-    {
-        public readonly float height;
-        public SpaceAttribute() { height = 8f; }
-        public SpaceAttribute(float height) { this.height = height; }
-    }
-
-    public sealed class TextAreaAttribute : PropertyAttribute
-    {
-        public TextAreaAttribute() { }
-        public TextAreaAttribute(int minLines, int maxLines) { }
-    }
-
-    public sealed class MultilineAttribute : PropertyAttribute
-    {
-        public MultilineAttribute() { }
-        public MultilineAttribute(int lines) { }
     }
 }
 

@@ -16,7 +16,6 @@ namespace UnityEngine
         [NonSerialized] internal bool m_Suspended;
 
         public int layer { get; set; }
-        public string tag { get; set; } = "Untagged";
 
         public GameObject() : this("New Game Object") { }
 
@@ -55,8 +54,6 @@ namespace UnityEngine
         internal bool IsLive => !m_IsAsset && !m_Suspended && !m_Destroyed;
 
         public GameObject gameObject => this;
-
-        public bool CompareTag(string t) => tag == t;
 
         public void SetActive(bool value)
         {
@@ -139,21 +136,6 @@ namespace UnityEngine
             return null;
         }
 
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in m_Components)
-            {
-                if (c.GetType().Name == type && !c.m_Destroyed) return c;
-            }
-            return null;
-        }
-
-        public bool TryGetComponent<T>(out T component)
-        {
-            component = GetComponent<T>();
-            return component != null;
-        }
-
         public T[] GetComponents<T>()
         {
             List<T> list = new List<T>();
@@ -162,24 +144,6 @@ namespace UnityEngine
                 if (c is T t && !c.m_Destroyed) list.Add(t);
             }
             return list.ToArray();
-        }
-
-        public Component[] GetComponents(Type type)
-        {
-            List<Component> list = new List<Component>();
-            foreach (Component c in m_Components)
-            {
-                if (type.IsInstanceOfType(c) && !c.m_Destroyed) list.Add(c);
-            }
-            return list.ToArray();
-        }
-
-        public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
-
-        public T GetComponentInChildren<T>(bool includeInactive)
-        {
-            T[] all = GetComponentsInChildren<T>(includeInactive);
-            return all.Length > 0 ? all[0] : default;
         }
 
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
@@ -206,36 +170,6 @@ namespace UnityEngine
             }
             return default;
         }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            List<T> list = new List<T>();
-            for (Transform t = transform; t != null; t = t.parent)
-            {
-                list.AddRange(t.gameObject.GetComponents<T>());
-            }
-            return list.ToArray();
-        }
-
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            foreach (Component c in m_Components.ToArray())
-            {
-                if (c is MonoBehaviour mb) PlayerLoop.Call(mb, methodName, value == null ? Array.Empty<object>() : new[] { value });
-            }
-        }
-
-        /// <summary>Finds an active object by name, or by a path of names from a root object.</summary>
-        public static GameObject Find(string name) => PlayerLoop.Find(name);
-
-
-        public SceneManagement.Scene scene => SceneManagement.SceneManager.GetActiveScene();
-    }
-
-    public enum SendMessageOptions
-    {
-        RequireReceiver,
-        DontRequireReceiver,
     }
 
     public class Component : Object
@@ -245,20 +179,13 @@ namespace UnityEngine
         public GameObject gameObject => m_GameObject;
         public Transform transform => m_GameObject?.transform;
         public override string name { get => m_GameObject != null ? m_GameObject.name : base.name; set { if (m_GameObject != null) m_GameObject.name = value; else base.name = value; } }
-        public string tag { get => m_GameObject.tag; set => m_GameObject.tag = value; }
-        public bool CompareTag(string t) => m_GameObject.CompareTag(t);
 
         public T GetComponent<T>() => m_GameObject.GetComponent<T>();
         public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
-        public bool TryGetComponent<T>(out T component) => m_GameObject.TryGetComponent(out component);
         public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
-        public T GetComponentInChildren<T>() => m_GameObject.GetComponentInChildren<T>();
-        public T GetComponentInChildren<T>(bool includeInactive) => m_GameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>() => m_GameObject.GetComponentsInChildren<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => m_GameObject.GetComponentInParent<T>();
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) => m_GameObject.GetComponentsInParent<T>(includeInactive);
-        public void SendMessage(string methodName, object value = null) => m_GameObject.SendMessage(methodName, value);
 
         public override string ToString() => (m_GameObject != null ? m_GameObject.name : "") + " (" + GetType().FullName + ")";
     }

@@ -25,36 +25,16 @@ namespace UnityEngine
             return c;
         }
 
-        public Coroutine StartCoroutine(string methodName) => StartCoroutine((IEnumerator)PlayerLoop.Call(this, methodName));
-
         public void StopCoroutine(Coroutine routine)
         {
             if (routine == null) return;
             routine.Stop();
         }
 
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine c in m_Coroutines.ToArray())
-            {
-                if (c.m_Routine == routine) c.Stop();
-            }
-        }
-
         public void StopAllCoroutines()
         {
             foreach (Coroutine c in m_Coroutines.ToArray()) c.Stop();
         }
-
-        public void Invoke(string methodName, float time) => StartCoroutine(InvokeLater(methodName, time));
-
-        private IEnumerator InvokeLater(string methodName, float time)
-        {
-            yield return new WaitForSeconds(time);
-            PlayerLoop.Call(this, methodName);
-        }
-
-
     }
 
     public class YieldInstruction
@@ -65,7 +45,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour m_Owner;
-        internal readonly IEnumerator m_Routine;
         private readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
         private object m_Waiting;
         private double m_ResumeTime;
@@ -74,7 +53,6 @@ namespace UnityEngine
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             m_Owner = owner;
-            m_Routine = routine;
             m_Stack.Push(routine);
         }
 
@@ -163,45 +141,14 @@ namespace UnityEngine
         public void Reset() { }
     }
 
-    public sealed class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        public float waitTime { get; set; }
-        private double m_Until = -1;
-        public WaitForSecondsRealtime(float time) { waitTime = time; }
-        public override bool keepWaiting
-        {
-            get
-            {
-                if (m_Until < 0) m_Until = Time.realtimeSinceStartupAsDouble + waitTime;
-                return Time.realtimeSinceStartupAsDouble < m_Until - 1e-6;
-            }
-        }
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        private readonly Func<bool> m_Predicate;
-        public WaitUntil(Func<bool> predicate) { m_Predicate = predicate; }
-        public override bool keepWaiting => !m_Predicate();
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        private readonly Func<bool> m_Predicate;
-        public WaitWhile(Func<bool> predicate) { m_Predicate = predicate; }
-        public override bool keepWaiting => m_Predicate();
-    }
-
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
         public float progress => isDone ? 1f : 0f;
-        public event Action<AsyncOperation> completed;
 
         internal void Complete()
         {
             isDone = true;
-            completed?.Invoke(this);
         }
     }
 }

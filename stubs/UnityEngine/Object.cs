@@ -40,40 +40,12 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null, false);
 
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Clone(original, parent, false);
-
         public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Cloner.Clone(original, parent, worldPositionStays);
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            T copy = (T)Cloner.Clone(original, null, false);
-            Transform t = copy is GameObject go ? go.transform : (copy as Component)?.transform;
-            if (t != null) { t.position = position; t.rotation = rotation; }
-            return copy;
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            T copy = Instantiate(original, parent);
-            Transform t = copy is GameObject go ? go.transform : (copy as Component)?.transform;
-            if (t != null) { t.position = position; t.rotation = rotation; }
-            return copy;
-        }
-
-        public static Object Instantiate(Object original) => Cloner.Clone(original, null, false);
 
         public static void Destroy(Object obj) => PlayerLoop.Destroy(obj, 0f);
 
-        public static void Destroy(Object obj, float t) => PlayerLoop.Destroy(obj, t);
-
         public static void DestroyImmediate(Object obj) => PlayerLoop.DestroyNow(obj);
 
-
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            foreach (Object o in FindObjectsOfType(typeof(T))) return (T)o;
-            return null;
-        }
 
         public static T[] FindObjectsOfType<T>() where T : Object
         {

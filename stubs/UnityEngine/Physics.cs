@@ -36,8 +36,6 @@ namespace UnityEngine
 
     public struct RaycastHit
     {
-        public Vector3 point;
-        public Vector3 normal;
         public float distance;
         public Collider collider;
 
@@ -56,20 +54,19 @@ namespace UnityEngine
             {
                 if (!c.enabled) continue;
                 Bounds b = c.bounds;
-                if (Intersect(origin, dir, b, out float distance, out Vector3 normal) && distance <= maxDistance && (!found || distance < hitInfo.distance))
+                if (Intersect(origin, dir, b, out float distance) && distance <= maxDistance && (!found || distance < hitInfo.distance))
                 {
                     found = true;
-                    hitInfo = new RaycastHit { point = origin + dir * distance, normal = normal, distance = distance, collider = c };
+                    hitInfo = new RaycastHit { distance = distance, collider = c };
                 }
             }
             return found;
         }
 
         /// <summary>Slab test of a ray against a box; a ray starting inside does not hit.</summary>
-        private static bool Intersect(Vector3 origin, Vector3 dir, Bounds b, out float distance, out Vector3 normal)
+        private static bool Intersect(Vector3 origin, Vector3 dir, Bounds b, out float distance)
         {
             float tMin = float.NegativeInfinity, tMax = float.PositiveInfinity;
-            normal = Vector3.zero;
             distance = 0;
             for (int axis = 0; axis < 3; axis++)
             {
@@ -83,13 +80,8 @@ namespace UnityEngine
                     continue;
                 }
                 float t1 = (lo - o) / d, t2 = (hi - o) / d;
-                float sign = -1;
-                if (t1 > t2) { float tmp = t1; t1 = t2; t2 = tmp; sign = 1; }
-                if (t1 > tMin)
-                {
-                    tMin = t1;
-                    normal = new Vector3(axis == 0 ? sign : 0, axis == 1 ? sign : 0, axis == 2 ? sign : 0);
-                }
+                if (t1 > t2) { float tmp = t1; t1 = t2; t2 = tmp; }
+                tMin = Math.Max(tMin, t1);
                 tMax = Math.Min(tMax, t2);
                 if (tMin > tMax) return false;
             }

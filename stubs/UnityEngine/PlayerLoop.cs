@@ -77,19 +77,6 @@ namespace UnityEngine
             return list;
         }
 
-
-        /// <summary>Finds an active object by name, or by a path of names from a root.</summary>
-        public static GameObject Find(string name)
-        {
-            string trimmed = name.TrimStart('/');
-            foreach (GameObject go in SceneObjects())
-            {
-                if (!go.activeInHierarchy) continue;
-                if (go.name == trimmed || PathOf(go.transform).EndsWith("/" + trimmed, StringComparison.Ordinal) || PathOf(go.transform) == trimmed) return go;
-            }
-            return null;
-        }
-
         public static string PathOf(Transform t) => t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
 
         /// <summary>Calls a script message by name (private ones too, as Unity does), if the script has it.</summary>

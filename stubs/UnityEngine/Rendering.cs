@@ -32,7 +32,7 @@ namespace UnityEngine
 
     }
 
-    /// <summary>A camera looking down +z; screen points map to world points through its orthographic size.</summary>
+    /// <summary>A camera; nothing is drawn, Camera.main is the first active one in the scene.</summary>
     public sealed class Camera : Behaviour
     {
         public static Camera main
@@ -47,24 +47,5 @@ namespace UnityEngine
                 return null;
             }
         }
-
-
-        public bool orthographic { get; set; } = true;
-        public float orthographicSize { get; set; } = 5f;
-        public float depth { get; set; }
-
-    }
-
-    public struct Ray
-    {
-        public Vector3 origin;
-        public Vector3 direction;
-
-        public Ray(Vector3 origin, Vector3 direction)
-        {
-            this.origin = origin;
-            this.direction = direction.normalized;
-        }
-
     }
 }

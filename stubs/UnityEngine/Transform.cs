@@ -34,8 +34,6 @@ namespace UnityEngine
             set => SetParent(value);
         }
 
-        public Transform root => m_Parent == null ? this : m_Parent.root;
-
         public int childCount => m_Children.Count;
 
         public virtual Vector3 localPosition { get => m_LocalPosition; set => m_LocalPosition = value; }
@@ -54,13 +52,7 @@ namespace UnityEngine
             set => m_LocalRotation = m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value;
         }
 
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-
         public Vector3 lossyScale => m_Parent == null ? m_LocalScale : Vector3.Scale(m_Parent.lossyScale, m_LocalScale);
-
-        public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
-        public Vector3 right => rotation * Vector3.right;
-        public Vector3 up { get => rotation * Vector3.up; set => rotation = Quaternion.FromToRotation(Vector3.up, value); }
 
         public Matrix4x4 localToWorldMatrix
         {
@@ -80,15 +72,6 @@ namespace UnityEngine
             Vector3 s = lossyScale;
             return new Vector3(s.x == 0 ? 0 : local.x / s.x, s.y == 0 ? 0 : local.y / s.y, s.z == 0 ? 0 : local.z / s.z);
         }
-
-        public Vector3 TransformVector(Vector3 v) => rotation * Vector3.Scale(lossyScale, v);
-
-        public void Translate(Vector3 translation) => position += rotation * translation;
-        public void Translate(Vector3 translation, Space relativeTo) => position += relativeTo == Space.World ? translation : rotation * translation;
-        public void Rotate(Vector3 eulers) => m_LocalRotation = m_LocalRotation * Quaternion.Euler(eulers);
-        public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
-        public void LookAt(Vector3 worldPosition) => rotation = Quaternion.LookRotation(worldPosition - position);
-        public void LookAt(Transform target) => LookAt(target.position);
 
         public void SetParent(Transform p) => SetParent(p, true);
 
@@ -152,12 +135,6 @@ namespace UnityEngine
             list.Add(gameObject);
             foreach (Transform c in m_Children) c.CollectSubtree(list);
         }
-    }
-
-    public enum Space
-    {
-        World,
-        Self,
     }
 
     public sealed class RectTransform : Transform
