@@ -11,7 +11,6 @@ namespace DG.Tweening
 {
     public enum Ease
     {
-        Linear,
         OutQuad,
         OutBack,
     }
@@ -52,8 +51,6 @@ namespace DG.Tweening
         {
             switch (m_Ease)
             {
-                case Ease.Linear:
-                    return t;
                 case Ease.OutBack:
                     const float s = 1.70158f;
                     t -= 1f;

@@ -66,16 +66,8 @@ namespace ILRuntime.Runtime.Enviorment
         public object Invoke(string type, string method, object instance, params object[] p)
         {
             Type t = FindType(type);
-            if (t == null) return null;
-            int count = p == null ? 0 : p.Length;
-            for (Type current = t; current != null; current = current.BaseType)
-            {
-                foreach (MethodInfo m in current.GetMethods(All | BindingFlags.DeclaredOnly))
-                {
-                    if (m.Name == method && m.GetParameters().Length == count) return Invoke(new CLRMethod(m), instance, p);
-                }
-            }
-            return null;
+            IMethod m = t == null ? null : new CLRType(t).GetMethod(method, p == null ? 0 : p.Length);
+            return m == null ? null : Invoke(m, instance, p);
         }
 
         public object Invoke(IMethod m, object instance, params object[] p)
@@ -126,11 +118,7 @@ namespace ILRuntime.Runtime.Enviorment
     public class DelegateManager
     {
         public void RegisterMethodDelegate<T1>() { }
-        public void RegisterMethodDelegate<T1, T2>() { }
-        public void RegisterMethodDelegate<T1, T2, T3>() { }
         public void RegisterFunctionDelegate<TResult>() { }
-        public void RegisterFunctionDelegate<T1, TResult>() { }
-        public void RegisterFunctionDelegate<T1, T2, TResult>() { }
         public void RegisterDelegateConvertor<T>(Func<Delegate, Delegate> action) { }
     }
 }
@@ -143,9 +131,6 @@ namespace ILRuntime.CLR.TypeSystem
 
     public interface IType
     {
-        string Name { get; }
-        string FullName { get; }
-        Type ReflectionType { get; }
         IMethod GetMethod(string name, int paramCount, bool declaredOnly = false);
     }
 
@@ -157,10 +142,6 @@ namespace ILRuntime.CLR.TypeSystem
         {
             m_Type = type;
         }
-
-        public string Name => m_Type.Name;
-        public string FullName => m_Type.FullName;
-        public Type ReflectionType => m_Type;
 
         /// <summary>A method of that name and parameter count; only the type's own with declaredOnly.</summary>
         public IMethod GetMethod(string name, int paramCount, bool declaredOnly = false)
@@ -183,8 +164,6 @@ namespace ILRuntime.CLR.Method
 
     public interface IMethod
     {
-        string Name { get; }
-        int ParameterCount { get; }
     }
 
     internal sealed class CLRMethod : IMethod
@@ -195,9 +174,6 @@ namespace ILRuntime.CLR.Method
         {
             MethodInfo = method;
         }
-
-        public string Name => MethodInfo.Name;
-        public int ParameterCount => MethodInfo.GetParameters().Length;
     }
 }
 
@@ -212,8 +188,6 @@ namespace ILRuntime.Runtime.Intepreter
 
         /// <summary>The script object itself.</summary>
         public object CLRInstance { get; }
-
-        public ILRuntime.CLR.TypeSystem.IType Type => new ILRuntime.CLR.TypeSystem.CLRType(CLRInstance.GetType());
     }
 }
 

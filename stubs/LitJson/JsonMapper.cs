@@ -1,7 +1,6 @@
 // Stand-in for LitJson (its ILRuntime build): ToJson and ToObject hand on to Newtonsoft.Json;
 // the ILRuntime redirection has nothing to do, since script types are real CLR types here.
 // JsonData and PropertyMetadata are there as far as the two LitJson files of the framework use them.
-using System;
 using System.Collections.Generic;
 using System.Reflection;
 using Newtonsoft.Json;
@@ -19,8 +18,6 @@ namespace LitJson
 
         public static T ToObject<T>(string json) => JsonConvert.DeserializeObject<T>(json, s_Settings);
 
-        public static object ToObject(string json, Type type) => JsonConvert.DeserializeObject(json, type, s_Settings);
-
         public static void RegisterILRuntimeCLRRedirection(ILRuntime.Runtime.Enviorment.AppDomain appdomain) { }
     }
 
@@ -31,6 +28,5 @@ namespace LitJson
 
     public struct PropertyMetadata
     {
-        public Type Type;
     }
 }

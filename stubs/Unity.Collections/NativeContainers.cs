@@ -6,11 +6,8 @@ namespace Unity.Collections
 {
     public enum Allocator
     {
-        Invalid,
-        None,
         Temp,
         TempJob,
-        Persistent
     }
 
     /// <summary>Copies of the struct share one storage, as native memory would.</summary>

@@ -35,12 +35,6 @@ namespace Unity.Entities
     public class GameObjectConversionSystem
     {
         internal readonly Dictionary<GameObject, Entity> m_Primary = new Dictionary<GameObject, Entity>();
-
-        public EntityManager DstEntityManager { get; internal set; }
-
-        public Entity GetPrimaryEntity(GameObject gameObject) => gameObject != null && m_Primary.TryGetValue(gameObject, out var e) ? e : Entity.Null;
-
-        public Entity GetPrimaryEntity(Component component) => component == null ? Entity.Null : GetPrimaryEntity(component.gameObject);
     }
 
     public static class GameObjectConversionUtility
@@ -48,8 +42,6 @@ namespace Unity.Entities
         [Flags]
         public enum ConversionFlags : uint
         {
-            AddEntityGUID = 1 << 0,
-            ForceStaticOptimization = 1 << 1,
             AssignName = 1 << 2,
         }
 
@@ -61,7 +53,7 @@ namespace Unity.Entities
         public static Entity ConvertGameObjectHierarchy(GameObject root, GameObjectConversionSettings settings)
         {
             var manager = settings.DestinationWorld.EntityManager;
-            var system = new GameObjectConversionSystem { DstEntityManager = manager };
+            var system = new GameObjectConversionSystem();
             var objects = new List<GameObject>();
             Collect(root.transform, objects);
             foreach (var go in objects)

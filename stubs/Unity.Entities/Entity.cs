@@ -34,8 +34,6 @@ namespace Unity.Entities
 
         public ComponentType(Type type) { m_Type = type; }
 
-        public static ComponentType ReadWrite<T>() => new ComponentType(typeof(T));
-
         public bool IsManagedComponent => m_Type != null && m_Type.IsClass;
 
         public Type GetManagedType() => m_Type;

@@ -64,7 +64,6 @@ namespace Unity.Entities
     {
         public World World { get; internal set; }
         public EntityManager EntityManager => World.EntityManager;
-        public bool Enabled { get; set; } = true;
 
         internal void OnCreateInternal() => OnCreate();
 
@@ -84,10 +83,6 @@ namespace Unity.Entities
 
         public override void Update()
         {
-            if (!Enabled)
-            {
-                return;
-            }
             PostUpdateCommands = new EntityCommandBuffer();
             try
             {
