@@ -12,7 +12,7 @@ public enum AcquireObjectType
     /// </summary>
     Multi,
     /// <summary>
-    /// 每次新建
+    /// 复用已有的对象（在用或休眠都复用），没有则新建
     /// </summary>
     Build,
     /// <summary>

@@ -8,7 +8,7 @@ namespace GameFramework.Fsm
     /// </summary>
     public interface IFsmManager
     {
-        Fsm<T> CreateFsm<T>(string name, T owner, params FsmState<T>[] states) where T : class;
+        Fsm<T> CreateFsm<T>(string name, params FsmState<T>[] states) where T : class;
 
         void DestroyFsm<T>(string name) where T : class;
     }
@@ -51,10 +51,9 @@ namespace GameFramework.Fsm
     {
         private readonly List<FsmState<T>> m_States;
 
-        public Fsm(string name, T owner, FsmState<T>[] states)
+        public Fsm(string name, FsmState<T>[] states)
         {
             Name = name;
-            Owner = owner;
             m_States = new List<FsmState<T>>(states);
             foreach (FsmState<T> state in m_States)
             {
@@ -63,10 +62,6 @@ namespace GameFramework.Fsm
         }
 
         public string Name { get; private set; }
-
-        public T Owner { get; private set; }
-
-        public bool IsRunning => CurrentState != null;
 
         /// <summary>
         /// 当前状态

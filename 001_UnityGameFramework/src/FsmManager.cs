@@ -18,10 +18,10 @@ namespace GameFramework.Fsm
             return typeof(T).FullName + "." + name;
         }
 
-        public Fsm<T> CreateFsm<T>(string name, T owner, params FsmState<T>[] states) where T : class
+        public Fsm<T> CreateFsm<T>(string name, params FsmState<T>[] states) where T : class
         {
             string key = Key<T>(name);
-            Fsm<T> fsm = new Fsm<T>(name, owner, states);
+            Fsm<T> fsm = new Fsm<T>(name, states);
             m_Updates.Add(key, fsm.Update);
             m_Shutdowns.Add(key, fsm.Shutdown);
             return fsm;

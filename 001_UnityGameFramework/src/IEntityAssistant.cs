@@ -71,8 +71,6 @@ public interface IEntityInfo
 {
     string Name { get; }
 
-    string Addresskey { get; }
-
     string GroupName { get; }
 }
 

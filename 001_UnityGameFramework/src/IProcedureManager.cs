@@ -7,10 +7,6 @@ using GameFramework.Fsm;
 public interface IFsm<T> where T : class
 {
     string Name { get; }
-
-    T Owner { get; }
-
-    bool IsRunning { get; }
 }
 
 /// <summary>

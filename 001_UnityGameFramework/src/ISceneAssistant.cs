@@ -41,8 +41,6 @@ namespace GameFramework.Scene
     {
         string Name { get; }
 
-        string AddressableKey { get; }
-
         int LoadSceneMode { get; }
 
         bool SetActive { get; }

@@ -65,8 +65,6 @@ public interface IUIGroup
 {
     string Name { get; }
 
-    bool IsOpen { get; }
-
     MonoBehaviour Target { get; }
 
     void Initialize(string uiGroupName, bool isSortGroup);
@@ -92,8 +90,6 @@ public interface IUIGroup
 public interface IUIFormInfo
 {
     string Name { get; }
-
-    string Addresskey { get; }
 
     string GroupName { get; }
 

@@ -22,7 +22,7 @@ internal sealed class ProcedureManager : FrameworkModule, IProcedureManager
     public void Initialize(IFsmManager fsmManager, params ProcedureBase[] procedures)
     {
         m_FsmManager = fsmManager;
-        m_ProcedureFsm = m_FsmManager.CreateFsm<IProcedureManager>(string.Empty, this, procedures);
+        m_ProcedureFsm = m_FsmManager.CreateFsm<IProcedureManager>(string.Empty, procedures);
     }
 
     public void StartProcedure(Type procedureType)

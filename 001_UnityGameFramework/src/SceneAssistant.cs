@@ -40,7 +40,7 @@ namespace GameFramework.Scene
         private void CreateSceneInfo(string sceneName, string addressableKey, string groupName, int loadSceneMode, bool setActive)
         {
             m_SceneGroups.TryGetValue(groupName, out SceneGroup group);
-            SceneInfo info = new SceneInfo(sceneName, addressableKey, loadSceneMode, setActive, group);
+            SceneInfo info = new SceneInfo(sceneName, loadSceneMode, setActive, group);
             if (m_SceneInfos.TryGetValue(sceneName, out SceneInfo old) && old.Group != null)
             {
                 old.Group.SceneInfos.Remove(old);
@@ -82,18 +82,15 @@ namespace GameFramework.Scene
 
         private sealed class SceneInfo : ISceneInfo
         {
-            public SceneInfo(string name, string addressableKey, int loadSceneMode, bool setActive, ISceneGroup group)
+            public SceneInfo(string name, int loadSceneMode, bool setActive, ISceneGroup group)
             {
                 Name = name;
-                AddressableKey = addressableKey;
                 LoadSceneMode = loadSceneMode;
                 SetActive = setActive;
                 Group = group;
             }
 
             public string Name { get; private set; }
-
-            public string AddressableKey { get; private set; }
 
             public int LoadSceneMode { get; private set; }
 

@@ -68,7 +68,7 @@ internal sealed class UIAssistant : FrameworkModule, IUIAssistant
         {
             throw new Exception("ui form name is invalid");
         }
-        m_UIFormInfoDictionary[uiFormName] = new UIFormInfo(uiFormName, addressKey, uiGroupName, depth);
+        m_UIFormInfoDictionary[uiFormName] = new UIFormInfo(uiFormName, uiGroupName, depth);
     }
 
     public IUIFormInfo GetUIFormInfo(string uiFormName)
@@ -220,17 +220,14 @@ internal sealed class UIAssistant : FrameworkModule, IUIAssistant
     /// </summary>
     private sealed class UIFormInfo : IUIFormInfo
     {
-        public UIFormInfo(string name, string addresskey, string groupName, int depth)
+        public UIFormInfo(string name, string groupName, int depth)
         {
             Name = name;
-            Addresskey = addresskey;
             GroupName = groupName;
             Depth = depth;
         }
 
         public string Name { get; private set; }
-
-        public string Addresskey { get; private set; }
 
         public string GroupName { get; private set; }
 

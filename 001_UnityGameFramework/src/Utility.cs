@@ -24,7 +24,7 @@ namespace Utility
     public static class Assembly
     {
         /// <summary>
-        /// 在已加载的程序集中按全名（或类名）获取类型。
+        /// 在已加载的程序集中按全名获取类型。
         /// </summary>
         public static Type GetType(string typeName)
         {
@@ -39,16 +39,6 @@ namespace Utility
                 if (type != null)
                 {
                     return type;
-                }
-            }
-            foreach (System.Reflection.Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
-            {
-                foreach (Type t in assembly.GetTypes())
-                {
-                    if (t.Name == typeName)
-                    {
-                        return t;
-                    }
                 }
             }
             return null;

@@ -19,7 +19,7 @@ namespace TotalOfNineShut_HotFix_Project
             this.answerText = this.TargetUIElement.GetChild("AnswerText")?.GetComponent<Text>();
             EventTriggerListener.Get(this.answerButton).onClick = (n) =>
             {
-                // Sends the clicked answer as message id 8; nothing is sent when no answer is set.
+                // Sends the clicked answer as GameMessage.AnswerTheQuestions; nothing is sent when no answer is set.
                 if (this.Answer != null) Framework.Message.SendToMsg(new MessageBase((ushort)GameMessage.AnswerTheQuestions) { value = this.Answer });
             };
         }

@@ -53,8 +53,8 @@ namespace TotalOfNineShut_HotFix_Project
             seal.gameObject.SetActive(false);
             eggsButton.gameObject.SetActive(false);
 
-            // Retake and share do no work here. They only post message ids 9 and 10 for some other
-            // listener to handle.
+            // Retake and share do no work here. They only post GameMessage.Retake and
+            // GameMessage.ShareTranscript, which Procedure_GameMainInterface handles.
             EventTriggerListener.Get(retakeButton).onClick = x => {
                 Message.SendToMsg(new MessageBase((ushort)GameMessage.Retake));
             };

@@ -202,7 +202,4 @@ public class BehaviorComponent : IComponentData
 
 public interface ITimeFrame
 {
-    void OnEnter();
-
-    void OnExit();
 }
