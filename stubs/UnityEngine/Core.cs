@@ -44,7 +44,6 @@ namespace UnityEngine
     {
         Error,
         Assert,
-        Warning,
         Log,
         Exception,
     }
