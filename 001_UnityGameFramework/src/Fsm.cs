@@ -8,7 +8,7 @@ namespace GameFramework.Fsm
     /// </summary>
     public interface IFsmManager
     {
-        Fsm<T> CreateFsm<T>(string name, T owner, params FsmState<T>[] states) where T : class;
+        Fsm<T> CreateFsm<T>(string name, params FsmState<T>[] states) where T : class;
 
         void DestroyFsm<T>(string name) where T : class;
     }
@@ -51,30 +51,17 @@ namespace GameFramework.Fsm
     {
         private readonly List<FsmState<T>> m_States;
 
-        public Fsm(string name, T owner, FsmState<T>[] states)
+        public Fsm(string name, FsmState<T>[] states)
         {
-            if (states == null || states.Length < 1)
-            {
-                throw new Exception("FSM states is invalid.");
-            }
             Name = name;
-            Owner = owner;
             m_States = new List<FsmState<T>>(states);
             foreach (FsmState<T> state in m_States)
             {
-                if (state == null)
-                {
-                    throw new Exception("FSM states is invalid.");
-                }
                 state.OnInit(this);
             }
         }
 
         public string Name { get; private set; }
-
-        public T Owner { get; private set; }
-
-        public bool IsRunning => CurrentState != null;
 
         /// <summary>
         /// 当前状态
@@ -98,24 +85,16 @@ namespace GameFramework.Fsm
 
         public void Start(Type stateType)
         {
-            Start(GetState(stateType), stateType.FullName);
+            Start(GetState(stateType));
         }
 
         public void Start(string stateName)
         {
-            Start(GetState(stateName), stateName);
+            Start(GetState(stateName));
         }
 
-        private void Start(FsmState<T> state, string stateName)
+        private void Start(FsmState<T> state)
         {
-            if (IsRunning)
-            {
-                throw new Exception("FSM is running, can not start again.");
-            }
-            if (state == null)
-            {
-                throw new Exception(string.Format("FSM '{0}' can not start state '{1}' which is not exist.", Name, stateName));
-            }
             CurrentState = state;
             CurrentState.OnEnter(this);
         }
@@ -135,13 +114,9 @@ namespace GameFramework.Fsm
 
         private void ChangeState(FsmState<T> state, string stateName)
         {
-            if (CurrentState == null)
-            {
-                throw new Exception("Current state is invalid.");
-            }
             if (state == null)
             {
-                throw new Exception(string.Format("FSM '{0}' can not change state to '{1}' which is not exist.", Name, stateName));
+                throw new Exception("There is no state '" + stateName + "' to change to.");
             }
             CurrentState.OnLeave(this, false);
             CurrentState = state;

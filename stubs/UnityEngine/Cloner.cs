@@ -15,7 +15,6 @@ namespace UnityEngine
 
         internal static Object Clone(Object original, Transform parent, bool worldPositionStays)
         {
-            if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject sourceRoot = original as GameObject ?? (original as Component)?.gameObject;
             if (sourceRoot == null)
             {
@@ -62,7 +61,6 @@ namespace UnityEngine
             GameObject copy = new GameObject(source.name, true);
             copy.m_ActiveSelf = source.m_ActiveSelf;
             copy.layer = source.layer;
-            copy.tag = source.tag;
             map[source] = copy;
             foreach (Component c in source.m_Components)
             {
