@@ -53,7 +53,7 @@ namespace Unity.Mathematics
         public static bool operator !=(float3 a, float3 b) => !a.Equals(b);
         public bool Equals(float3 o) => x == o.x && y == o.y && z == o.z;
         public override bool Equals(object o) => o is float3 v && Equals(v);
-        public override int GetHashCode() => x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2);
+        public override int GetHashCode() => System.HashCode.Combine(x, y, z);
         public override string ToString() => string.Format("float3({0}f, {1}f, {2}f)", x, y, z);
     }
 
@@ -69,7 +69,7 @@ namespace Unity.Mathematics
 
         public bool Equals(float4 o) => x == o.x && y == o.y && z == o.z && w == o.w;
         public override bool Equals(object o) => o is float4 v && Equals(v);
-        public override int GetHashCode() => x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1);
+        public override int GetHashCode() => System.HashCode.Combine(x, y, z, w);
     }
 
     /// <summary>A column-major 4x4 matrix: c0..c3 are its columns.</summary>
@@ -109,7 +109,7 @@ namespace Unity.Mathematics
         public static implicit operator float2(UnityEngine.Vector2 v) => new float2(v.x, v.y);
         public bool Equals(float2 o) => x == o.x && y == o.y;
         public override bool Equals(object o) => o is float2 v && Equals(v);
-        public override int GetHashCode() => x.GetHashCode() ^ (y.GetHashCode() << 2);
+        public override int GetHashCode() => System.HashCode.Combine(x, y);
         public override string ToString() => string.Format("float2({0}f, {1}f)", x, y);
     }
 
