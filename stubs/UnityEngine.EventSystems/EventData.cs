@@ -5,12 +5,7 @@ namespace UnityEngine.EventSystems
 {
     public class BaseEventData
     {
-        public BaseEventData(EventSystem eventSystem)
-        {
-            this.eventSystem = eventSystem;
-        }
-
-        public EventSystem eventSystem { get; }
+        public BaseEventData(EventSystem eventSystem) { }
     }
 
     public class AxisEventData : BaseEventData
@@ -19,19 +14,12 @@ namespace UnityEngine.EventSystems
 
     }
 
-    public struct RaycastResult
-    {
-        public GameObject gameObject;
-        public bool isValid => gameObject != null;
-    }
-
     public class PointerEventData : BaseEventData
     {
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
 
         public GameObject pointerEnter { get; set; }
         public GameObject pointerPress { get; set; }
-        public RaycastResult pointerCurrentRaycast { get; set; }
         public Vector2 position { get; set; }
         public Camera pressEventCamera => null;
     }

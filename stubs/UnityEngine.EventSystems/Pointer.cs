@@ -89,7 +89,7 @@ namespace UnityEngine.EventSystems
             GameObject hit = RaycastAt(point);
             m_Pointer = new PointerEventData(this)
             {
-                position = point, pointerCurrentRaycast = new RaycastResult { gameObject = hit }, pointerEnter = hit,
+                position = point, pointerEnter = hit,
             };
             m_Pointer.pointerPress = Execute<IPointerDownHandler>(hit, h => h.OnPointerDown(m_Pointer)) ?? GetEventHandler<IPointerClickHandler>(hit);
         }
@@ -109,7 +109,6 @@ namespace UnityEngine.EventSystems
             PointerEventData data = m_Pointer;
             m_Pointer = null;
             GameObject hit = RaycastAt(point);
-            data.pointerCurrentRaycast = new RaycastResult { gameObject = hit };
             if (data.pointerPress != null) Execute<IPointerUpHandler>(data.pointerPress, h => h.OnPointerUp(data));
             if (data.pointerPress != null && data.pointerPress == GetEventHandler<IPointerClickHandler>(hit))
             {

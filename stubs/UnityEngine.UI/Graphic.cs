@@ -1,6 +1,6 @@
-// Stand-in for Unity UI (UnityEngine.UI): Graphic, MaskableGraphic, Text, Image, Selectable and
-// Button. Nothing is drawn. A graphic builds its mesh at the start of the frame after it changed, as
-// the canvas would before drawing. A Text lays out one 4-vertex quad per character outside rich text
+// Stand-in for Unity UI (UnityEngine.UI): Graphic, MaskableGraphic, Text, Image and Button.
+// Nothing is drawn. A graphic builds its mesh at the start of the frame after it changed, as the
+// canvas would before drawing. A Text lays out one 4-vertex quad per character outside rich text
 // tags, each a fixed advance (its font size) wide, from the top left of its rect, wrapping at the
 // rect's width; lines below the rect are kept.
 using System;
@@ -182,12 +182,8 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Selectable : UIBehaviour
-    {
-    }
-
     /// <summary>Takes the clicks on its object, as a button does; nothing here listens to them.</summary>
-    public class Button : Selectable, IPointerClickHandler
+    public class Button : UIBehaviour, IPointerClickHandler
     {
         public virtual void OnPointerClick(PointerEventData eventData)
         {

@@ -203,7 +203,6 @@ namespace UnityEngine
         public byte[] bytes { get; private set; }
         public string error { get; private set; }
         public bool isDone => true;
-        public float progress => 1f;
         public string text => bytes == null ? string.Empty : System.Text.Encoding.UTF8.GetString(bytes);
         public override bool keepWaiting => false;
 

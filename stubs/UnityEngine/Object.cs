@@ -42,7 +42,7 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Cloner.Clone(original, parent, worldPositionStays);
 
-        public static void Destroy(Object obj) => PlayerLoop.Destroy(obj, 0f);
+        public static void Destroy(Object obj) => PlayerLoop.Destroy(obj);
 
         public static void DestroyImmediate(Object obj) => PlayerLoop.DestroyNow(obj);
 

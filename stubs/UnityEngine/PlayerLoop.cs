@@ -11,7 +11,7 @@ namespace UnityEngine
     {
         private static readonly List<GameObject> s_Roots = new List<GameObject>();
         private static readonly List<Behaviour> s_Behaviours = new List<Behaviour>();
-        private static readonly List<KeyValuePair<Object, double>> s_ToDestroy = new List<KeyValuePair<Object, double>>();
+        private static readonly List<Object> s_ToDestroy = new List<Object>();
         private static readonly Dictionary<(Type, string), MethodInfo> s_Methods = new Dictionary<(Type, string), MethodInfo>();
 
         /// <summary>Actions the host runs at the start of a frame (input, the event system).</summary>
@@ -189,17 +189,17 @@ namespace UnityEngine
             }
         }
 
-        internal static void Destroy(Object obj, float delay)
+        internal static void Destroy(Object obj)
         {
             if (obj == null) return;
-            s_ToDestroy.Add(new KeyValuePair<Object, double>(obj, Time.timeAsDouble + delay));
+            s_ToDestroy.Add(obj);
         }
 
         private static void DestroyDue()
         {
-            List<KeyValuePair<Object, double>> due = s_ToDestroy.FindAll(p => p.Value <= Time.timeAsDouble + 1e-6);
-            s_ToDestroy.RemoveAll(p => p.Value <= Time.timeAsDouble + 1e-6);
-            foreach (KeyValuePair<Object, double> p in due) DestroyNow(p.Key);
+            Object[] due = s_ToDestroy.ToArray();
+            s_ToDestroy.Clear();
+            foreach (Object obj in due) DestroyNow(obj);
         }
 
         /// <summary>OnDisable and OnDestroy on every script of the object, then it counts as null.</summary>
