@@ -106,6 +106,8 @@ public class SceneTests
     {
         SceneComponent scenes = StartScenes();
         List<string> done = new List<string>();
+        // Another scene that finishes first is unloaded, and the load waits on for its own.
+        SceneManager.LoadSceneAsync("Other", LoadSceneMode.Additive);
         scenes.LoadSceneAsync("Level1", _ => done.Add(SceneManager.GetActiveScene().name));
         Assert.True(scenes.IsLoading);
         PlayerLoop.RunFrames(2);
@@ -115,7 +117,7 @@ public class SceneTests
         scenes.LoadSceneAsync("Level2", _ => done.Add("Level2"));
         PlayerLoop.RunFrames(4);
         Assert.Equal(new[] { "Level1", "Level2" }, done);
-        Assert.False(SceneManager.GetSceneByName("Level1").IsValid());
+        Assert.False(SceneManager.GetSceneByName("Level1").IsValid() || SceneManager.GetSceneByName("Other").IsValid());
         Assert.True(SceneManager.GetSceneByName("Level2").IsValid());
     }
 

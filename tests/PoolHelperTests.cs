@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
+using System.Reflection.Emit;
 using Unity.Mathematics;
 using UnityEngine;
 using UnityGameFramework.Runtime;
@@ -63,6 +65,51 @@ public class PoolHelperTests
         LaunchTests.Play("");
         List<string> errors = ModuleTests.Logged(() => Assert.False(new HotFix_Procedure("NoSuchProcedure").IsCreated));
         Assert.Contains("get hot fix type error", errors);
+    }
+
+    [Fact]
+    public void AFailedHotFixLoadIsNotDoneAndAnUnboundScriptBindsNothing()
+    {
+        FrameworkScene.NewAssets();
+        List<string> errors = ModuleTests.Logged(() =>
+        {
+            FrameworkScene.Build(g => g.GetComponent<HotFixComponent>().enableHotFix = true, typeof(HotFixComponent));
+            PlayerLoop.RunFrames(2);
+        });
+        Assert.Contains("加载热更dll失败，检测dll是否存在或路径是否错误", errors);
+        Assert.False(Framework.HotFix.IsDone);
+
+        FrameworkScene.NewAssets();
+        FrameworkScene.Build(null, typeof(HotFixComponent));
+        Assert.Empty(ModuleTests.Logged(() => Utility.Unity.NewT<HotFix_Monobehavior>("Unbound")));
+    }
+
+    [Fact]
+    public void AScriptBoundAtRunTimeStartsOnce()
+    {
+        LaunchTests.Play("");
+        // A script of the DLL's namespace whose Start counts its calls: starts++.
+        PersistedAssemblyBuilder assembly = new PersistedAssemblyBuilder(new AssemblyName("StartCounter"), typeof(object).Assembly);
+        TypeBuilder type = assembly.DefineDynamicModule("StartCounter").DefineType("TotalOfNineShut_HotFix_Project.StartCounter", TypeAttributes.Public);
+        FieldBuilder starts = type.DefineField("starts", typeof(int), FieldAttributes.Public);
+        ILGenerator il = type.DefineMethod("Start", MethodAttributes.Private).GetILGenerator();
+        il.Emit(OpCodes.Ldarg_0);
+        il.Emit(OpCodes.Dup);
+        il.Emit(OpCodes.Ldfld, starts);
+        il.Emit(OpCodes.Ldc_I4_1);
+        il.Emit(OpCodes.Add);
+        il.Emit(OpCodes.Stfld, starts);
+        il.Emit(OpCodes.Ret);
+        type.DefineDefaultConstructor(MethodAttributes.Public);
+        type.CreateType();
+        System.IO.MemoryStream dll = new System.IO.MemoryStream();
+        assembly.Save(dll);
+        dll.Position = 0;
+        Framework.HotFix.Appdomain.LoadAssembly(dll);
+        HotFix_Monobehavior bound = Utility.Unity.NewT<HotFix_Monobehavior>("Counter");
+        bound.SupplementInitialize("StartCounter");
+        PlayerLoop.RunFrames(2);
+        Assert.Equal(1, bound.TargetInstance.GetType().GetField("starts").GetValue(bound.TargetInstance));
     }
 
     [Fact]

@@ -30,6 +30,6 @@ public sealed class WaitForFrame : IEnumerator
 
     public void Reset()
     {
-        WaitFrame = 0;
+        CurFrame = 0;
     }
 }

@@ -89,6 +89,7 @@ public class HotFixComponent : UnityFrameworkComponent
             Debug.LogError(hotFixDLLAsset.error);
         }
         byte[] pdb = hotFixDLLAsset.bytes;
+        hotFixDLLAsset.Dispose();
 
 
         // The streams are kept in fields and closed only in OnDestroy, so they stay open while the
@@ -97,13 +98,13 @@ public class HotFixComponent : UnityFrameworkComponent
         p = new System.IO.MemoryStream(pdb);
         try
         {
-            // A load failure is swallowed; initialization, callbacks and IsDone still run
-            // afterwards.
+            // After a load failure nothing is registered, no callback runs and IsDone stays false.
             Appdomain.LoadAssembly(fs, p, new PdbReaderProvider());
         }
         catch
         {
             Debug.LogError("加载热更dll失败，检测dll是否存在或路径是否错误");
+            yield break;
         }
         InitializeILRuntime();
         OnLoaded();

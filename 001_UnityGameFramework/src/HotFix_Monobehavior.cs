@@ -65,15 +65,18 @@ public class HotFix_Monobehavior : MonoBehaviour
         Framework.HotFix.Appdomain.Invoke(fullName, "Awake", TargetILTypeInstance, null);
         Framework.HotFix.Appdomain.Invoke(fullName, "Start", TargetILTypeInstance, null);
         InitializeTargetMethod();
+        StartMethod = null;//Start已执行过，引擎的Start不再重复执行
     }
 
     /// <summary>
-    /// On an unbound component InitializeHotFix fails, but binding still proceeds with a null type
-    /// and instance.
+    /// On an unbound component InitializeHotFix fails and nothing more is bound.
     /// </summary>
     protected void Initialize()
     {
-        InitializeHotFix();
+        if (InitializeHotFix() == false)
+        {
+            return;
+        }
         //热更方法绑定
         InitializeTargetHotFix();
         InitializeTargetMethod();

@@ -53,6 +53,8 @@ public class HotFix_UI : DefaultUIForm
         Framework.HotFix.Appdomain.Invoke(fullName, "Start", TargetILTypeInstance);
 
         InitializeTargetMethod();
+        // Start has already run, so the engine's Start must not run it again.
+        StartMethod = null;
     }
     #endregion
 
@@ -72,8 +74,8 @@ public class HotFix_UI : DefaultUIForm
             }
         }
 
-        // The result is not checked, so the next two steps run even when binding failed.
-        InitializeHotFix();
+        // Nothing more is bound when binding failed.
+        if (!InitializeHotFix()) return;
         InitializeTargetHotFix();
         InitializeTargetMethod();
     }

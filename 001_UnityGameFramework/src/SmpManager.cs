@@ -112,6 +112,7 @@ public class SmpManager
             if (!isValid)
             {
                 smpll.Remove(temp);
+                stopSmpll.Remove(temp.Value);
                 temp.Value.inManage = false;
             }
 

@@ -171,15 +171,15 @@ namespace UnityGameFramework.Runtime
                             sceneInfo.Scene.SetActive();
                         }
                         _isLoading = false;
+                        SceneManager.sceneLoaded -= action;
                         onCompleted?.Invoke(default);
                     }
                     else
                     {
-                        // A different scene that finishes loading first is unloaded. The handler
-                        // removes itself after the first event either way.
+                        // A different scene that finishes loading first is unloaded, and the
+                        // handler waits on for the requested one.
                         SceneManager.UnloadSceneAsync(scene); 
                     }
-                    SceneManager.sceneLoaded -= action;
                 };
                 SceneManager.sceneLoaded += action;
             }
