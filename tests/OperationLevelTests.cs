@@ -155,7 +155,14 @@ public class OperationLevelTests
 
         s = PlayLevel(9, "key Space\nwait 0.1\nshow\nclick ConfirmButton\nwait 5\nshow\n");
         Assert.Contains("ContentText \"太厉害了！\"", s[0]);
+        Assert.All(Numbers(s[0]), n => Assert.Equal(1, n));
+        Assert.Equal(-1, (int)JObject.Parse(PlayerPrefs.GetString("gamedata"))["levels"][8]["stepNumber"]);
         Assert.Contains("GameMainForm(Clone)", s[1]);
+        // A timed box closes after its wait, with or without a callback.
+        Framework.HotFix.Appdomain.Invoke("TotalOfNineShut_HotFix_Project.MessageBox", "Create", null, "计算成绩中...", 0.75f, null);
+        s = More("show\nwait 1\nshow\n");
+        Assert.Contains("MessageBox(Clone)/ContentText \"计算成绩中...\"", s[0]);
+        Assert.DoesNotContain("MessageBox", s[1]);
     }
 
     [Fact]
@@ -212,9 +219,12 @@ public class OperationLevelTests
         Assert.Contains("ContentText \"身处中心总是事情多，假死特拉克皮剖\"", s[0]);
 
         List<int> layout = Level6Layout();
-        string diagonal = string.Concat(new[] { 0, 2, 4 }.OrderBy(i => layout[i]).Select(i => Click(i + 1)));
-        s = PlayLevel(6, diagonal + "show\n", 5);
-        Assert.Contains("ContentText \"为什么，你是怎么想到的？\"", s[0]);
+        foreach (int[] cells in new[] { new[] { 0, 4, 8 }, new[] { 2, 4, 6 }, new[] { 3, 5, 7 } })
+        {
+            string pressed = string.Concat(cells.OrderBy(i => layout[i]).Select(i => Click(i + 1)));
+            s = PlayLevel(6, pressed + "show\n", 5);
+            Assert.Equal(cells[1] == 4, s[0].Contains("ContentText \"为什么，你是怎么想到的？\""));
+        }
 
         int card = PickAndFindTheCard(4);
         s = More("click ConfirmButton\n" + Click(card) + "show\n");

@@ -81,8 +81,8 @@ namespace TotalOfNineShut_HotFix_Project
             this.cancelText.text = StringExtension.IsNullOrEmpty(cancelContent) ? "取消" : cancelContent;
         }
         /// <summary>
-        /// Timed mode hides both buttons; the wait is at least 0.15 seconds when zero or negative
-        /// is given.
+        /// Timed mode hides both buttons and closes the box after the wait, which is 0.15 seconds
+        /// when zero or negative is given; onFinish, if any, runs after it closes.
         /// </summary>
         public void Initialize(string content, float waitTimer, Action onFinish)
         {
@@ -90,15 +90,11 @@ namespace TotalOfNineShut_HotFix_Project
             this.confirmButton.gameObject.SetActive(false);
             this.cancelButton.gameObject.SetActive(false);
             if (waitTimer <= 0) waitTimer = 0.15f;
-            // Without onFinish nothing closes the box, because it has no visible buttons.
-            if (onFinish != null)
+            Framework.Mono.WaitTodo(waitTimer, () =>
             {
-                Framework.Mono.WaitTodo(waitTimer, () =>
-                {
-                    this.Target.OnClose();
-                    onFinish?.Invoke();
-                });
-            }
+                this.Target.OnClose();
+                onFinish?.Invoke();
+            });
         }
 
         /// <summary>

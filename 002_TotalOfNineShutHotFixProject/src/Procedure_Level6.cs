@@ -231,23 +231,21 @@ namespace TotalOfNineShut_HotFix_Project
             {
                 if (lv6Numbers[i].isPressed)
                 {
-                    // Positions are appended in ascending order, so "024" and "246" are the useful
-                    // matches.
+                    // Positions are appended in ascending order, so the diagonals read "048" and
+                    // "246".
                     sb.Append(i);
                 }
             }
             bool isEgg = false;
             //斜线
             string num = sb.ToString();
-            // The ^ and $ apply only to the first and last alternatives, so the middle ones can
-            // match anywhere in the string.
-            if (Regex.IsMatch(num, @"^024|042|204|240|402|420$"))
+            if (Regex.IsMatch(num, @"^(048|084|408|480|804|840)$"))
             {
                 isEgg = true;
             }
             if (!isEgg)
             {
-                if (Regex.IsMatch(num, @"^357|375|537|573|735|753$"))
+                if (Regex.IsMatch(num, @"^(246|264|426|462|624|642)$"))
                 {
                     isEgg = true;
                 }

@@ -91,9 +91,11 @@ namespace TotalOfNineShut_HotFix_Project
         {
             base.OnUpdate();
 
-            // Space rebuilds an all-ones grid, which the win check then accepts on the same frame.
+            // Space rebuilds an all-ones grid, which the win check then accepts on the same frame;
+            // like the cheat, it marks the run with -1 steps and shows the new grid.
             if(Input.GetKeyDown(KeyCode.Space))
             {
+                stepNumber = -1;
                 lv9Numbers = new List<Lv9Number>();
                 for (int i = 0, y = 0; y < 6; y++)
                 {
@@ -103,6 +105,7 @@ namespace TotalOfNineShut_HotFix_Project
                         i++;
                     }
                 }
+                Form.FillIn(lv9Numbers);
             }
 
             // gamewin stops the win from being saved and announced again on later frames.
