@@ -53,6 +53,15 @@ public class BehaviorTreeTests
         Assert.True(tree.MatchOptimalMotion());
         Assert.Equal("Walk", tree.CurrentMotionState.AnimationName);
         Assert.Equal(1f, walk.Timer.x);
+        Assert.True(tree.Equals(tree) && tree.GetHashCode() == tree.GetHashCode());
+
+        // A cleared state keeps none of its callbacks when it runs again.
+        bool exitedLater = false;
+        attack.onExitLater = () => exitedLater = true;
+        attack.Clear();
+        Assert.True(tree.EnterBehavior(attack));
+        tree.RemoveBehavior("attack");
+        Assert.False(exitedLater);
     }
 
     [Fact]

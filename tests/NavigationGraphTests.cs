@@ -41,6 +41,16 @@ public class NavigationGraphTests
     }
 
     [Fact]
+    public void AQuadrilateralTakesItsFourthSideOnlyAtAFilledThirdCorner()
+    {
+        GraphQuadrilateral quadrilateral = new GraphQuadrilateral(new GraphLine(new float3(1, 0, 0), new float3(2, 0, 0), 0, 1));
+        Assert.False(quadrilateral.TryFillCompleted2(new GraphLine(new float3(0, 0, 0), new float3(5, 0, 5), 2, 3), out _));
+        Assert.True(quadrilateral.TryFillCompleted2(new GraphLine(new float3(2, 0, 0), new float3(2, 0, 1), 1, 4), out _));
+        Assert.True(quadrilateral.TryFillCompleted2(new GraphLine(new float3(2, 0, 1), new float3(1, 0, 1), 4, 5), out _));
+        Assert.Equal((new float3(2, 0, 1), new float3(1, 0, 1)), (quadrilateral.vertex3, quadrilateral.vertex4));
+    }
+
+    [Fact]
     public void AGraphTransformMapsPointsBackThroughItsInverse()
     {
         GraphTransform moved = new GraphTransform(Matrix4x4.Translate(new Vector3(2.5f, 0, 3)));

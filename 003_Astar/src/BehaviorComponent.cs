@@ -38,6 +38,8 @@ public class BehaviorComponent : IComponentData
         }
         onEnter = null;
         onExit = null;
+        IsEntered = false;
+        CurBehavior = null;
     }
 
     public void SetBehaviorTree(BehaviorTreeComponent behaviorTreeComponent) 

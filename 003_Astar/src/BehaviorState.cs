@@ -594,6 +594,7 @@ public class BehaviorState
     {
         onEnter = null;
         onExit = null;
+        onExitLater = null;
         onRuning = null;
         onPause = null;
         onPassedTimePoint = null;

@@ -753,7 +753,7 @@ public class BehaviorTreeComponent : IComponentData
                EqualityComparer<List<BehaviorState>>.Default.Equals(newRemoveBehaviorStates, component.newRemoveBehaviorStates) &&
                EqualityComparer<List<string>>.Default.Equals(currentBehaviorNames, component.currentBehaviorNames) &&
                EqualityComparer<List<float2>>.Default.Equals(currentBehaviorTimer, component.currentBehaviorTimer) &&
-               EqualityComparer<string[]>.Default.Equals(AislesNames, component.AislesNames) &&
+               AislesNames.SequenceEqual(component.AislesNames) &&
                EqualityComparer<MotionState>.Default.Equals(DefaultMotionState, component.DefaultMotionState) &&
                EqualityComparer<BehaviorState>.Default.Equals(CurrentEnterBehavior, component.CurrentEnterBehavior) &&
                CurrentBehaviorCount == component.CurrentBehaviorCount &&
@@ -773,7 +773,7 @@ public class BehaviorTreeComponent : IComponentData
         hashCode = hashCode * -1521134295 + EqualityComparer<List<BehaviorState>>.Default.GetHashCode(newRemoveBehaviorStates);
         hashCode = hashCode * -1521134295 + EqualityComparer<List<string>>.Default.GetHashCode(currentBehaviorNames);
         hashCode = hashCode * -1521134295 + EqualityComparer<List<float2>>.Default.GetHashCode(currentBehaviorTimer);
-        hashCode = hashCode * -1521134295 + EqualityComparer<string[]>.Default.GetHashCode(AislesNames);
+        hashCode = hashCode * -1521134295 + AislesNames.Aggregate(0, (h, name) => h * 31 + name.GetHashCode());
         hashCode = hashCode * -1521134295 + EqualityComparer<MotionState>.Default.GetHashCode(DefaultMotionState);
         hashCode = hashCode * -1521134295 + EqualityComparer<BehaviorState>.Default.GetHashCode(CurrentEnterBehavior);
         hashCode = hashCode * -1521134295 + CurrentBehaviorCount.GetHashCode();

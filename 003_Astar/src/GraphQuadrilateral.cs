@@ -166,8 +166,8 @@ public struct GraphQuadrilateral
     }
     
     /// <summary>
-    /// Unlike TryFillCompleted, the fourth side attaches at vertex3, and its other end overwrites
-    /// vertex4. The shape completes only when all four side indices are set.
+    /// Unlike TryFillCompleted, the fourth side attaches at vertex3 once side 3 is filled, and its
+    /// other end overwrites vertex4. The shape completes only when all four side indices are set.
     /// </summary>
     public bool TryFillCompleted2(GraphLine graphLine,out bool compResult)
     {
@@ -212,7 +212,7 @@ public struct GraphQuadrilateral
             return true;
         }
 
-        if (sideIndex4 == -1 && graphLine.HasPoint(vertex3, out var temp4))
+        if (sideIndex3 != -1 && sideIndex4 == -1 && graphLine.HasPoint(vertex3, out var temp4))
         {
             vertex4 = temp4;
             sideIndex4 = graphLine.index;

@@ -23,8 +23,15 @@ public class Testing : MonoBehaviour
     }
 
     Mesh mesh;
+    System.Collections.Generic.List<Mesh> meshes = new System.Collections.Generic.List<Mesh>();
     public void OnDrawGizmos()
     {
+        // The meshes of the last pass have been drawn by now, so they are freed here.
+        for (int i = 0; i < meshes.Count; i++)
+        {
+            DestroyImmediate(meshes[i]);
+        }
+        meshes.Clear();
         if (navTriangles==null) {
             return;
         }
@@ -35,7 +42,8 @@ public class Testing : MonoBehaviour
             color.a = 0.25f;
             Gizmos.color = color;
             // Each triangle is drawn again below with winding 0,2,1, so it shows from either side
-            // whichever way it faces. A new Mesh is built per triangle on every gizmo pass.
+            // whichever way it faces. A new Mesh is built per triangle on every gizmo pass and
+            // freed on the next.
             for (int i = 0; i < navTriangles.Length; i++)
             {
                 GraphTriangle graphTriangle = navTriangles[i];
@@ -44,6 +52,7 @@ public class Testing : MonoBehaviour
                 mesh.triangles = new int[] { 0, 1, 2 };
                 mesh.RecalculateNormals();
                 Gizmos.DrawMesh(mesh);
+                meshes.Add(mesh);
             }
 
             //reversed vertex order
@@ -55,6 +64,7 @@ public class Testing : MonoBehaviour
                 mesh.triangles = new int[] { 0, 2, 1 };
                 mesh.RecalculateNormals();
                 Gizmos.DrawMesh(mesh);
+                meshes.Add(mesh);
             }
         }
 

@@ -127,7 +127,7 @@ namespace Astar
                 }
                 openList.RemoveAtSwapBack(currentNodeIndex);
                 closeList.Add(currentNode.index);
-                // Compares whole node structs, so a match needs all fields equal.
+                // == compares grid coordinates only, so the end matches whatever costs it holds.
                 if (currentNode == endNode)
                 {
                     RetrievePath(currentNode, startNode, resultPath);
@@ -513,11 +513,11 @@ namespace Astar
         {
             if (i1 > i2)
             {
-                return i1 <= i3 ? i1 : i3;
+                return i2 <= i3 ? i2 : i3;
             }
             else
             {
-                return i2 <= i3 ? i2 : i3;
+                return i1 <= i3 ? i1 : i3;
             }
         }
 

@@ -134,12 +134,11 @@ namespace Astar
         /// </summary>
         public void CalculateUnwalkArea()
         {
-            // These bounds reach one full size to each side of position, while unwalkSize below
-            // stays one cell.
-            this.unwalkRangeTop = this.position.z + this.size.z;
-            this.unwalkRangeDown = this.position.z - this.size.z;
-            this.unwalkRangeLeft = this.position.x - this.size.x;
-            this.unwalkRangeRight = this.position.x + this.size.x;
+            // These bounds reach half a size to each side of position, the one cell of unwalkSize.
+            this.unwalkRangeTop = this.position.z + this.size.z * 0.5f;
+            this.unwalkRangeDown = this.position.z - this.size.z * 0.5f;
+            this.unwalkRangeLeft = this.position.x - this.size.x * 0.5f;
+            this.unwalkRangeRight = this.position.x + this.size.x * 0.5f;
             this.unwalkCenter = this.position;
             this.unwalkSize = this.size;
             this.hasOccupied = true;
