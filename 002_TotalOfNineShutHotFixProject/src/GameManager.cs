@@ -59,21 +59,21 @@ namespace TotalOfNineShut_HotFix_Project
         {
             get
             {
-                bool flag = true;
+                bool allRight = true;
                 for (int i = 0; i < allLevels.Count; i++)
                 {
                     if (!allLevels[i].isCompleted)
                     {
-                        flag = false;
+                        allRight = false;
                         break;
                     }
                     if(allLevels[i].score_x<allLevels[i].score_y)
                     {
-                        flag = false;
+                        allRight = false;
                         break;
                     }
                 }
-                return flag;
+                return allRight;
             }
         }
 

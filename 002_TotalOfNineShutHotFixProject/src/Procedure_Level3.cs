@@ -96,27 +96,27 @@ namespace TotalOfNineShut_HotFix_Project
 
             if(!win)
             {
-                bool flag = true;
+                bool allEqual = true;
                 // -1 means no number has been read yet. This only works if a cell number is never
                 // -1.
-                int tmpValue = -1;
+                int firstNumber = -1;
                 for (int i = 0; i < lv3Numbers.Count; i++)
                 {
-                    if(tmpValue == -1)
+                    if(firstNumber == -1)
                     {
-                        tmpValue = lv3Numbers[i].number;
+                        firstNumber = lv3Numbers[i].number;
                     }
                     else
                     {
-                        if(tmpValue != lv3Numbers[i].number)
+                        if(firstNumber != lv3Numbers[i].number)
                         {
-                            flag = false;
+                            allEqual = false;
                             break;
                         } 
                     }
                 }
 
-                if(flag)
+                if(allEqual)
                 {
                     win = true;
                     m_Level.isWritten = true;
@@ -143,8 +143,8 @@ namespace TotalOfNineShut_HotFix_Project
 
         /// <summary>
         /// Each hint image's click shows a larger view with a caption. The caption is chosen by the
-        /// strategy row's sibling index (tranIndex1) and the image's position inside that row
-        /// (tranIndex2).
+        /// strategy row's sibling index (rowIndex) and the image's position inside that row
+        /// (imageIndex).
         /// </summary>
         protected override void CheckStrategy()
         {
@@ -167,7 +167,7 @@ namespace TotalOfNineShut_HotFix_Project
                         {
                             // The row index is captured outside the click handler so each closure
                             // keeps its own row. The image index is read when the click happens.
-                            int tranIndex1 = element.transform.GetSiblingIndex();
+                            int rowIndex = element.transform.GetSiblingIndex();
                             var holder = element.GetChild("StrategyImageHolder");
                             if(holder)
                             {
@@ -178,12 +178,12 @@ namespace TotalOfNineShut_HotFix_Project
                                     // Pairs of indices without a case do nothing except the save
                                     // that each row case makes.
                                     EventTriggerListener.Get(strategyImage).onClick = x => {
-                                        int tranIndex2 = strategyImage.GetSiblingIndex();
-                                        switch (tranIndex1)
+                                        int imageIndex = strategyImage.GetSiblingIndex();
+                                        switch (rowIndex)
                                         {
                                             case 0:
                                                 GameManager.Instance.SaveData();
-                                                switch (tranIndex2)
+                                                switch (imageIndex)
                                                 {
                                                     case 0:
                                                         AmplificationShowForm.Create("先把四个圆圈的数字点成一样的数字，第一阶段就完成了", strategyImage.GetComponent<Image>().sprite);
@@ -192,7 +192,7 @@ namespace TotalOfNineShut_HotFix_Project
                                                 break;
                                             case 1:
                                                 GameManager.Instance.SaveData();
-                                                switch (tranIndex2)
+                                                switch (imageIndex)
                                                 {
                                                     case 0:
                                                         AmplificationShowForm.Create("按图中标记循环点击，直到对角的3和5变成一样的数字", strategyImage.GetComponent<Image>().sprite);
@@ -210,7 +210,7 @@ namespace TotalOfNineShut_HotFix_Project
                                                 break;
                                             case 2:
                                                 GameManager.Instance.SaveData();
-                                                switch (tranIndex2)
+                                                switch (imageIndex)
                                                 {
                                                     case 0:
                                                         AmplificationShowForm.Create("观察图形，如果中点的数字和十字的数字相差不为0、3、6，则按图循环点击，直到差值为0、3、6为止（例如图中，9-2=7，不为0、3、6，所以需要按图示循环点击）", strategyImage.GetComponent<Image>().sprite);

@@ -238,14 +238,14 @@ namespace TotalOfNineShut_HotFix_Project
             }
             bool isEgg = false;
             //斜线
-            string num = sb.ToString();
-            if (Regex.IsMatch(num, @"^(048|084|408|480|804|840)$"))
+            string pressedIndices = sb.ToString();
+            if (Regex.IsMatch(pressedIndices, @"^(048|084|408|480|804|840)$"))
             {
                 isEgg = true;
             }
             if (!isEgg)
             {
-                if (Regex.IsMatch(num, @"^(246|264|426|462|624|642)$"))
+                if (Regex.IsMatch(pressedIndices, @"^(246|264|426|462|624|642)$"))
                 {
                     isEgg = true;
                 }

@@ -44,20 +44,20 @@ namespace TotalOfNineShut_HotFix_Project
             // The default grid is all ones, which already meets the win rule; the starting layout
             // comes from lv9Data when that text is present.
             lv9Numbers = new List<Lv9Number>();
-            int n = 0;
+            int index = 0;
             for (int y = 0; y < 6; y++)
             {
                 for (int x = 0; x < 6; x++)
                 {
-                    lv9Numbers.Add(new Lv9Number { index = n, index_x = x, index_y = y, number = 1, parent = 1 });
-                    n++;
+                    lv9Numbers.Add(new Lv9Number { index = index, index_x = x, index_y = y, number = 1, parent = 1 });
+                    index++;
                 }
             }
             
-            string str = Framework.Resource.GetTextAsset("lv9Data").text;
-            if(!str.IsNullOrEmpty())
+            string json = Framework.Resource.GetTextAsset("lv9Data").text;
+            if(!json.IsNullOrEmpty())
             {
-                var accesser = LitJson.JsonMapper.ToObject<Accesser_Level9>(str);
+                var accesser = LitJson.JsonMapper.ToObject<Accesser_Level9>(json);
                 // lv9Numbers must hold 36 cells with index equal to y*6+x, because the neighbour
                 // search relies on that layout.
                 lv9Numbers = accesser.lv9Numbers;
