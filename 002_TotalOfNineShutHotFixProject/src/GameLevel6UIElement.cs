@@ -38,7 +38,7 @@ namespace TotalOfNineShut_HotFix_Project
             this.numberImage.color = lv6Number.isPressed ? Color.gray : Color.white;
             // This only ever shows the text; OnEnable hides it again each time the tile is
             // enabled.
-            if (lv6Number.alwayVisual)
+            if (lv6Number.alwaysVisible)
                 this.numberText.gameObject.SetActive(true);
         }
 

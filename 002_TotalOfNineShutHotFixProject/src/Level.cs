@@ -35,7 +35,7 @@ namespace TotalOfNineShut_HotFix_Project
                         int strategy2_ViewCount = 0;
                         for (int i = 0; i < this.strategy.strategys.Count; i++)
                         {
-                            if (this.strategy.strategys[i].isSeed) strategy2_ViewCount++;
+                            if (this.strategy.strategys[i].isSeen) strategy2_ViewCount++;
                         }
                         if (strategy2_ViewCount > 0)
                         {

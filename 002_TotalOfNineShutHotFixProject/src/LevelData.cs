@@ -32,7 +32,7 @@ namespace TotalOfNineShut_HotFix_Project
 
         /// <summary>
         /// Flattens each StrategyContent into two parallel lists: strategys1 holds isOpen,
-        /// strategys2 holds isSeed, in the same order.
+        /// strategys2 holds isSeen, in the same order.
         /// </summary>
         public static implicit operator StrategyData(Strategy strategy)
         {
@@ -53,7 +53,7 @@ namespace TotalOfNineShut_HotFix_Project
                 strategyData.strategys2 = new List<bool>();
                 for (int i = 0; i < strategy.strategys.Count; i++)
                 {
-                    strategyData.strategys2.Add(strategy.strategys[i].isSeed);
+                    strategyData.strategys2.Add(strategy.strategys[i].isSeen);
                 }
             }
             return strategyData;

@@ -25,7 +25,7 @@ namespace TotalOfNineShut_HotFix_Project
         /// <summary>
         /// 总是显示
         /// </summary>
-        public bool alwayVisual;  
+        public bool alwaysVisible;  
     }
 
 

@@ -33,10 +33,10 @@ namespace TotalOfNineShut_HotFix_Project
         private List<Lv5Number> lv5Numbers;
 
         /// <summary>
-        /// m_Runing blocks new picks while the reveal and shuffle run. m_Done allows the final
+        /// m_Running blocks new picks while the reveal and shuffle run. m_Done allows the final
         /// guess only after the shuffle has ended.
         /// </summary>
-        private bool m_Runing = false;
+        private bool m_Running = false;
 
         private bool m_Done = false;
 
@@ -52,7 +52,7 @@ namespace TotalOfNineShut_HotFix_Project
 
             Instance = this;
 
-            m_Runing = false;
+            m_Running = false;
             m_Done = false;
             TargetNumber = null;
             Form = null;
@@ -93,7 +93,7 @@ namespace TotalOfNineShut_HotFix_Project
 
             Instance = null;
 
-            m_Runing = false;
+            m_Running = false;
             m_Done = false;
             Form = null;
             TargetNumber = null;
@@ -184,7 +184,7 @@ namespace TotalOfNineShut_HotFix_Project
             }
             else
             {
-                if (m_Runing == true)
+                if (m_Running == true)
                     return;
                 // Only the first tap chooses the target. Later taps before the shuffle ends do
                 // nothing.
@@ -193,7 +193,7 @@ namespace TotalOfNineShut_HotFix_Project
                     TargetNumber = lv5Number;
                     Lv5Number tmpNumber = null;
                     Lv5Number tmpTarget = null;
-                    m_Runing = true;
+                    m_Running = true;
 
                     corLocked = false;
 
@@ -260,7 +260,7 @@ namespace TotalOfNineShut_HotFix_Project
                                         }
 
                                     }, () => {
-                                        m_Runing = false;
+                                        m_Running = false;
                                         m_Done = true;
                                     }, () => corLocked == false);
 

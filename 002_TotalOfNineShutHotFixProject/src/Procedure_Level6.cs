@@ -36,7 +36,7 @@ namespace TotalOfNineShut_HotFix_Project
             lv6Numbers = new List<Lv6Number>();
             for (int i = 0; i < 9; i++)
             {
-                lv6Numbers.Add(new Lv6Number { index = i, number = i + 1, isPressed = false, alwayVisual = false });
+                lv6Numbers.Add(new Lv6Number { index = i, number = i + 1, isPressed = false, alwaysVisible = false });
             }
             // Index is reassigned after the shuffle so it matches the screen position, which the
             // egg check reads.
@@ -191,7 +191,7 @@ namespace TotalOfNineShut_HotFix_Project
                 if(lv6Number.number == 1)
                 {
                     gameBeginning = true;
-                    lv6Number.alwayVisual = true;
+                    lv6Number.alwaysVisible = true;
                     cor = Framework.Mono.IntervalTodo(20, 1, (i) =>
                     {
                         if(useTimer!= -1)

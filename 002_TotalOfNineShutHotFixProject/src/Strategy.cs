@@ -30,7 +30,7 @@ namespace TotalOfNineShut_HotFix_Project
             for (int i = 0; i < this.strategys.Count; i++)
             {
                 this.strategys[i].isOpen = false;
-                this.strategys[i].isSeed = false;
+                this.strategys[i].isSeen = false;
             }
         }
 
@@ -57,7 +57,7 @@ namespace TotalOfNineShut_HotFix_Project
                 {
                     if (i < this.strategys.Count)
                     {
-                        this.strategys[i].isSeed = sd.strategys2[i];
+                        this.strategys[i].isSeen = sd.strategys2[i];
                     }
                 }
             }
@@ -65,12 +65,12 @@ namespace TotalOfNineShut_HotFix_Project
     }
 
     /// <summary>
-    /// One hint: isOpen means shown, isSeed means viewed before the level was completed.
+    /// One hint: isOpen means shown, isSeen means viewed before the level was completed.
     /// </summary>
     public class StrategyContent
     {
         public bool isOpen;
-        public bool isSeed;
+        public bool isSeen;
         public string content;
     }
 }

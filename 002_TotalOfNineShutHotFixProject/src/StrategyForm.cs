@@ -82,7 +82,7 @@ namespace TotalOfNineShut_HotFix_Project
                     this.selectedText2.text = string.Format("分{0}次查看攻略", strategy.strategys.Count);
                     break;
 
-                // Choosing all at once opens every hint; they count as used (isSeed) only when the
+                // Choosing all at once opens every hint; they count as used (isSeen) only when the
                 // level is not yet completed.
                 case Strategy.CheckType.once:
                     if (strategy.strategys != null)
@@ -95,7 +95,7 @@ namespace TotalOfNineShut_HotFix_Project
                         {
                             for (int i = 0; i < strategy.strategys.Count; i++)
                             {
-                                strategy.strategys[i].isSeed = true;
+                                strategy.strategys[i].isSeen = true;
                             }
                         }
                     }

@@ -30,7 +30,7 @@ namespace TotalOfNineShut_HotFix_Project
                 {
                     this.StrategyContent.isOpen = true;
                     if (!this.Lv.isCompleted)
-                        this.StrategyContent.isSeed = true;
+                        this.StrategyContent.isSeen = true;
                     this.FillIn(this.StrategyContent, this.Lv);
                 }
             };
