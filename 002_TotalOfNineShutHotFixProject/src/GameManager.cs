@@ -572,7 +572,7 @@ namespace TotalOfNineShut_HotFix_Project
                     isPrompted = level.isPrompted,
                     score_x = level.score_x,
                     score_y = level.score_y,
-                    strategy = (StrategyData)level.strategy,
+                    strategy = level.strategy,
                     selectedAnswerNumber = level.selectedAnswerNumber,
                     useTimer = level.useTimer,
                     stepNumber = level.stepNumber,

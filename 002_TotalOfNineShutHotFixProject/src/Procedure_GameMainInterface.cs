@@ -57,8 +57,8 @@ namespace TotalOfNineShut_HotFix_Project
             base.OnLeave();
             
             //关闭主界面首页
-            ((DefaultUIForm)Framework.UI.OpenUIFormInDefaultGroup<HotFix_UI>("GameMainForm",
-                AcquireObjectType.Normal)).OnClose();
+            Framework.UI.OpenUIFormInDefaultGroup<HotFix_UI>("GameMainForm",
+                AcquireObjectType.Normal).OnClose();
             if (hotFix_Message != null)
             {
                 hotFix_Message.Unregis();

@@ -60,7 +60,7 @@ namespace TotalOfNineShut_HotFix_Project
                 HyperlinkText colorful = HyperlinkText.Get(conclusionForm.text);
                 conclusionForm.text = colorful;
                 colorful.onClick = x => {
-                    (conclusionForm.Target as DefaultUIForm).OnClose();
+                    conclusionForm.Target.OnClose();
                     GameManager.Instance.ActivationEgg(3, "快乐流星落，痛苦恒久远");
                 };
                 string text = answer.conclusion.Replace("痛苦", string.Format("<link>{0}</link>", "痛苦"));
