@@ -30,8 +30,7 @@ namespace TotalOfNineShut_HotFix_Project
                 HotFix_UIElement ele = numberHolder.transform.GetChild(i).GetComponent<HotFix_UIElement>();
                 if (ele)
                 {
-                    object h = ele.TargetInstance;
-                    GameLevel3UIElement gle = h as GameLevel3UIElement;
+                    GameLevel3UIElement gle = ele.TargetInstance as GameLevel3UIElement;
                     if (gle != null)
                     {
                         gle.FillIn(lv3Numbers[i]);
@@ -61,8 +60,7 @@ namespace TotalOfNineShut_HotFix_Project
                 HotFix_UIElement ele = numberHolder.transform.GetChild(i).GetComponent<HotFix_UIElement>();
                 if (ele)
                 {
-                    object h = ele.TargetInstance;
-                    GameLevel3UIElement gle = h as GameLevel3UIElement;
+                    GameLevel3UIElement gle = ele.TargetInstance as GameLevel3UIElement;
                     if (gle != null)
                     {
                         gle.Target.transform.localScale = Vector3.zero;

@@ -29,8 +29,7 @@ namespace TotalOfNineShut_HotFix_Project
                 HotFix_UIElement ele = numberHolder.transform.GetChild(i).GetComponent<HotFix_UIElement>();
                 if (ele)
                 {
-                    object h = ele.TargetInstance;
-                    GameLevel5UIElement gle = h as GameLevel5UIElement;
+                    GameLevel5UIElement gle = ele.TargetInstance as GameLevel5UIElement;
                     if (gle != null)
                     {
                         gle.FillIn(lv5Numbers[i]);
@@ -69,8 +68,7 @@ namespace TotalOfNineShut_HotFix_Project
                 HotFix_UIElement ele = numberHolder.transform.GetChild(i).GetComponent<HotFix_UIElement>();
                 if (ele)
                 {
-                    object h = ele.TargetInstance;
-                    GameLevel5UIElement gle = h as GameLevel5UIElement;
+                    GameLevel5UIElement gle = ele.TargetInstance as GameLevel5UIElement;
                     if (gle != null)
                     {
                         gle.Target.transform.localScale = Vector3.zero;

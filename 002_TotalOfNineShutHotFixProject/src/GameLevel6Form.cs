@@ -41,8 +41,7 @@ namespace TotalOfNineShut_HotFix_Project
                 HotFix_UIElement ele = numberHolder.transform.GetChild(i).GetComponent<HotFix_UIElement>();
                 if (ele)
                 {
-                    object h = ele.TargetInstance;
-                    GameLevel6UIElement gle = h as GameLevel6UIElement;
+                    GameLevel6UIElement gle = ele.TargetInstance as GameLevel6UIElement;
                     if (gle != null)
                     {
                         gle.FillIn(lv6Numbers[i]);
@@ -77,8 +76,7 @@ namespace TotalOfNineShut_HotFix_Project
                 HotFix_UIElement ele = numberHolder.transform.GetChild(i).GetComponent<HotFix_UIElement>();
                 if (ele)
                 {
-                    object h = ele.TargetInstance;
-                    GameLevel6UIElement gle = h as GameLevel6UIElement;
+                    GameLevel6UIElement gle = ele.TargetInstance as GameLevel6UIElement;
                     if (gle != null)
                     {
                         gle.Target.transform.localScale = Vector3.zero;
@@ -99,8 +97,7 @@ namespace TotalOfNineShut_HotFix_Project
                 HotFix_UIElement ele = numberHolder.transform.GetChild(i).GetComponent<HotFix_UIElement>();
                 if (ele)
                 {
-                    object h = ele.TargetInstance;
-                    GameLevel6UIElement gle = h as GameLevel6UIElement;
+                    GameLevel6UIElement gle = ele.TargetInstance as GameLevel6UIElement;
                     if (gle != null)
                     {
                         gle.numberText.gameObject.SetActive(true);
@@ -119,8 +116,7 @@ namespace TotalOfNineShut_HotFix_Project
                 HotFix_UIElement ele = numberHolder.transform.GetChild(i).GetComponent<HotFix_UIElement>();
                 if (ele)
                 {
-                    object h = ele.TargetInstance;
-                    GameLevel6UIElement gle = h as GameLevel6UIElement;
+                    GameLevel6UIElement gle = ele.TargetInstance as GameLevel6UIElement;
                     if (gle != null)
                     {
                         gle.numberText.gameObject.SetActive(false);

@@ -69,8 +69,7 @@ namespace TotalOfNineShut_HotFix_Project
                 HotFix_UIElement ele = numberHolder.transform.GetChild(i).GetComponent<HotFix_UIElement>();
                 if (ele)
                 {
-                    object h = ele.TargetInstance;
-                    GameLevel9UIElement gle = h as GameLevel9UIElement;
+                    GameLevel9UIElement gle = ele.TargetInstance as GameLevel9UIElement;
                     if (gle != null)
                     {
                         gle.FillIn(lv9Numbers[i]);
@@ -99,8 +98,7 @@ namespace TotalOfNineShut_HotFix_Project
                 HotFix_UIElement ele = numberHolder.transform.GetChild(i).GetComponent<HotFix_UIElement>();
                 if (ele)
                 {
-                    object h = ele.TargetInstance;
-                    GameLevel9UIElement gle = h as GameLevel9UIElement;
+                    GameLevel9UIElement gle = ele.TargetInstance as GameLevel9UIElement;
                     if (gle != null)
                     {
                         gle.Target.transform.localScale = Vector3.zero;
