@@ -57,9 +57,9 @@ namespace TotalOfNineShut_HotFix_Project
             {
                 // The text component is wrapped as HyperlinkText so that the <link> tag inserted
                 // below can be clicked.
-                HyperlinkText colorful = HyperlinkText.Get(conclusionForm.text);
-                conclusionForm.text = colorful;
-                colorful.onClick = x => {
+                HyperlinkText hyperlinkText = HyperlinkText.Get(conclusionForm.text);
+                conclusionForm.text = hyperlinkText;
+                hyperlinkText.onClick = x => {
                     conclusionForm.Target.OnClose();
                     GameManager.Instance.ActivationEgg(3, "快乐流星落，痛苦恒久远");
                 };

@@ -249,14 +249,14 @@ namespace TotalOfNineShut_HotFix_Project
                                             // swapped together, because GetRandomNumber finds
                                             // neighbours through index and through the row in
                                             // indexv2.
-                                            int value = tmpNumber.index;
-                                            int2 value2 = tmpNumber.indexv2;
+                                            int oldIndex = tmpNumber.index;
+                                            int2 oldIndexv2 = tmpNumber.indexv2;
                                             lv5Numbers[tmpTarget.index] = tmpNumber;
                                             lv5Numbers[tmpNumber.index] = tmpTarget;
                                             tmpNumber.index = tmpTarget.index;
                                             tmpNumber.indexv2 = tmpTarget.indexv2;
-                                            tmpTarget.index = value;
-                                            tmpTarget.indexv2 = value2;
+                                            tmpTarget.index = oldIndex;
+                                            tmpTarget.indexv2 = oldIndexv2;
                                         }
 
                                     }, () => {
@@ -287,35 +287,35 @@ namespace TotalOfNineShut_HotFix_Project
             int top = lv5Number.index - (int)(math.sqrt(lv5Numbers.Count));
             int bottom = lv5Number.index + (int)(math.sqrt(lv5Numbers.Count));
 
-            List<Lv5Number> tmpList = new List<Lv5Number>();
+            List<Lv5Number> neighbours = new List<Lv5Number>();
 
             if (left >= 0 && left < lv5Numbers.Count)
             {
                 var lv = lv5Numbers[left];
                 if (lv.indexv2.y == lv5Number.indexv2.y)
-                    tmpList.Add(lv);
+                    neighbours.Add(lv);
             }
 
             if (right >= 0 && right < lv5Numbers.Count)
             {
                 var lv = lv5Numbers[right];
                 if (lv.indexv2.y == lv5Number.indexv2.y)
-                    tmpList.Add(lv);
+                    neighbours.Add(lv);
             }
 
             if (top >= 0 && top < lv5Numbers.Count)
             {
                 var lv = lv5Numbers[top];
-                tmpList.Add(lv);
+                neighbours.Add(lv);
             }
 
             if (bottom >= 0 && bottom < lv5Numbers.Count)
             {
                 var lv = lv5Numbers[bottom];
-                tmpList.Add(lv);
+                neighbours.Add(lv);
             }
 
-            return tmpList[UnityEngine.Random.Range(0, tmpList.Count)];
+            return neighbours[UnityEngine.Random.Range(0, neighbours.Count)];
         }
     }
 }
