@@ -39,8 +39,7 @@ namespace TotalOfNineShut_HotFix_Project
                 var levels = GameManager.Instance.GetAllLevels();
                 if (levels != null)
                 {
-                    if ((levels[0].selectedAnswerNumber != 3
-                        ))
+                    if (levels[0].selectedAnswerNumber != 3)
                     {
                         conclusionForm.text.text = $"你很诚实，但我无法因此就放你过去~";
                     }
