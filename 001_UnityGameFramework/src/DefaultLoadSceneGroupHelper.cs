@@ -11,12 +11,12 @@ public class DefaultLoadSceneGroupHelper : ILoadSceneGroupInfoHelper
 {
     public void LoadSceneGroup(object o, Action<string, int> loadCallback)
     {
-        TextAsset gameGunlx = o as TextAsset;
+        TextAsset textAsset = o as TextAsset;
         XmlDocument xml = new XmlDocument();
         // With a null resolver the parser does not fetch external DTDs or entities.
         xml.XmlResolver = null;
         XmlNodeList xmlNodeList;
-        using (MemoryStream ms = new MemoryStream(gameGunlx.bytes))
+        using (MemoryStream ms = new MemoryStream(textAsset.bytes))
         {
             xml.Load(ms);
         }
@@ -27,8 +27,8 @@ public class DefaultLoadSceneGroupHelper : ILoadSceneGroupInfoHelper
             return;
         foreach (XmlElement xe in xmlNodeList)
         {
-            string titles = string.Empty;
-            int itemCount = 0;
+            string groupName = string.Empty;
+            int groupType = 0;
 
             //添加组
             foreach (XmlAttribute item in xe.Attributes)
@@ -36,16 +36,16 @@ public class DefaultLoadSceneGroupHelper : ILoadSceneGroupInfoHelper
                 switch (item.Name)
                 {
                     case "GroupName":
-                        titles = item.Value;
+                        groupName = item.Value;
                         break;
                     case "GroupType":
                         // A missing or non-numeric GroupType becomes 0. SceneComponent unloads a
                         // group's loaded scenes for type 0.
-                        itemCount = int.TryParse(item.Value, out int type) ? type : 0;
+                        groupType = int.TryParse(item.Value, out int type) ? type : 0;
                         break;
                 }
             }
-            loadCallback?.Invoke(titles, itemCount);
+            loadCallback?.Invoke(groupName, groupType);
         }
     }
 }

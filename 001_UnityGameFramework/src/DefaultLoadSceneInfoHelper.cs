@@ -12,12 +12,12 @@ public class DefaultLoadSceneInfoHelper : ILoadSceneInfoHelper
 {
     public void LoadSceneInfo(object o, Action<string, string ,string, int, bool> loadCallback)
     {
-        TextAsset gameGunlx = o as TextAsset;
+        TextAsset textAsset = o as TextAsset;
         XmlDocument xml = new XmlDocument();
         // With a null resolver the parser does not fetch external DTDs or entities.
         xml.XmlResolver = null;
         XmlNodeList xmlNodeList;
-        using (MemoryStream ms = new MemoryStream(gameGunlx.bytes))
+        using (MemoryStream ms = new MemoryStream(textAsset.bytes))
         {
             xml.Load(ms);
         }

@@ -12,11 +12,11 @@ public class DefaultLoadUIFormInfoHelper : ILoadUIFormInfoHelper
 {
     public void LoadUIFormInfo(object o, Action<string, string,string, int> uIFormInfoCallback)
     {
-        TextAsset gameGunlx = o as TextAsset;
+        TextAsset textAsset = o as TextAsset;
         XmlDocument xml = new XmlDocument();
         xml.XmlResolver = null;
         XmlNodeList xmlNodeList;
-        using (MemoryStream ms = new MemoryStream(gameGunlx.bytes))
+        using (MemoryStream ms = new MemoryStream(textAsset.bytes))
         {
             xml.Load(ms);
         }

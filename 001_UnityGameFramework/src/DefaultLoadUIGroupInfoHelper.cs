@@ -13,13 +13,13 @@ public class DefaultLoadUIGroupInfoHelper : ILoadUIGroupInfoHelper
 {
     public void LoadUIGroupInfo(object o, Action<string, string, int, bool, bool, IUIGroup> loadContent)
     {
-        TextAsset gameGunlx = o as TextAsset;
+        TextAsset textAsset = o as TextAsset;
 
         //处理XML数据
         XmlDocument xml = new XmlDocument();
         xml.XmlResolver = null;
         XmlNodeList xmlNodeList;
-        using (MemoryStream ms = new MemoryStream(gameGunlx.bytes))
+        using (MemoryStream ms = new MemoryStream(textAsset.bytes))
         {
             xml.Load(ms);
         }
@@ -30,9 +30,9 @@ public class DefaultLoadUIGroupInfoHelper : ILoadUIGroupInfoHelper
             return;
         foreach (XmlElement xe in xmlNodeList)
         {
-            string titles = null;
+            string uiGroupName = null;
             string addressKey = null;
-            int itemCount = 0;
+            int depth = 0;
             bool isNormalOpen = false;
             bool isSortGroup = false;
             foreach (XmlAttribute item in xe.Attributes)
@@ -40,14 +40,14 @@ public class DefaultLoadUIGroupInfoHelper : ILoadUIGroupInfoHelper
                 switch (item.Name)
                 {
                     case "uiGroupName":
-                        titles = item.Value;
+                        uiGroupName = item.Value;
                         break;
                     case "uiGroupAddressKey":
                         addressKey = item.Value;
                         break;
                     case "depth":
                         // A missing or non-numeric depth becomes 0.
-                        itemCount = int.TryParse(item.Value, out int type) ? type : 0;
+                        depth = int.TryParse(item.Value, out int result) ? result : 0;
                         break;
                     case "isNormalOpen":
                         // Only "true" in any case counts; any other value gives false.
@@ -59,8 +59,8 @@ public class DefaultLoadUIGroupInfoHelper : ILoadUIGroupInfoHelper
                 }
             }
             //添加组
-            var iuiGroup = Utility.Unity.NewT<DefaultUIGroup>(titles, Framework.UI.uiRoot.transform, true);//新建对象
-            loadContent?.Invoke(titles, addressKey, itemCount, isNormalOpen, isSortGroup, iuiGroup);
+            var iuiGroup = Utility.Unity.NewT<DefaultUIGroup>(uiGroupName, Framework.UI.uiRoot.transform, true);//新建对象
+            loadContent?.Invoke(uiGroupName, addressKey, depth, isNormalOpen, isSortGroup, iuiGroup);
         }
     }
 }
