@@ -55,17 +55,17 @@ internal sealed class EntityAssistant : FrameworkModule, IEntityAssistant
         m_LoadEntityInfoHelper.LoadEntityInfo(o, CreateEntityInfo);
     }
 
-    public void CreateEntityInfo(string uiFormName, string addresskey, string defaultGroupName)
+    public void CreateEntityInfo(string entityName, string addresskey, string defaultGroupName)
     {
         // EntityInfo throws on an empty name or default group before the dictionary is touched.
-        EntityInfo entityInfo = new EntityInfo(uiFormName, addresskey, defaultGroupName);
-        if (m_EntityInfoDictionary.ContainsKey(uiFormName))
+        EntityInfo entityInfo = new EntityInfo(entityName, addresskey, defaultGroupName);
+        if (m_EntityInfoDictionary.ContainsKey(entityName))
         {
-            m_EntityInfoDictionary[uiFormName] = entityInfo;
+            m_EntityInfoDictionary[entityName] = entityInfo;
         }
         else
         {
-            m_EntityInfoDictionary.Add(uiFormName, entityInfo);
+            m_EntityInfoDictionary.Add(entityName, entityInfo);
         }
     }
 
@@ -194,14 +194,14 @@ internal sealed class EntityAssistant : FrameworkModule, IEntityAssistant
     /// </summary>
     /// <param name="entityName"></param>
     /// <param name="func"></param>
-    /// <param name="openUIType"></param>
+    /// <param name="acquireObjectType"></param>
     /// <returns></returns>
-    public IEntity OpenEntity(string entityName, Func<string, IEntity> func, AcquireObjectType openUIType = AcquireObjectType.Single)
+    public IEntity OpenEntity(string entityName, Func<string, IEntity> func, AcquireObjectType acquireObjectType = AcquireObjectType.Single)
     {
         IEntity entity = null;
         {
             // The pool is asked first by entity name. A pooled object is reused and only reopened.
-            IObject iobj = m_ObjectPoolManager.Acquire(entityName, openUIType);
+            IObject iobj = m_ObjectPoolManager.Acquire(entityName, acquireObjectType);
             if (iobj != null)//说明可以复用
             {
                 entity = iobj.Target as IEntity;

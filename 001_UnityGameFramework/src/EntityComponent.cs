@@ -368,14 +368,14 @@ public sealed class EntityComponent : UnityFrameworkComponent
     /// <summary>
     /// 内部打开实体
     /// </summary>
-    /// <param name="uiFormName"></param>
+    /// <param name="entityName"></param>
     /// <param name="acquireObjectType"></param>
     /// <returns></returns>
-    private IEntity InternalOpenEntity(string uiFormName, AcquireObjectType acquireObjectType)
+    private IEntity InternalOpenEntity(string entityName, AcquireObjectType acquireObjectType)
     {
         // The factory runs only when the assistant needs a new instance; it returns null if the
         // prefab lacks an IEntity component.
-        return m_EntityAssistant.OpenEntity(uiFormName, (x) =>
+        return m_EntityAssistant.OpenEntity(entityName, (x) =>
         {
             var tempTransform = Framework.Resource.InternalAcquireInstantiate<Transform>(x);
             if (tempTransform)

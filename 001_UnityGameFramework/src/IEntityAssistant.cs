@@ -25,7 +25,7 @@ public interface IEntityAssistant
 
     IEntityInfo GetEntityInfo(string entityName);
 
-    IEntity OpenEntity(string entityName, Func<string, IEntity> func, AcquireObjectType openUIType = AcquireObjectType.Single);
+    IEntity OpenEntity(string entityName, Func<string, IEntity> func, AcquireObjectType acquireObjectType = AcquireObjectType.Single);
 
     void CloseEntity(string entityName);
 

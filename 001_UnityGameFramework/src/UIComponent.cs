@@ -101,9 +101,9 @@ public sealed class UIComponent : UnityFrameworkComponent
         m_UIAssistant.LoadUIFormInfo(o);
     }
 
-    public IUIFormInfo GetUIFormInfo(string uiFormInfo)
+    public IUIFormInfo GetUIFormInfo(string uiFormName)
     {
-        return m_UIAssistant.GetUIFormInfo(uiFormInfo);
+        return m_UIAssistant.GetUIFormInfo(uiFormName);
     }
 
     /// <summary>
