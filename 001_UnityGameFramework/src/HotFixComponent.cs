@@ -94,12 +94,12 @@ public class HotFixComponent : UnityFrameworkComponent
 
         // The streams are kept in fields and closed only in OnDestroy, so they stay open while the
         // domain is alive.
-        fs = new System.IO.MemoryStream(dll);
-        p = new System.IO.MemoryStream(pdb);
+        dllStream = new System.IO.MemoryStream(dll);
+        pdbStream = new System.IO.MemoryStream(pdb);
         try
         {
             // After a load failure nothing is registered, no callback runs and IsDone stays false.
-            Appdomain.LoadAssembly(fs, p, new PdbReaderProvider());
+            Appdomain.LoadAssembly(dllStream, pdbStream, new PdbReaderProvider());
         }
         catch
         {
@@ -175,13 +175,13 @@ public class HotFixComponent : UnityFrameworkComponent
 
     void OnDestroy()
     {
-        if (fs != null)
-            fs.Close();
-        if (p != null)
-            p.Close();
-        fs = null;
-        p = null;
+        if (dllStream != null)
+            dllStream.Close();
+        if (pdbStream != null)
+            pdbStream.Close();
+        dllStream = null;
+        pdbStream = null;
     }
-    System.IO.MemoryStream fs;
-    System.IO.MemoryStream p;
+    System.IO.MemoryStream dllStream;
+    System.IO.MemoryStream pdbStream;
 }

@@ -104,10 +104,10 @@ namespace UnityGameFramework.Runtime
             //根据Form深度进行插入排序
             for (int i = 0; i < transform.childCount; i++)
             {
-                IUIForm tempDefault = transform.GetChild(i).GetComponent<IUIForm>();
-                if (tempDefault != null)
+                IUIForm childForm = transform.GetChild(i).GetComponent<IUIForm>();
+                if (childForm != null)
                 {
-                    if (uIForm.Depth < tempDefault.Depth)//深度比较
+                    if (uIForm.Depth < childForm.Depth)//深度比较
                     {
                         uIForm.Target.transform.SetSiblingIndex(i);
                         return;

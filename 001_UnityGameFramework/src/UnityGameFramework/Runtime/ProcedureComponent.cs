@@ -90,17 +90,17 @@ namespace UnityGameFramework.Runtime
                     }
                     for (int i = 0; i < m_AvailableProcedureTypeNames.Length; i++)
                     {
-                        var procedureType = new HotFix_Procedure(m_AvailableProcedureTypeNames[i]);//类型
+                        var procedure = new HotFix_Procedure(m_AvailableProcedureTypeNames[i]);//类型
                         // A wrapper that was not created stops startup here, and this branch logs
                         // nothing.
-                        if (!procedureType.IsCreated)
+                        if (!procedure.IsCreated)
                         {
                             yield break;
                         }
-                        procedures[i] = procedureType;
+                        procedures[i] = procedure;
                         if (m_EntranceProcedureTypeName == m_AvailableProcedureTypeNames[i])
                         {
-                            m_EntranceProcedure = procedureType;
+                            m_EntranceProcedure = procedure;
                         }
                     }
                     break;

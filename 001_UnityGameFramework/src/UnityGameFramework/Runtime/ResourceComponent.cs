@@ -68,10 +68,10 @@ namespace UnityGameFramework.Runtime
             if (obj)
             {
                 T instance = Instantiate(obj);
-                IObject _instance = instance.GetComponent<IObject>();
-                if (_instance != null)
+                IObject pooledObject = instance.GetComponent<IObject>();
+                if (pooledObject != null)
                 {
-                    m_ObjectPoolManager.AddObject(assetName, _instance);
+                    m_ObjectPoolManager.AddObject(assetName, pooledObject);
                 }
                 return instance;
             }

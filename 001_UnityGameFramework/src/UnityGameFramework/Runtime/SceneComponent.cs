@@ -44,17 +44,17 @@ namespace UnityGameFramework.Runtime
             }
             // Both helpers must resolve and implement their interfaces. Otherwise Initialize is
             // skipped and the scene assistant is left uninitialized.
-            var infoHelper = Type.GetType(loadSceneInfoHelperName);
-            var groupHelper = Type.GetType(loadSceneGroupInfoHelperName);
+            var infoHelperType = Type.GetType(loadSceneInfoHelperName);
+            var groupHelperType = Type.GetType(loadSceneGroupInfoHelperName);
             ILoadSceneInfoHelper sceneInfoHelper = null;
             ILoadSceneGroupInfoHelper sceneGroupHelper = null;
-            if (infoHelper != null)
+            if (infoHelperType != null)
             {
-                sceneInfoHelper = Activator.CreateInstance(infoHelper) as ILoadSceneInfoHelper;
+                sceneInfoHelper = Activator.CreateInstance(infoHelperType) as ILoadSceneInfoHelper;
             }
-            if (groupHelper != null)
+            if (groupHelperType != null)
             {
-                sceneGroupHelper = Activator.CreateInstance(groupHelper) as ILoadSceneGroupInfoHelper;
+                sceneGroupHelper = Activator.CreateInstance(groupHelperType) as ILoadSceneGroupInfoHelper;
             }
             if (sceneGroupHelper == null || sceneInfoHelper == null)
             {

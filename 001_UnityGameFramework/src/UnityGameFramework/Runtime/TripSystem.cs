@@ -33,13 +33,13 @@ namespace UnityGameFramework.Runtime
         /// </summary>
         public Trip AddTrip(float duration, float intervalTime, Action everyTimeTodo, Action lastTodo)
         {
-            var newNode = new Trip(duration, intervalTime)
+            var trip = new Trip(duration, intervalTime)
             {
                 everyTodo = everyTimeTodo,
                 lastTodo = lastTodo,
             };
-            m_TripLinkedList.AddLast(newNode);
-            return newNode;
+            m_TripLinkedList.AddLast(trip);
+            return trip;
         }
         /// <summary>
         /// 事件加入链表
