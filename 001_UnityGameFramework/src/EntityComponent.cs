@@ -48,7 +48,7 @@ public sealed class EntityComponent : UnityFrameworkComponent
             DefaultEntityGroup entityGroup = transform.GetChild(i).GetComponent<DefaultEntityGroup>();
             if (entityGroup)
             {
-                m_EntityAssistant.CreateEntityGroup(entityGroup.name, entityGroup.name, entityGroup as IEntityGroup);
+                m_EntityAssistant.CreateEntityGroup(entityGroup.name, entityGroup.name, entityGroup);
             }
             else
             {

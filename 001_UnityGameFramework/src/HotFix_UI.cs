@@ -69,8 +69,7 @@ public class HotFix_UI : DefaultUIForm
             elements = new List<HotFix_UIElement>();
             for (int i = 0; i < hotFix_UIElements.Length; i++)
             {
-                HotFix_UIElement hotFix_UIElement = hotFix_UIElements[i];
-                elements.Add(hotFix_UIElement);
+                elements.Add(hotFix_UIElements[i]);
             }
         }
 

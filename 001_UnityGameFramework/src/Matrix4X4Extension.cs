@@ -133,8 +133,7 @@ public static class Matrix4x4Extension
 
     public static float4x4 Matrix4x4_Position(this float4x4 float4X4, Vector3 targetPos)
     {
-        float4x4 matrix = float4X4;
-        var target = matrix;
+        var target = float4X4;
         // cN is column N, so these writes hit the same entries as m03, m13 and m23.
         target.c3.x = targetPos.x;
         target.c3.y = targetPos.y;
@@ -144,8 +143,7 @@ public static class Matrix4x4Extension
 
     public static float4x4 Matrix4x4_Rotation(this float4x4 float4X4, Vector3 axle, float angle)
     {
-        float4x4 matrix = float4X4;
-        var target = matrix;
+        var target = float4X4;
         // 绕坐标轴旋转
         if (axle == Vector3.right)
         {
@@ -175,8 +173,7 @@ public static class Matrix4x4Extension
 
     public static float4x4 Matrix4x4_Scale(this float4x4 float4X4, Vector3 targetScale)
     {
-        float4x4 matrix = float4X4;
-        var target = matrix;
+        var target = float4X4;
         target.c0.x = targetScale.x;
         target.c1.y = targetScale.y;
         target.c2.z = targetScale.z;

@@ -163,7 +163,7 @@ public sealed class MonoComponent : UnityFrameworkComponent
                 everyTimeTodo?.Invoke();
             }
 
-            yield return new WaitForSeconds(Mathf.Abs(timer) - 0f);
+            yield return new WaitForSeconds(Mathf.Abs(timer));
             if (condition?.Invoke() == false)
             {
                 yield break;

@@ -73,7 +73,7 @@ public class SmpManager
 
         // Clearing inManage makes the Smp invalid at once, which also ends children that have it
         // as parent. It is dropped on its next visit without another step.
-        if ((bool)smp)
+        if (smp)
         {
             Instance.stopSmpll.AddLast(smp);
             smp.inManage = false;
@@ -90,7 +90,7 @@ public class SmpManager
             var next = temp.Next;
             Smp smp = temp.Value;
             bool isValid = false;
-            if ((bool)smp)
+            if (smp)
             {
                 if (!stopSmpll.Contains(smp))
                 {
