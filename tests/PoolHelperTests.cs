@@ -118,12 +118,12 @@ public class PoolHelperTests
         Matrix4x4 m = Matrix4x4.identity.Matrix4x4_Rotation(Vector3.up, 90).Matrix4x4_Position(new Vector3(1, 2, 3));
         Quaternion quarterTurn = new Quaternion(0, Mathf.Sqrt(0.5f), 0, Mathf.Sqrt(0.5f));
         Assert.True(m.GetRotation() == quarterTurn);
-        Assert.True(m.GetPostion() == new Vector3(1, 2, 3));
+        Assert.True(m.GetPosition() == new Vector3(1, 2, 3));
         // A quarter turn about z of a scale (2,3,4): the scale is the length of each column.
         Matrix4x4 turnedScale = new Matrix4x4 { m01 = -3, m10 = 2, m22 = 4, m33 = 1 };
         Assert.True(turnedScale.GetScale() == new Vector3(2, 3, 4) && ((float4x4)turnedScale).GetScale() == new Vector3(2, 3, 4));
         float4x4 f = ((float4x4)Matrix4x4.identity).Matrix4x4_Rotation(Vector3.up, 90).Matrix4x4_Position(new Vector3(1, 2, 3));
-        Assert.True(f.GetRotation() == quarterTurn && f.GetPostion() == new Vector3(1, 2, 3) && f.GetScale() == Vector3.one);
+        Assert.True(f.GetRotation() == quarterTurn && f.GetPosition() == new Vector3(1, 2, 3) && f.GetScale() == Vector3.one);
         Assert.True(Matrix4x4.identity.Matrix4x4_Rotation(Vector3.right, 90).GetRotation() == new Quaternion(Mathf.Sqrt(0.5f), 0, 0, Mathf.Sqrt(0.5f)));
         Assert.True(Matrix4x4.identity.Matrix4x4_Rotation(Vector3.forward, 90).GetRotation() == new Quaternion(0, 0, Mathf.Sqrt(0.5f), Mathf.Sqrt(0.5f)));
     }

@@ -108,7 +108,7 @@ public class HotFixComponent : UnityFrameworkComponent
         }
         InitializeILRuntime();
         OnLoaded();
-        OnComplated?.Invoke();
+        OnCompleted?.Invoke();
         IsDone = true;
     }
     /// <summary>
@@ -171,7 +171,7 @@ public class HotFixComponent : UnityFrameworkComponent
     /// <summary>
     /// Raised once, after registration and before IsDone becomes true.
     /// </summary>
-    public System.Action OnComplated;
+    public System.Action OnCompleted;
 
     void OnDestroy()
     {

@@ -22,7 +22,7 @@ public static class Matrix4x4Extension
     /// <summary>
     /// The translation sits in the last column.
     /// </summary>
-    public static Vector3 GetPostion(this Matrix4x4 matrix4X4)
+    public static Vector3 GetPosition(this Matrix4x4 matrix4X4)
     {
         var x = matrix4X4.m03;
         var y = matrix4X4.m13;
@@ -53,7 +53,7 @@ public static class Matrix4x4Extension
         var z = (matrix4X4.m10 - matrix4X4.m01) / w4;
         return new Quaternion(x, y, z, w);
     }
-    public static Vector3 GetPostion(this float4x4 float4X4)
+    public static Vector3 GetPosition(this float4x4 float4X4)
     {
         Matrix4x4 matrix4X4 = float4X4;
         var x = matrix4X4.m03;

@@ -86,7 +86,7 @@ public sealed class Smp
                         throw new Exception("发生协程嵌套:" + ie);
                     }
 
-                    m_SubSmp = SmpManager.InteranlStart(ie);
+                    m_SubSmp = SmpManager.InternalStart(ie);
                     m_SubSmp.hasParentSmp = true;
                     m_SubSmp.m_ParSmp = this;
                 }

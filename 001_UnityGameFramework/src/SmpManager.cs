@@ -41,7 +41,7 @@ public class SmpManager
         return smp;
     }
 
-    internal static Smp InteranlStart(IEnumerator ie)
+    internal static Smp InternalStart(IEnumerator ie)
     {
         if (Instance == null)
         {
