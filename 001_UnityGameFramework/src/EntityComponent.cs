@@ -377,10 +377,10 @@ public sealed class EntityComponent : UnityFrameworkComponent
         // prefab lacks an IEntity component.
         return m_EntityAssistant.OpenEntity(entityName, (x) =>
         {
-            var tempTransform = Framework.Resource.InternalAcquireInstantiate<Transform>(x);
-            if (tempTransform)
+            var entityTransform = Framework.Resource.InternalAcquireInstantiate<Transform>(x);
+            if (entityTransform)
             {
-                return tempTransform.GetComponent<IEntity>();
+                return entityTransform.GetComponent<IEntity>();
             }
             Debug.LogError("load entity faild: " + x);
             return null;

@@ -201,10 +201,10 @@ public sealed class UIComponent : UnityFrameworkComponent
         // opened form is not returned.
         m_UIAssistant.OpenUIForm(uiFormName, (x) =>
         {
-            var value = Framework.Resource.InternalAcquireInstantiate<Transform>(x);
-            if (value)
+            var formTransform = Framework.Resource.InternalAcquireInstantiate<Transform>(x);
+            if (formTransform)
             {
-                return value.GetComponent<IUIForm>();
+                return formTransform.GetComponent<IUIForm>();
             }
             Debug.LogError("load ui form faild: " + x);
             return null;
@@ -365,13 +365,13 @@ public sealed class UIComponent : UnityFrameworkComponent
     /// </summary>
     IUIForm OnLoadUIForm(string uiFormName)
     {
-        var value = Framework.Resource.InternalAcquireInstantiate<Transform>(uiFormName);
-        if (value)
+        var formTransform = Framework.Resource.InternalAcquireInstantiate<Transform>(uiFormName);
+        if (formTransform)
         {
-            var t = value.GetComponent<IUIForm>();
-            if (t == null)
+            var uiForm = formTransform.GetComponent<IUIForm>();
+            if (uiForm == null)
                 Debug.LogError("load ui form faild, check form inherited or not from DefaulUIForm --" + uiFormName);
-            return t;
+            return uiForm;
         }
         Debug.LogError("load ui form faild: " + uiFormName);
         return null;
