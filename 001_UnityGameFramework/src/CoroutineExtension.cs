@@ -23,9 +23,9 @@ public sealed class WaitForFrame : IEnumerator
     /// </summary>
     public bool MoveNext()
     {
-        bool b = CurFrame < WaitFrame;
+        bool hasFrameLeft = CurFrame < WaitFrame;
         CurFrame++;
-        return b;
+        return hasFrameLeft;
     }
 
     public void Reset()

@@ -42,7 +42,7 @@ public class DefaultLoadUIFormInfoHelper : ILoadUIFormInfoHelper
                     string uiFormAddressKey = null;
                     // The parent group name is used when the attribute is missing or empty.
                     string uiGroupName = groupName;
-                    int id = 0;
+                    int depth = 0;
                     foreach (XmlAttribute item in xes.Attributes)
                     {
                         switch (item.Name)
@@ -66,13 +66,13 @@ public class DefaultLoadUIFormInfoHelper : ILoadUIFormInfoHelper
                             case "depth":
                                 if (int.TryParse(item.Value, out int result))
                                 {
-                                    id = result;
+                                    depth = result;
                                 }
                                 else
                                 {
                                     // Text that is not a number becomes -1, so a literal depth of
                                     // -1 also takes the counter. A missing depth stays 0.
-                                    id = -1;
+                                    depth = -1;
                                 }
                                 break;
                         }
@@ -80,13 +80,13 @@ public class DefaultLoadUIFormInfoHelper : ILoadUIFormInfoHelper
                     }
                     // Example: depths "a", "5", "x" give 0, 5 and 2, because the counter also
                     // advanced past the explicit 5.
-                    if (id == -1)
+                    if (depth == -1)
                     {
                         uIFormInfoCallback?.Invoke(uiFormName, uiFormAddressKey, uiGroupName, selfDepth++);
                     }
                     else
                     {
-                        uIFormInfoCallback?.Invoke(uiFormName, uiFormAddressKey, uiGroupName, id);
+                        uIFormInfoCallback?.Invoke(uiFormName, uiFormAddressKey, uiGroupName, depth);
                         selfDepth++;
                     }
 
