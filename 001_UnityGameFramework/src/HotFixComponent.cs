@@ -94,12 +94,12 @@ public class HotFixComponent : UnityFrameworkComponent
 
         // The streams are kept in fields and closed only in OnDestroy, so they stay open while the
         // domain is alive.
-        fs = new System.IO.MemoryStream(dll);
-        p = new System.IO.MemoryStream(pdb);
+        dllStream = new System.IO.MemoryStream(dll);
+        pdbStream = new System.IO.MemoryStream(pdb);
         try
         {
             // After a load failure nothing is registered, no callback runs and IsDone stays false.
-            Appdomain.LoadAssembly(fs, p, new PdbReaderProvider());
+            Appdomain.LoadAssembly(dllStream, pdbStream, new PdbReaderProvider());
         }
         catch
         {
@@ -108,7 +108,7 @@ public class HotFixComponent : UnityFrameworkComponent
         }
         InitializeILRuntime();
         OnLoaded();
-        OnComplated?.Invoke();
+        OnCompleted?.Invoke();
         IsDone = true;
     }
     /// <summary>
@@ -171,17 +171,17 @@ public class HotFixComponent : UnityFrameworkComponent
     /// <summary>
     /// Raised once, after registration and before IsDone becomes true.
     /// </summary>
-    public System.Action OnComplated;
+    public System.Action OnCompleted;
 
     void OnDestroy()
     {
-        if (fs != null)
-            fs.Close();
-        if (p != null)
-            p.Close();
-        fs = null;
-        p = null;
+        if (dllStream != null)
+            dllStream.Close();
+        if (pdbStream != null)
+            pdbStream.Close();
+        dllStream = null;
+        pdbStream = null;
     }
-    System.IO.MemoryStream fs;
-    System.IO.MemoryStream p;
+    System.IO.MemoryStream dllStream;
+    System.IO.MemoryStream pdbStream;
 }
