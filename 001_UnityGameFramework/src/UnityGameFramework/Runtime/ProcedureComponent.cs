@@ -90,7 +90,7 @@ namespace UnityGameFramework.Runtime
                     }
                     for (int i = 0; i < m_AvailableProcedureTypeNames.Length; i++)
                     {
-                        var procedure = new HotFix_Procedure(m_AvailableProcedureTypeNames[i]);//类型
+                        var procedure = new HotFix_Procedure(m_AvailableProcedureTypeNames[i]);
                         // A wrapper that was not created stops startup here, and this branch logs
                         // nothing.
                         if (!procedure.IsCreated)
