@@ -39,10 +39,10 @@ public class ValueTests
         Assert.True(p.Value);
 
         OriginFloat o = new OriginFloat("hp", 100);
-        OriginFloat.OriginAdd add = new OriginFloat.OriginAdd { title = "x", lable = "x", val = 10 };
+        OriginFloat.OriginAdd add = new OriginFloat.OriginAdd { title = "x", label = "x", val = 10 };
         o.AddOrOverlap(add);
-        o.AddOrOverlap(new OriginFloat.OriginMultiply { title = "m", lable = "m", val = 0.5f });
-        o.AddOrOverlap(new OriginFloat.OriginResultMultiply { title = "r", lable = "r", val = 0.1f });
+        o.AddOrOverlap(new OriginFloat.OriginMultiply { title = "m", label = "m", val = 0.5f });
+        o.AddOrOverlap(new OriginFloat.OriginResultMultiply { title = "r", label = "r", val = 0.1f });
         o.UpdateResult();
         Assert.Equal(176f, o.Result, 3);
         o.UpdateStart();
@@ -74,7 +74,7 @@ public class ValueTests
     public void AnOriginModifierCountsOnceOnEveryUpdate()
     {
         OriginFloat o = new OriginFloat("hp", 100);
-        o.AddOrOverlap(new OriginFloat.OriginAdd { title = "x", lable = "x", val = 10, isModifyOrigin = true });
+        o.AddOrOverlap(new OriginFloat.OriginAdd { title = "x", label = "x", val = 10, isModifyOrigin = true });
         o.UpdateResult();
         o.UpdateResult();
         Assert.Equal("(100,10,110)", $"{o}");

@@ -5,7 +5,7 @@ using UnityEngine;
 
 /// <summary>
 /// Stat value where Result = origin + addition. Three modifier kinds live in separate lists. Adding
-/// matches existing entries by lable, while removing matches by title.
+/// matches existing entries by label, while removing matches by title.
 /// </summary>
 [Serializable]
 public class OriginFloat : IFormattable {
@@ -24,7 +24,7 @@ public class OriginFloat : IFormattable {
         /// <summary>
         /// 标签
         /// </summary>
-        public string lable;
+        public string label;
         /// <summary>
         /// 增加或者修改的值
         /// </summary>
@@ -112,14 +112,14 @@ public class OriginFloat : IFormattable {
             AddOrOverlapOriginAdd((OriginAdd)originAddition);
         }else if (originAddition is OriginMultiply)
         {
-            AddOrOverlapOriginMultiplie((OriginMultiply)originAddition);
+            AddOrOverlapOriginMultiply((OriginMultiply)originAddition);
         }else if (originAddition is OriginResultMultiply)
         {
-            AddOrOverlapOriginResultMultiplie((OriginResultMultiply)originAddition);
+            AddOrOverlapOriginResultMultiply((OriginResultMultiply)originAddition);
         }
     }
     /// <summary>
-    /// A modifier whose lable already exists replaces that entry. Every add marks the modifier
+    /// A modifier whose label already exists replaces that entry. Every add marks the modifier
     /// updated for the current round.
     /// </summary>
     public void AddOrOverlapOriginAdd(OriginAdd originAdd)
@@ -127,18 +127,18 @@ public class OriginFloat : IFormattable {
         m_OriginFloatCollection.AddOriginAdd(this, originAdd);
     }
 
-    public void AddOrOverlapOriginMultiplie(OriginMultiply originMultiply)
+    public void AddOrOverlapOriginMultiply(OriginMultiply originMultiply)
     {
-        m_OriginFloatCollection.AddOriginMultiplie(this, originMultiply);
+        m_OriginFloatCollection.AddOriginMultiply(this, originMultiply);
     }
 
-    public void AddOrOverlapOriginResultMultiplie(OriginResultMultiply OriginResultMultiply)
+    public void AddOrOverlapOriginResultMultiply(OriginResultMultiply originResultMultiply)
     {
-        m_OriginFloatCollection.AddOriginResultMultiplie(this, OriginResultMultiply);
+        m_OriginFloatCollection.AddOriginResultMultiply(this, originResultMultiply);
     }
 
     /// <summary>
-    /// Matches title, not lable, and removes only the first match. The change takes effect at the
+    /// Matches title, not label, and removes only the first match. The change takes effect at the
     /// next UpdateResult.
     /// </summary>
     public void RemoveOriginAdd(string title)
@@ -146,14 +146,14 @@ public class OriginFloat : IFormattable {
         m_OriginFloatCollection.RemoveOriginAdd(this, title);
     }
 
-    public void RemoveriginMultiplie(string title)
+    public void RemoveOriginMultiply(string title)
     {
-        m_OriginFloatCollection.RemoveriginMultiplie(this, title);
+        m_OriginFloatCollection.RemoveOriginMultiply(this, title);
     }
 
-    public void RemoveOriginResultMultiplie(string title)
+    public void RemoveOriginResultMultiply(string title)
     {
-        m_OriginFloatCollection.RemoveOriginResultMultiplie(this, title);
+        m_OriginFloatCollection.RemoveOriginResultMultiply(this, title);
     }
 
     /// <summary>
@@ -226,7 +226,7 @@ public class OriginFloat : IFormattable {
             originAdd.isUpdated = true;
             for (var node = originFloat.originAdds.First; node != null; node = node.Next)
             {
-                if (node.Value.lable == originAdd.lable)
+                if (node.Value.label == originAdd.label)
                 {
                     // Replacement keeps the entry's position in the list.
                     node.Value = originAdd;
@@ -236,12 +236,12 @@ public class OriginFloat : IFormattable {
             originFloat.originAdds.AddLast(originAdd);
         }
 
-        public void AddOriginMultiplie(OriginFloat originFloat, OriginMultiply originMultiply)
+        public void AddOriginMultiply(OriginFloat originFloat, OriginMultiply originMultiply)
         {
             originMultiply.isUpdated = true;
             for (var node = originFloat.originMultiplies.First; node != null; node = node.Next)
             {
-                if (node.Value.lable == originMultiply.lable)
+                if (node.Value.label == originMultiply.label)
                 {
                     node.Value = originMultiply;
                     return;
@@ -262,18 +262,18 @@ public class OriginFloat : IFormattable {
             
         }
 
-        public void AddOriginResultMultiplie(OriginFloat originFloat, OriginResultMultiply OriginResultMultiply)
+        public void AddOriginResultMultiply(OriginFloat originFloat, OriginResultMultiply originResultMultiply)
         {
-            OriginResultMultiply.isUpdated = true;
+            originResultMultiply.isUpdated = true;
             for (var node = originFloat.originResultMultiplies.First; node != null; node = node.Next)
             {
-                if (node.Value.lable == OriginResultMultiply.lable)
+                if (node.Value.label == originResultMultiply.label)
                 {
-                    node.Value = OriginResultMultiply;
+                    node.Value = originResultMultiply;
                     return;
                 }
             }
-            originFloat.originResultMultiplies.AddLast(OriginResultMultiply);
+            originFloat.originResultMultiplies.AddLast(originResultMultiply);
         }
 
         public void RemoveOriginAdd(OriginFloat originFloat, string title)
@@ -288,7 +288,7 @@ public class OriginFloat : IFormattable {
             }
         }
 
-        public void RemoveriginMultiplie(OriginFloat originFloat, string title)
+        public void RemoveOriginMultiply(OriginFloat originFloat, string title)
         {
             for (var node = originFloat.originMultiplies.First; node != null; node = node.Next)
             {
@@ -300,7 +300,7 @@ public class OriginFloat : IFormattable {
             }
         }
 
-        public void RemoveOriginResultMultiplie(OriginFloat originFloat, string title)
+        public void RemoveOriginResultMultiply(OriginFloat originFloat, string title)
         {
             for (var node = originFloat.originResultMultiplies.First; node != null; node = node.Next)
             {
