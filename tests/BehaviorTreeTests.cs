@@ -94,7 +94,7 @@ public class BehaviorTreeTests
         Assert.True(oldExited);
         Assert.False(cast.IsPaused);
         BehaviorState stun3 = State("stun", 1, 1, 0, 9, 0, 1, 0, "skill");
-        stun3.disSameNameAudoReplace = true;
+        stun3.disSameNameAutoReplace = true;
         bool bunted = false;
         stun2.onSameNameBehaviorBunt = () => bunted = true;
         Assert.True(tree.EnterBehavior(stun3));

@@ -75,7 +75,7 @@ public class BehaviorAisles
                 return true;
             }
 
-            if (now.ContainsSpecialPassedOfLable(enter.labels))
+            if (now.ContainsSpecialPassedOfLabel(enter.labels))
             {
                 return true;
             }
@@ -83,7 +83,7 @@ public class BehaviorAisles
             return false;
         }
 
-        if (now.ContainsSpecialInterceptOfLable(enter.labels))
+        if (now.ContainsSpecialInterceptOfLabel(enter.labels))
         {
             return false;
         }
@@ -142,7 +142,7 @@ public class BehaviorAisles
             {
                 //是否在特殊保持行为中
                 if (behaviorState.ContainsSpecialKeep(point.Value.BehaviorName) ||
-                    behaviorState.ContainsSpecialKeepOfLable(point.Value.labels))
+                    behaviorState.ContainsSpecialKeepOfLabel(point.Value.labels))
                 {
                     continue;
                 }
@@ -151,7 +151,7 @@ public class BehaviorAisles
             }
             //存在于特殊排除里面
             else if (behaviorState.ContainsSpecialExclusion(point.Value.BehaviorName) ||
-                     behaviorState.ContainsSpecialExclusionOfLable(point.Value.labels))
+                     behaviorState.ContainsSpecialExclusionOfLabel(point.Value.labels))
             {
                 pendingRemove.Add(point.Value);
             }
@@ -181,7 +181,7 @@ public class BehaviorAisles
                     {
                         //是否在特殊执行行为中
                         if (point2.Value.ContainsSpecialRun(point1.Value.BehaviorName) ||
-                            point2.Value.ContainsSpecialRunOfLable(point1.Value.labels))
+                            point2.Value.ContainsSpecialRunOfLabel(point1.Value.labels))
                         {
                             continue;
                         }
@@ -190,7 +190,7 @@ public class BehaviorAisles
                     }
                     //存在于特殊禁用里面
                     else if (point2.Value.ContainsSpecialDisable(point1.Value.BehaviorName) ||
-                             point2.Value.ContainsSpecialDisableOfLable(point1.Value.labels))
+                             point2.Value.ContainsSpecialDisableOfLabel(point1.Value.labels))
                     {
                         point1.Value.IsPaused = true;
                     }

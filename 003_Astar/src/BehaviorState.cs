@@ -25,11 +25,11 @@ public class BehaviorState
     /// <summary>
     /// 被当前此Behavior拦截的行为
     /// </summary>
-    protected internal List<string> specialPassedBehaviorOfLable;
+    protected internal List<string> specialPassedBehaviorOfLabel;
     /// <summary>
     /// 你提交的行为会被拦截
     /// </summary>
-    protected internal List<string> specialInterceptBehaviorOfLable;
+    protected internal List<string> specialInterceptBehaviorOfLabel;
     /// <summary>
     /// 被当前此Behavior拦截的行为
     /// </summary>
@@ -41,11 +41,11 @@ public class BehaviorState
     /// <summary>
     /// 保持运行的行为
     /// </summary>
-    protected internal List<string> specialKeepBehaviorOfLable;
+    protected internal List<string> specialKeepBehaviorOfLabel;
     /// <summary>
     /// 排斥中止的行为
     /// </summary>
-    protected internal List<string> specialExclusionBehaviorOfLable;
+    protected internal List<string> specialExclusionBehaviorOfLabel;
     /// <summary>
     /// 保持运行的行为
     /// </summary>
@@ -57,11 +57,11 @@ public class BehaviorState
     /// <summary>
     /// 保持运行的行为
     /// </summary>
-    protected internal List<string> specialRunBehaviorOfLable;
+    protected internal List<string> specialRunBehaviorOfLabel;
     /// <summary>
     /// 保持运行的行为
     /// </summary>
-    protected internal List<string> specialDisableBehaviorOfLable;
+    protected internal List<string> specialDisableBehaviorOfLabel;
     /// <summary>
     /// 排斥中止的行为
     /// </summary>
@@ -94,7 +94,7 @@ public class BehaviorState
     /// <summary>
     /// Behavior状态执行(update)方法：可能是每帧，也可能是固定时间，简单来说由Timeline的更新方式来确定
     /// </summary>
-    public Action onRuning;
+    public Action onRunning;
 
     /// <summary>
     /// Behavior状态退出时的方法
@@ -131,12 +131,12 @@ public class BehaviorState
     /// <summary>
     /// 不自动过渡动作
     /// </summary>
-    public bool disAudoTurnover;
+    public bool disAutoTurnover;
 
     /// <summary>
-    /// Cleared back to false by Clear, together with disAudoTurnover.
+    /// Cleared back to false by Clear, together with disAutoTurnover.
     /// </summary>
-    public bool disSameNameAudoReplace;
+    public bool disSameNameAutoReplace;
 
     /// <summary>
     /// Behavior的具体类型
@@ -324,16 +324,16 @@ public class BehaviorState
     public BehaviorState(string bsName, BehaviorComponent behaviorComponent, float duration,
         int enterPri, int originPri, int keepPri, int exclusionPri, int runPri, int disablePri,
         List<string> behaviorAisles,
-        List<string> specialPassedBehaviorOfLable,
-        List<string> specialInterceptBehaviorOfLable,
+        List<string> specialPassedBehaviorOfLabel,
+        List<string> specialInterceptBehaviorOfLabel,
         List<string> specialPassedBehavior,
         List<string> specialInterceptBehavior,
-        List<string> specialKeepBehaviorOfLable,
-        List<string> specialExclusionBehaviorOfLable,
+        List<string> specialKeepBehaviorOfLabel,
+        List<string> specialExclusionBehaviorOfLabel,
         List<string> specialKeepBehavior,
         List<string> specialExclusionBehavior,
-        List<string> specialRunBehaviorOfLable,
-        List<string> specialDisableBehaviorOfLable,
+        List<string> specialRunBehaviorOfLabel,
+        List<string> specialDisableBehaviorOfLabel,
         List<string> specialRunBehavior,
         List<string> specialDisableBehavior)
     {
@@ -358,16 +358,16 @@ public class BehaviorState
         this.DisablePriority = disablePri;
         // Every list is copied, so later changes to the caller's lists do not affect this state.
         this.behaviorAisles = behaviorAisles == null ? null : behaviorAisles.ToList();
-        this.specialPassedBehaviorOfLable = specialPassedBehaviorOfLable == null ? null : specialPassedBehaviorOfLable.ToList();
-        this.specialInterceptBehaviorOfLable = specialInterceptBehaviorOfLable == null ? null : specialInterceptBehaviorOfLable.ToList();
+        this.specialPassedBehaviorOfLabel = specialPassedBehaviorOfLabel == null ? null : specialPassedBehaviorOfLabel.ToList();
+        this.specialInterceptBehaviorOfLabel = specialInterceptBehaviorOfLabel == null ? null : specialInterceptBehaviorOfLabel.ToList();
         this.specialPassedBehavior = specialPassedBehavior == null ? null : specialPassedBehavior.ToList();
         this.specialInterceptBehavior = specialInterceptBehavior == null ? null : specialInterceptBehavior.ToList();
-        this.specialKeepBehaviorOfLable = specialKeepBehaviorOfLable == null ? null : specialKeepBehaviorOfLable.ToList();
-        this.specialExclusionBehaviorOfLable = specialExclusionBehaviorOfLable == null ? null : specialExclusionBehaviorOfLable.ToList();
+        this.specialKeepBehaviorOfLabel = specialKeepBehaviorOfLabel == null ? null : specialKeepBehaviorOfLabel.ToList();
+        this.specialExclusionBehaviorOfLabel = specialExclusionBehaviorOfLabel == null ? null : specialExclusionBehaviorOfLabel.ToList();
         this.specialKeepBehavior = specialKeepBehavior == null ? null : specialKeepBehavior.ToList();
         this.specialExclusionBehavior = specialExclusionBehavior == null ? null : specialExclusionBehavior.ToList();
-        this.specialRunBehaviorOfLable = specialRunBehaviorOfLable == null ? null : specialRunBehaviorOfLable.ToList();
-        this.specialDisableBehaviorOfLable = specialDisableBehaviorOfLable == null ? null : specialDisableBehaviorOfLable.ToList();
+        this.specialRunBehaviorOfLabel = specialRunBehaviorOfLabel == null ? null : specialRunBehaviorOfLabel.ToList();
+        this.specialDisableBehaviorOfLabel = specialDisableBehaviorOfLabel == null ? null : specialDisableBehaviorOfLabel.ToList();
         this.specialRunBehavior = specialRunBehavior == null ? null : specialRunBehavior.ToList();
         this.specialDisableBehavior = specialDisableBehavior == null ? null : specialDisableBehavior.ToList();
     }
@@ -554,7 +554,7 @@ public class BehaviorState
             }
             try
             {
-                onRuning?.Invoke();
+                onRunning?.Invoke();
             }
             catch (Exception e)
             {
@@ -595,15 +595,15 @@ public class BehaviorState
         onEnter = null;
         onExit = null;
         onExitLater = null;
-        onRuning = null;
+        onRunning = null;
         onPause = null;
         onPassedTimePoint = null;
         onSameNameBehaviorBunt = null;
         onEnterEndFrame = null;
         onExitEndFrame = null;
         m_Datas.Clear();
-        disAudoTurnover = false;
-        disSameNameAudoReplace = false;
+        disAutoTurnover = false;
+        disSameNameAutoReplace = false;
         if (BehaviorTreeComponent != null) BehaviorTreeComponent.RemoveBehavior(this);
         Reset();
     }
@@ -684,9 +684,9 @@ public class BehaviorState
     /// Returns true when any of the given labels is listed here. The check on this.labels only
     /// guards against null; the state's own labels are never compared.
     /// </summary>
-    public bool ContainsSpecialPassedOfLable(List<string> lables)
+    public bool ContainsSpecialPassedOfLabel(List<string> labels)
     {
-        if (this.specialPassedBehaviorOfLable == null)
+        if (this.specialPassedBehaviorOfLabel == null)
         {
             return false;
         }
@@ -694,15 +694,15 @@ public class BehaviorState
         {
             return false;
         }
-        for (int i = 0; i < specialPassedBehaviorOfLable.Count; i++)
+        for (int i = 0; i < specialPassedBehaviorOfLabel.Count; i++)
         {
-            if (lables.Contains(specialPassedBehaviorOfLable[i])) return true;
+            if (labels.Contains(specialPassedBehaviorOfLabel[i])) return true;
         }
         return false;
     }
-    public bool ContainsSpecialInterceptOfLable(List<string> lables)
+    public bool ContainsSpecialInterceptOfLabel(List<string> labels)
     {
-        if (this.specialInterceptBehaviorOfLable == null)
+        if (this.specialInterceptBehaviorOfLabel == null)
         {
             return false;
         }
@@ -710,9 +710,9 @@ public class BehaviorState
         {
             return false;
         }
-        for (int i = 0; i < specialInterceptBehaviorOfLable.Count; i++)
+        for (int i = 0; i < specialInterceptBehaviorOfLabel.Count; i++)
         {
-            if (lables.Contains(specialInterceptBehaviorOfLable[i])) return true;
+            if (labels.Contains(specialInterceptBehaviorOfLabel[i])) return true;
         }
         return false;
     }
@@ -740,9 +740,9 @@ public class BehaviorState
         }
         return false;
     }
-    public bool ContainsSpecialKeepOfLable(List<string> lables)
+    public bool ContainsSpecialKeepOfLabel(List<string> labels)
     {
-        if (this.specialKeepBehaviorOfLable == null)
+        if (this.specialKeepBehaviorOfLabel == null)
         {
             return false;
         }
@@ -750,15 +750,15 @@ public class BehaviorState
         {
             return false;
         }
-        for (int i = 0; i < specialKeepBehaviorOfLable.Count; i++)
+        for (int i = 0; i < specialKeepBehaviorOfLabel.Count; i++)
         {
-            if (lables.Contains(specialKeepBehaviorOfLable[i])) return true;
+            if (labels.Contains(specialKeepBehaviorOfLabel[i])) return true;
         }
         return false;
     }
-    public bool ContainsSpecialExclusionOfLable(List<string> lables)
+    public bool ContainsSpecialExclusionOfLabel(List<string> labels)
     {
-        if (this.specialExclusionBehaviorOfLable == null)
+        if (this.specialExclusionBehaviorOfLabel == null)
         {
             return false;
         }
@@ -766,9 +766,9 @@ public class BehaviorState
         {
             return false;
         }
-        for (int i = 0; i < specialExclusionBehaviorOfLable.Count; i++)
+        for (int i = 0; i < specialExclusionBehaviorOfLabel.Count; i++)
         {
-            if (lables.Contains(specialExclusionBehaviorOfLable[i])) return true;
+            if (labels.Contains(specialExclusionBehaviorOfLabel[i])) return true;
         }
         return false;
     }
@@ -796,9 +796,9 @@ public class BehaviorState
         }
         return false;
     }
-    public bool ContainsSpecialRunOfLable(List<string> lables)
+    public bool ContainsSpecialRunOfLabel(List<string> labels)
     {
-        if (this.specialRunBehaviorOfLable == null)
+        if (this.specialRunBehaviorOfLabel == null)
         {
             return false;
         }
@@ -806,15 +806,15 @@ public class BehaviorState
         {
             return false;
         }
-        for (int i = 0; i < specialRunBehaviorOfLable.Count; i++)
+        for (int i = 0; i < specialRunBehaviorOfLabel.Count; i++)
         {
-            if (lables.Contains(specialRunBehaviorOfLable[i])) return true;
+            if (labels.Contains(specialRunBehaviorOfLabel[i])) return true;
         }
         return false;
     }
-    public bool ContainsSpecialDisableOfLable(List<string> lables)
+    public bool ContainsSpecialDisableOfLabel(List<string> labels)
     {
-        if (this.specialDisableBehaviorOfLable == null)
+        if (this.specialDisableBehaviorOfLabel == null)
         {
             return false;
         }
@@ -822,9 +822,9 @@ public class BehaviorState
         {
             return false;
         }
-        for (int i = 0; i < specialDisableBehaviorOfLable.Count; i++)
+        for (int i = 0; i < specialDisableBehaviorOfLabel.Count; i++)
         {
-            if (lables.Contains(specialDisableBehaviorOfLable[i])) return true;
+            if (labels.Contains(specialDisableBehaviorOfLabel[i])) return true;
         }
         return false;
     }

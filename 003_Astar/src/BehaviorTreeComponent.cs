@@ -215,7 +215,7 @@ public class BehaviorTreeComponent : IComponentData
             // By default an existing behaviour with the same name is removed and the new one
             // entered recursively; with the flag set, the old one stays, is told through its
             // callback, and true is returned even though the new object was not added.
-            if (!behaviorState.disSameNameAudoReplace) //不允许自动替换
+            if (!behaviorState.disSameNameAutoReplace) //不允许自动替换
             {
                 RemoveBehavior(sameNameBs);
                 return EnterBehavior(behaviorState);
@@ -374,7 +374,7 @@ public class BehaviorTreeComponent : IComponentData
         #region 改变状态
 
 
-        if (!behaviorState.disAudoTurnover)
+        if (!behaviorState.disAutoTurnover)
         {
             if (behaviorState.MotionState != null)
             {
@@ -428,7 +428,7 @@ public class BehaviorTreeComponent : IComponentData
         }
         
         #region 改变状态
-        if (!behaviorState.disAudoTurnover)
+        if (!behaviorState.disAutoTurnover)
         {
             if (behaviorState.MotionState != null)
             {
@@ -712,7 +712,7 @@ public class BehaviorTreeComponent : IComponentData
             for (int i = 0; i < m_BehaviorStates.Count; i++)
             {
                 BehaviorState state = m_BehaviorStates[i];
-                if (!state.disAudoTurnover)
+                if (!state.disAutoTurnover)
                 {
                     for (int j = 0; j < state.motionStates.Count; j++)
                     {
