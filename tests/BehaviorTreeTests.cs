@@ -44,7 +44,7 @@ public class BehaviorTreeTests
         Assert.Equal("Hit", tree.CurrentMotionState.AnimationName);
         Assert.True(component.IsEntered);
         tree.CallbackOnEnters();
-        for (int i = 0; i < 4; i++) tree.Runtimeline(0.25f);
+        for (int i = 0; i < 4; i++) tree.RunTimeline(0.25f);
         tree.CallbackOnExits();
         Assert.Equal(new[] { "component enters attack", "entered", "0 qyh at 0.25 priority 5", "1 sfh at 0.75 priority 5", "exited" }, log);
         Assert.False(tree.ContainsBehavior("attack"));
@@ -83,8 +83,8 @@ public class BehaviorTreeTests
         Assert.True(tree.EnterBehavior(cast));
         Assert.True(tree.EnterBehavior(stun));
         Assert.True(cast.IsPaused);
-        tree.Runtimeline(0.5f);
-        tree.Runtimeline(0.25f);
+        tree.RunTimeline(0.5f);
+        tree.RunTimeline(0.25f);
         Assert.Equal((0f, 0.75f, 1), (cast.Timer.x, stun.Timer.x, pauses));
 
         BehaviorState stun2 = State("stun", 1, 1, 0, 9, 0, 1, 0, "skill");
@@ -102,7 +102,7 @@ public class BehaviorTreeTests
         Assert.True(tree.TryGetBehavior("stun", out BehaviorState kept) && kept == stun2);
 
         // Two behaviours that end in the same step both leave.
-        tree.Runtimeline(1f);
+        tree.RunTimeline(1f);
         Assert.Equal(0, tree.GetCount("skill"));
         Assert.True(tree.EnterBehavior(State("everywhere", -1, 9, 0, 9, 0, 1, 0, "all")));
         Assert.Equal((3, 1), (tree.GetCount("move"), tree.GetCount("skill")));
@@ -115,12 +115,12 @@ public class BehaviorTreeTests
         BehaviorState walk = State("walk", -1, 1, 0, 1, 0, 1, 0, "move");
         Assert.True(tree.EnterBehavior(walk));
         Assert.True(tree.EnterBehavior(State("stun", 0.5f, 1, 0, 9, 0, 1, 9, "move")));
-        tree.Runtimeline(0.5f);
-        tree.Runtimeline(0.25f);
+        tree.RunTimeline(0.5f);
+        tree.RunTimeline(0.25f);
         Assert.Equal(0.25f, walk.Timer.x);
         Assert.True(tree.EnterBehavior(State("stun", 0.5f, 1, 0, 9, 0, 1, 9, "move")));
         tree.RemoveBehavior("stun");
-        tree.Runtimeline(0.25f);
+        tree.RunTimeline(0.25f);
         Assert.Equal(0.5f, walk.Timer.x);
     }
 }

@@ -518,14 +518,14 @@ public class BehaviorTreeComponent : IComponentData
         sameNameBs = null;
         for (int i = 0; i < m_BehaviorStates.Count; i++)
         {
-            var obj = m_BehaviorStates[i];
-            if (obj == behaviorState)
+            var existing = m_BehaviorStates[i];
+            if (existing == behaviorState)
             {
                 return 2;
             }
-            if (obj.BehaviorName == behaviorState.BehaviorName)
+            if (existing.BehaviorName == behaviorState.BehaviorName)
             {
-                sameNameBs = obj;
+                sameNameBs = existing;
                 return 1;
             }
         }
@@ -537,7 +537,7 @@ public class BehaviorTreeComponent : IComponentData
     /// 运行行为树的时间线
     /// </summary>
     /// <param name="time"></param>
-    public void Runtimeline(float time)
+    public void RunTimeline(float time)
     {
         // A negative scale runs timers backward; then a behaviour ends when Timer.x reaches 0
         // instead of Timer.y.
@@ -708,7 +708,7 @@ public class BehaviorTreeComponent : IComponentData
     {
         if (m_BehaviorStates.Count>0)
         {
-            MotionState temp = null;
+            MotionState optimalMotion = null;
             for (int i = 0; i < m_BehaviorStates.Count; i++)
             {
                 BehaviorState state = m_BehaviorStates[i];
@@ -719,19 +719,19 @@ public class BehaviorTreeComponent : IComponentData
                         var motionState = state.motionStates[j];
                         if (motionState.BPC >=0)
                         {
-                            if (temp==null)
+                            if (optimalMotion==null)
                             {
-                                temp = motionState;
+                                optimalMotion = motionState;
                             }
-                            else if(motionState.BPC >= temp.BPC)
+                            else if(motionState.BPC >= optimalMotion.BPC)
                             {
-                                temp = motionState;
+                                optimalMotion = motionState;
                             }
                         }
                     }
                 }
             }
-            EnterMotionState(temp);
+            EnterMotionState(optimalMotion);
             return CurrentMotionState!=null;
         }
         return false;
