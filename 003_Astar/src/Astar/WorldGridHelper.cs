@@ -391,12 +391,12 @@ namespace Astar
             int3 centerPos = new int3(centerNode.x, centerNode.y, centerNode.z);
             // The end value lies one step past 0 on the side away from dir, so the loop stops
             // after 0.
-            int endY = ((clampedDir.y == 0) ? (-1) : ((int)(0f - clampedDir.y)));
-            int stepY = ((clampedDir.y == 0) ? 1 : clampedDir.y);
-            int endX = ((clampedDir.x == 0) ? (-1) : ((int)(0f - clampedDir.x)));
-            int stepX = ((clampedDir.x == 0) ? 1 : clampedDir.x);
-            int endZ = ((clampedDir.z == 0) ? (-1) : ((int)(0f - clampedDir.z)));
-            int stepZ = ((clampedDir.z == 0) ? 1 : clampedDir.z);
+            int endY = clampedDir.y == 0 ? -1 : -clampedDir.y;
+            int stepY = clampedDir.y == 0 ? 1 : clampedDir.y;
+            int endX = clampedDir.x == 0 ? -1 : -clampedDir.x;
+            int stepX = clampedDir.x == 0 ? 1 : clampedDir.x;
+            int endZ = clampedDir.z == 0 ? -1 : -clampedDir.z;
+            int stepZ = clampedDir.z == 0 ? 1 : clampedDir.z;
             for (int i = clampedDir.y; i != endY; i -= stepY)
             {
                 for (int j = clampedDir.x; j != endX; j -= stepX)
