@@ -37,12 +37,12 @@ public class AstarTests
         manager.AddComponentData(unit, new Translation { Value = start });
         manager.AddComponentData(unit, new AstarPathData());
         manager.AddBuffer<AstarPathBuffer>(unit);
-        manager.AddComponentData(unit, new AstarFindPathParams { startPoint = start, endtPoint = end });
+        manager.AddComponentData(unit, new AstarFindPathParams { startPoint = start, endPoint = end });
         return unit;
     }
 
     private static List<Vector3> Find(WorldGrid grid, float3 start, float3 end, float stopDistance = 0) =>
-        AstarFindPathCommand.FindPaths(grid, new AstarFindPathParams { startPoint = start, endtPoint = end, stopDistance = stopDistance });
+        AstarFindPathCommand.FindPaths(grid, new AstarFindPathParams { startPoint = start, endPoint = end, stopDistance = stopDistance });
 
     [Fact]
     public void TheGridMarksGroundUnderColliderAndAnswersQueries()

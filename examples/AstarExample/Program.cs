@@ -36,7 +36,7 @@ public static class Program
         manager.AddComponentData(unit, new Translation { Value = new float3(0, 0, 4) });
         manager.AddComponentData(unit, new AstarPathData());
         manager.AddBuffer<AstarPathBuffer>(unit);
-        manager.AddComponentData(unit, new AstarFindPathParams { startPoint = new float3(0, 0, 4), endtPoint = new float3(6, 0, 4) });
+        manager.AddComponentData(unit, new AstarFindPathParams { startPoint = new float3(0, 0, 4), endPoint = new float3(6, 0, 4) });
         world.GetOrCreateSystem<AstarFindPathCommand>().Update();
 
         // The buffer holds the path end first.

@@ -57,7 +57,7 @@ namespace Astar
     {
         public float3 startPoint;
 
-        public float3 endtPoint;
+        public float3 endPoint;
 
         public Entity endEntity;
 

@@ -118,10 +118,10 @@ namespace Astar
                 // and parents into them; the job frees the copy when it ends.
                 AstarFindPathJob findPathJob = new AstarFindPathJob
                 {
-                    worldGriInfo = worldGrid.worldGridInfo,
+                    worldGridInfo = worldGrid.worldGridInfo,
                     worldGridNodeArray = new NativeArray<WorldGridNode>(worldGrid.worldGridNodes, Allocator.TempJob),
                     origin = astarFindPathParams.startPoint,
-                    endPoint = astarFindPathParams.endtPoint,
+                    endPoint = astarFindPathParams.endPoint,
                     stopDistance = astarFindPathParams.stopDistance,
                     disEndWalkable = false,
                     resultPath = new NativeList<AstarPathBuffer>(Allocator.TempJob)
@@ -159,8 +159,8 @@ namespace Astar
                     // ones are appended.
                     if (i < astarPathBuffer.Length)
                     {
-                        var test = astarPathBuffer[i];
-                        if (!test.position.Equals(data.position))
+                        var existing = astarPathBuffer[i];
+                        if (!existing.position.Equals(data.position))
                         {
                             astarPathBuffer[i] = data;
                         }
@@ -186,10 +186,10 @@ namespace Astar
         {
             AstarFindPathJob findPathJob = new AstarFindPathJob
             {
-                worldGriInfo = worldGrid.worldGridInfo,
+                worldGridInfo = worldGrid.worldGridInfo,
                 worldGridNodeArray = new NativeArray<WorldGridNode>(worldGrid.worldGridNodes, Allocator.TempJob),
                 origin = astarFindPathParams.startPoint,
-                endPoint = astarFindPathParams.endtPoint,
+                endPoint = astarFindPathParams.endPoint,
                 stopDistance = astarFindPathParams.stopDistance,
                 disEndWalkable = false,
                 resultPath = new NativeList<AstarPathBuffer>(Allocator.TempJob)

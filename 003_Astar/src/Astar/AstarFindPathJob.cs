@@ -17,7 +17,7 @@ namespace Astar
         /// <summary>
         /// Grid size and origin used to turn world positions into node coordinates and indices.
         /// </summary>
-        public WorldGrid.WorldGridInfo worldGriInfo;
+        public WorldGrid.WorldGridInfo worldGridInfo;
         /// <summary>
         /// Freed automatically when the job completes, so it must not be read after that.
         /// </summary>
@@ -404,11 +404,11 @@ namespace Astar
             // 是邻居..两个xyz值中有一个0找同理
             int3 dir = new int3(node2.x, node2.y, node2.z) - new int3(node1.x, node1.y, node1.z);
 
-            WorldGridNode istanceNode;
-            if (GetSpecifyQuadrantObstacleNode(node1, dir, out istanceNode))
+            WorldGridNode obstacleNode;
+            if (GetSpecifyQuadrantObstacleNode(node1, dir, out obstacleNode))
             {
                 hasCheckBorder = true;
-                occlusion = istanceNode;
+                occlusion = obstacleNode;
             }
             return hasCheckBorder;
         }
@@ -532,16 +532,16 @@ namespace Astar
         {
             // Positions are rounded to the nearest cell. With origin 0 and size 1, x = 2.6 gives
             // cell 3, and 2.4 gives cell 2.
-            var gridPos = (position - worldGriInfo.origin) / worldGriInfo.gridSize;
+            var gridPos = (position - worldGridInfo.origin) / worldGridInfo.gridSize;
             int yPos = Mathf.RoundToInt(gridPos.y);
             int xPos = Mathf.RoundToInt(gridPos.x);
             int zPos = Mathf.RoundToInt(gridPos.z);
-            if (xPos >= worldGriInfo.numOfRows || xPos < 0 || yPos < 0 || yPos >= worldGriInfo.numOfVertical ||
-                zPos >= worldGriInfo.numOfColumns || zPos < 0)
+            if (xPos >= worldGridInfo.numOfRows || xPos < 0 || yPos < 0 || yPos >= worldGridInfo.numOfVertical ||
+                zPos >= worldGridInfo.numOfColumns || zPos < 0)
             {
                 return;
             }
-            int index = ConvertToIndex(xPos, yPos, zPos, worldGriInfo);
+            int index = ConvertToIndex(xPos, yPos, zPos, worldGridInfo);
             // An index below zero cannot be reached after the range check. An out-of-range write
             // is logged and skipped rather than thrown.
             try
@@ -562,11 +562,11 @@ namespace Astar
         // 修改一个网格节点的信息
         public void SetNode(int x, int y, int z, WorldGridNode node)
         {
-            if (x >= worldGriInfo.numOfRows || x < 0 || y < 0 || y >= worldGriInfo.numOfVertical || z >= worldGriInfo.numOfColumns || z < 0)
+            if (x >= worldGridInfo.numOfRows || x < 0 || y < 0 || y >= worldGridInfo.numOfVertical || z >= worldGridInfo.numOfColumns || z < 0)
             {
                 return;
             }
-            int index = ConvertToIndex(x, y, z, worldGriInfo);
+            int index = ConvertToIndex(x, y, z, worldGridInfo);
             try
             {
                 if (index >= worldGridNodeArray.Length)
@@ -614,17 +614,17 @@ namespace Astar
             // On failure the returned node is a default struct, so callers must check the return
             // value.
             node = new WorldGridNode();
-            var gridPos = (position - worldGriInfo.origin) / worldGriInfo.gridSize;
+            var gridPos = (position - worldGridInfo.origin) / worldGridInfo.gridSize;
             int yPos = Mathf.RoundToInt(gridPos.y);
             int xPos = Mathf.RoundToInt(gridPos.x);
             int zPos = Mathf.RoundToInt(gridPos.z);
 
-            if (xPos >= worldGriInfo.numOfRows || xPos < 0 || yPos < 0 || yPos >= worldGriInfo.numOfVertical ||
-                zPos >= worldGriInfo.numOfColumns || zPos < 0)
+            if (xPos >= worldGridInfo.numOfRows || xPos < 0 || yPos < 0 || yPos >= worldGridInfo.numOfVertical ||
+                zPos >= worldGridInfo.numOfColumns || zPos < 0)
             {
                 return false;
             }
-            int index = ConvertToIndex(xPos, yPos, zPos, worldGriInfo);
+            int index = ConvertToIndex(xPos, yPos, zPos, worldGridInfo);
             if (index >= worldGridNodeArray.Length)
             {
                 return false;
@@ -644,11 +644,11 @@ namespace Astar
         public bool FindNode(int x, int y, int z, out WorldGridNode node)
         {
             node = new WorldGridNode();
-            if (x >= worldGriInfo.numOfRows || x < 0 || y >= worldGriInfo.numOfVertical || y < 0 || z >= worldGriInfo.numOfColumns || z < 0)
+            if (x >= worldGridInfo.numOfRows || x < 0 || y >= worldGridInfo.numOfVertical || y < 0 || z >= worldGridInfo.numOfColumns || z < 0)
             {
                 return false;
             }
-            int index = ConvertToIndex(x, y, z, worldGriInfo);
+            int index = ConvertToIndex(x, y, z, worldGridInfo);
             if (index >= worldGridNodeArray.Length)
             {
                 return false;
@@ -665,11 +665,11 @@ namespace Astar
         public bool FindNode(int3 i3, out WorldGridNode node)
         {
             node = new WorldGridNode();
-            if (i3.x >= worldGriInfo.numOfRows || i3.x < 0 || i3.y >= worldGriInfo.numOfVertical || i3.y < 0 || i3.z >= worldGriInfo.numOfColumns || i3.z < 0)
+            if (i3.x >= worldGridInfo.numOfRows || i3.x < 0 || i3.y >= worldGridInfo.numOfVertical || i3.y < 0 || i3.z >= worldGridInfo.numOfColumns || i3.z < 0)
             {
                 return false;
             }
-            int index = ConvertToIndex(i3.x, i3.y, i3.z, worldGriInfo);
+            int index = ConvertToIndex(i3.x, i3.y, i3.z, worldGridInfo);
             if (index >= worldGridNodeArray.Length)
             {
                 return false;
@@ -690,10 +690,10 @@ namespace Astar
         public bool CheckPosInGrid(float3 pos, WorldGridNode node)
         {
             // Matches only when the cell under pos equals node in every field.
-            WorldGridNode istanceNode;
-            if (FindNode(pos, out istanceNode))
+            WorldGridNode foundNode;
+            if (FindNode(pos, out foundNode))
             {
-                if (istanceNode == node)
+                if (foundNode == node)
                 {
                     return true;
                 }
@@ -731,11 +731,11 @@ namespace Astar
                         {
                             continue;
                         }
-                        if (x + k < 0 || x + k >= worldGriInfo.numOfRows || y + i < 0 || y + i >= worldGriInfo.numOfVertical || z + j < 0 || z + j >= worldGriInfo.numOfColumns)
+                        if (x + k < 0 || x + k >= worldGridInfo.numOfRows || y + i < 0 || y + i >= worldGridInfo.numOfVertical || z + j < 0 || z + j >= worldGridInfo.numOfColumns)
                         {
                             continue;
                         }
-                        int index = ConvertToIndex(x + k, y + i, z + j, worldGriInfo);
+                        int index = ConvertToIndex(x + k, y + i, z + j, worldGridInfo);
                         if (index < worldGridNodeArray.Length)
                         {
                             nodes.Add(worldGridNodeArray[index]);
@@ -771,11 +771,11 @@ namespace Astar
                         {
                             continue;
                         }
-                        if (x + k < 0 || x + k >= worldGriInfo.numOfRows || y + i < 0 || y + i >= worldGriInfo.numOfVertical || z + j < 0 || z + j >= worldGriInfo.numOfColumns)
+                        if (x + k < 0 || x + k >= worldGridInfo.numOfRows || y + i < 0 || y + i >= worldGridInfo.numOfVertical || z + j < 0 || z + j >= worldGridInfo.numOfColumns)
                         {
                             continue;
                         }
-                        int index = ConvertToIndex(x + k, y + i, z + j, worldGriInfo);
+                        int index = ConvertToIndex(x + k, y + i, z + j, worldGridInfo);
                         if (index < worldGridNodeArray.Length)
                         {
                             nodes.Add(worldGridNodeArray[index]);

@@ -88,7 +88,7 @@ namespace Astar
 
         public struct WorldGridInfo
         {
-            public bool isGreated;
+            public bool isCreated;
             public int numOfRows;
             public int numOfColumns;
             public int numOfVertical;

@@ -40,7 +40,7 @@ namespace Astar
         public static WorldGrid CreateWorldGrid(int numOfRows, int numOfVertical, int numOfColumns, float3 gridSize, float3 origin, string worldGridName = "main")
         {
             WorldGrid result = new WorldGrid();
-            result.worldGridInfo.isGreated = true;
+            result.worldGridInfo.isCreated = true;
             result.worldGridInfo.numOfRows = numOfRows;
             result.worldGridInfo.numOfColumns = numOfColumns;
             result.worldGridInfo.numOfVertical = numOfVertical;
