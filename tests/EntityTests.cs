@@ -128,7 +128,7 @@ public class EntityTests
         e.SetEnable(false);
         Assert.True(e.HasComponent<Disabled>());
 
-        e.Destory();
+        e.Destroy();
         Assert.Equal("destroy", health.calls[^1]);
         Assert.False(dc.IsHas());
         Assert.Null(e.DCEntity());

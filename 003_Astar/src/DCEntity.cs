@@ -139,9 +139,9 @@ public class DCEntity : IComponentData
     public bool TryGetComponentData<T>(out T result)where T : struct , IComponentData
     {
         result = default(T);
-        if(entity.TryGetComponentData<T>(out var t0))
+        if(entity.TryGetComponentData<T>(out var data))
         {
-            result = t0;
+            result = data;
             return true;
         }
         return false;
@@ -153,16 +153,16 @@ public class DCEntity : IComponentData
     /// <returns></returns>
     public T GetComponentObject<T>()where T :class,IComponentData
     {
-        if(componentDictionary.TryGetValue(typeof(T), out var t0))
+        if(componentDictionary.TryGetValue(typeof(T), out var cached))
         {
-            return (T)t0;
+            return (T)cached;
         }
         else
         {
-            if(entity.TryGetComponentObject(out T t1))
+            if(entity.TryGetComponentObject(out T component))
             {
-                componentDictionary.Add(typeof(T),t1);
-                return t1;
+                componentDictionary.Add(typeof(T),component);
+                return component;
             }
         }
         Debug.Log("cant get componentobject:"+this.nameCollection.AssetName+"--"+typeof(T));
@@ -175,16 +175,16 @@ public class DCEntity : IComponentData
     /// <returns></returns>
     public T GetComponentObjectLoose<T>()where T :class
     {
-        if (componentDictionary.TryGetValue(typeof(T), out var t0))
+        if (componentDictionary.TryGetValue(typeof(T), out var cached))
         {
-            return (T)t0;
+            return (T)cached;
         }
         else
         {
-            if (entity.TryGetComponentObjectLoose(out T t1))
+            if (entity.TryGetComponentObjectLoose(out T component))
             {
-                componentDictionary.Add(typeof(T), t1);
-                return t1;
+                componentDictionary.Add(typeof(T), component);
+                return component;
             }
         }
         Debug.Log("cant get componentobject:" + this.nameCollection.AssetName + "--" + typeof(T));
@@ -232,15 +232,15 @@ public class DCEntity : IComponentData
     /// </summary>
     public void AddComponentObject<T>()where T :class,IComponentData
     {
-        var obj = Activator.CreateInstance<T>();
-        EntityExtension.DefaultEntityManager.AddComponentObject(entity, obj);
+        var componentObject = Activator.CreateInstance<T>();
+        EntityExtension.DefaultEntityManager.AddComponentObject(entity, componentObject);
         try
         {
-            if (obj is IAwake awake)
+            if (componentObject is IAwake awake)
             {
                 awake.Awake(this);
             }
-            if (obj is IStart start)
+            if (componentObject is IStart start)
             {
                 start.Start(this);
             }
@@ -254,15 +254,15 @@ public class DCEntity : IComponentData
     {
         if(type != null)
         {
-            var obj = Activator.CreateInstance(type);
-            EntityExtension.DefaultEntityManager.AddComponentObject(entity, obj);
+            var componentObject = Activator.CreateInstance(type);
+            EntityExtension.DefaultEntityManager.AddComponentObject(entity, componentObject);
             try
             {
-                if (obj is IAwake awake)
+                if (componentObject is IAwake awake)
                 {
                     awake.Awake(this);
                 }
-                if (obj is IStart start)
+                if (componentObject is IStart start)
                 {
                     start.Start(this);
                 }
@@ -281,15 +281,15 @@ public class DCEntity : IComponentData
         var type = Type.GetType(typeName);
         if(type!= null)
         {
-            var obj = Activator.CreateInstance(type);
-            EntityExtension.DefaultEntityManager.AddComponentObject(entity, obj);
+            var componentObject = Activator.CreateInstance(type);
+            EntityExtension.DefaultEntityManager.AddComponentObject(entity, componentObject);
             try
             {
-                if (obj is IAwake awake)
+                if (componentObject is IAwake awake)
                 {
                     awake.Awake(this);
                 }
-                if (obj is IStart start)
+                if (componentObject is IStart start)
                 {
                     start.Start(this);
                 }

@@ -37,11 +37,11 @@ public class DCEntityCommand:ComponentSystem
             var dCEntity = new DCEntity();
             dCEntity.Initialize(entity, entityConverter.assetName, entityConverter.assetName);
             entity.AddComponentObject(dCEntity);
-            foreach (var t in entityConverter.GetComponents<Component>())
+            foreach (var component in entityConverter.GetComponents<Component>())
             {
                 // Maps each component type "XAuthoring" to the type "X". Only types that resolve
                 // and implement IComponentData are added; the DCEntity made above is kept.
-                var type = Type.GetType($"{t.GetType().Name.Replace("Authoring", "")}");
+                var type = Type.GetType($"{component.GetType().Name.Replace("Authoring", "")}");
                 if(type!=null&&type!=typeof(DCEntity)&&Utility.Assembly.DetectDerivedInterface(type,typeof(IComponentData)))
                 dCEntity.AddComponentObject(type);
             }

@@ -106,18 +106,18 @@ public static class EntityExtension
     /// </summary>
     public static void AddComponentObject<T>(this Entity entity) where T : class, IComponentData
     {
-        var t = Activator.CreateInstance(typeof(T));
-        DefaultEntityManager.AddComponentObject(entity, t);
+        var componentObject = Activator.CreateInstance(typeof(T));
+        DefaultEntityManager.AddComponentObject(entity, componentObject);
 
         //call构造方法
         try
         {
-            if (t is IAwake awake)
+            if (componentObject is IAwake awake)
             {
                 awake.Awake(entity.DCEntity());
             }
 
-            if (t is IStart start)
+            if (componentObject is IStart start)
             {
                 start.Start(entity.DCEntity());
             }
@@ -370,19 +370,19 @@ public static class EntityExtension
     }
 
     /// <summary>
-    /// destory entity,也会call所有实现IOnDestroy的组件
+    /// destroy entity,也会call所有实现IOnDestroy的组件
     /// </summary>
     /// <param name="entity"></param>
-    public static void Destory(this Entity entity)
+    public static void Destroy(this Entity entity)
     {
         // OnDestroy runs on each IOnDestroy component while the entity still exists, so it can
         // still read the entity's data. A missing entity is a no-op.
         if (entity.IsHas())
         {
             var onDestroys = entity.GetComponentObjectsLoose<IOnDestroy>();
-            foreach (var ondes in onDestroys)
+            foreach (var onDestroy in onDestroys)
             {
-                ondes?.OnDestroy();
+                onDestroy?.OnDestroy();
             }
 
             DefaultEntityManager.DestroyEntity(entity);
@@ -522,11 +522,11 @@ public static class EntityExtension
     /// </summary>
     public static void LookAtTarget(this Entity entity, Entity target)
     {
-        var tTranslation = target.GetComponentData<Translation>();
+        var targetTranslation = target.GetComponentData<Translation>();
         var translation = entity.GetComponentData<Translation>();
         var rotation = entity.GetComponentData<Rotation>();
         // Same flattening as LookAtPoint, using the target's position.
-        float3 p = new float3(tTranslation.Value.x, translation.Value.y, tTranslation.Value.z);
+        float3 p = new float3(targetTranslation.Value.x, translation.Value.y, targetTranslation.Value.z);
         if (!(p - translation.Value).Equals(float3.zero))
         {
             rotation.Value = Quaternion.LookRotation(p - translation.Value);
