@@ -158,9 +158,7 @@ public sealed class Accesser
     }
     private string Serializable()
     {
-        string result = string.Empty;
-        result = JsonConvert.SerializeObject(this, Formatting.Indented);
-        return result;
+        return JsonConvert.SerializeObject(this, Formatting.Indented);
     }
     /// <summary>
     /// Returns null on any parse error instead of throwing; callers must check for null.

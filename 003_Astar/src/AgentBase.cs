@@ -45,9 +45,7 @@ public abstract class AgentBase
     /// </summary>
     public virtual string Serializable()
     {
-        string result = string.Empty;
-        result = JsonConvert.SerializeObject(this, Formatting.Indented);
-        return result;
+        return JsonConvert.SerializeObject(this, Formatting.Indented);
     }
     /// <summary>
     /// Returns null on a parse error; the error is logged with this agent for context.

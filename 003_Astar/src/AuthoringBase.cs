@@ -21,30 +21,30 @@ public class AuthoringBase : MonoBehaviour
         // ReSharper disable once PossibleNullReferenceException
         agent = Activator.CreateInstance(agentType) as AgentBase;
 
-        PropertyInfo[] pInfos = agentType.GetProperties();
-        PropertyInfo[] pInfos2 = type.GetProperties();
-        for (int j = 0; j < pInfos2.Length; j++)
+        PropertyInfo[] agentProperties = agentType.GetProperties();
+        PropertyInfo[] ownProperties = type.GetProperties();
+        for (int j = 0; j < ownProperties.Length; j++)
         {
-            for (int i = 0; i < pInfos.Length; i++)
+            for (int i = 0; i < agentProperties.Length; i++)
             {
-                if (pInfos2[j].Name == pInfos[i].Name)
+                if (ownProperties[j].Name == agentProperties[i].Name)
                 {
                     // Matching is by name only; differing types make SetValue throw, and read-only
                     // agent properties also throw.
-                    var t = pInfos2[j].GetValue(this); pInfos[i].SetValue(agent, t);
+                    agentProperties[i].SetValue(agent, ownProperties[j].GetValue(this));
                 }
             }
         }
-        FieldInfo[] pInfos3 = agentType.GetFields();
-        FieldInfo[] pInfos4 = type.GetFields();
+        FieldInfo[] agentFields = agentType.GetFields();
+        FieldInfo[] ownFields = type.GetFields();
 
-        for (int j = 0; j < pInfos4.Length; j++)
+        for (int j = 0; j < ownFields.Length; j++)
         {
-            for (int i = 0; i < pInfos3.Length; i++)
+            for (int i = 0; i < agentFields.Length; i++)
             {
-                if (pInfos4[j].Name == pInfos3[i].Name)
+                if (ownFields[j].Name == agentFields[i].Name)
                 {
-                    var t = pInfos4[j].GetValue(this); pInfos3[i].SetValue(agent, t);
+                    agentFields[i].SetValue(agent, ownFields[j].GetValue(this));
                 }
             }
         }

@@ -7,16 +7,13 @@ public static class EntityCommandExtension
     /// </summary>
     public static DCEntity DCEntity(this Entity entity)
     {
-        DCEntity dCEntity = null;
         try
         {
-            dCEntity = entity.GetComponentObject<DCEntity>();
+            return entity.GetComponentObject<DCEntity>();
         }
         catch
         {
             return null;
         }
-
-        return dCEntity;
     }
 }
