@@ -14,7 +14,7 @@ using Unity.Mathematics;
 public class FSVjoy : MonoBehaviour
 {
     public static FSVjoy Instance;
-    public bool useWorldPositon;
+    public bool useWorldPosition;
     public Transform touchPoint;
     public Transform bgPoint;
     public float radius;
@@ -27,7 +27,7 @@ public class FSVjoy : MonoBehaviour
     public float swipeValidDistance;
     public float2 swipeTimer;
     private Vector2 swipeOriginPos;
-    private bool isSwipeTrigged;
+    private bool isSwipeTriggered;
     public Action<Vector3> onSwipe;
 
     private void Awake()
@@ -47,7 +47,7 @@ public class FSVjoy : MonoBehaviour
     private void GetPressingInfo()
     {
         GetPressingInfoInPhone();
-        if (useWorldPositon)
+        if (useWorldPosition)
             ConvertPosToWorldPos();
     }
 
@@ -106,7 +106,7 @@ public class FSVjoy : MonoBehaviour
         Vector3 bgPosTemp = bgPos;
         Vector3 posTemp = pos;
 
-        if (useWorldPositon)
+        if (useWorldPosition)
             posTemp = new Vector3(pos.x, pos.y, UI.uiRoot.transform.position.z);
 
 
@@ -131,18 +131,18 @@ public class FSVjoy : MonoBehaviour
 
     private void CheckSwipe()
     {
-        if (pressing && !isSwipeTrigged)
+        if (pressing && !isSwipeTriggered)
         {
             // Unscaled time keeps the swipe window running while timeScale is 0. x is the elapsed
             // time and y is the window length.
             swipeTimer.x += Time.unscaledDeltaTime;
             if (swipeTimer.x <= swipeTimer.y)
             {
-                // A swipe fires at most once per press, because isSwipeTrigged is reset only in
+                // A swipe fires at most once per press, because isSwipeTriggered is reset only in
                 // StartClick.
                 if (Vector2.Distance(swipeOriginPos, pos) >= swipeValidDistance)
                 {
-                    isSwipeTrigged = true;
+                    isSwipeTriggered = true;
                     onSwipe?.Invoke(direction);
                 }
             }
@@ -153,7 +153,7 @@ public class FSVjoy : MonoBehaviour
     {
         GetPressingInfo();
         bgPoint.gameObject.SetActive(true);
-        if (useWorldPositon)
+        if (useWorldPosition)
             bgPoint.transform.position = new Vector3(pos.x, pos.y, UI.uiRoot.transform.position.z);
         else
             bgPoint.transform.position = (Vector3)pos;
@@ -162,7 +162,7 @@ public class FSVjoy : MonoBehaviour
         pressing = true;
         swipeTimer.x = 0;
         swipeOriginPos = pos;
-        isSwipeTrigged = false;
+        isSwipeTriggered = false;
     }
 
     private void ConvertPosToWorldPos()

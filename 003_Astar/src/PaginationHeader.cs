@@ -11,7 +11,7 @@ public class PaginationHeader : UnityEngine.MonoBehaviour
     public Image targetImage;
     public UnityEngine.Sprite selectedSprite;
     public UnityEngine.Sprite unselectedSprite;
-    public Image iconIamge;
+    public Image iconImage;
 
     public void Selected()
     {
