@@ -73,7 +73,7 @@ public class HyperlinkText : Text, IPointerClickHandler
         if (cp)
         {
             //不可能存在Text组件，所以必须创建，防止HyperlinkText组件依赖Text组件，导致Text的mesh重新计算
-            var cp2 = new TextCopy
+            var textCopy = new TextCopy
             {
                 font = cp.font,
                 text = cp.text,
@@ -96,20 +96,20 @@ public class HyperlinkText : Text, IPointerClickHandler
             DestroyImmediate(cp);
 
             targetCp = go.AddComponent<HyperlinkText>();
-            targetCp.font = cp2.font;
-            targetCp.text = cp2.text;
-            targetCp.supportRichText = cp2.supportRichText;
-            targetCp.resizeTextForBestFit = cp2.resizeTextForBestFit;
-            targetCp.resizeTextMinSize = cp2.resizeTextMinSize;
-            targetCp.resizeTextMaxSize = cp2.resizeTextMaxSize;
-            targetCp.alignment = cp2.alignment;
-            targetCp.alignByGeometry = cp2.alignByGeometry;
-            targetCp.fontSize = cp2.fontSize;
-            targetCp.horizontalOverflow = cp2.horizontalOverflow;
-            targetCp.verticalOverflow = cp2.verticalOverflow;
-            targetCp.lineSpacing = cp2.lineSpacing;
-            targetCp.fontStyle = cp2.fontStyle;
-            targetCp.color = cp2.color;
+            targetCp.font = textCopy.font;
+            targetCp.text = textCopy.text;
+            targetCp.supportRichText = textCopy.supportRichText;
+            targetCp.resizeTextForBestFit = textCopy.resizeTextForBestFit;
+            targetCp.resizeTextMinSize = textCopy.resizeTextMinSize;
+            targetCp.resizeTextMaxSize = textCopy.resizeTextMaxSize;
+            targetCp.alignment = textCopy.alignment;
+            targetCp.alignByGeometry = textCopy.alignByGeometry;
+            targetCp.fontSize = textCopy.fontSize;
+            targetCp.horizontalOverflow = textCopy.horizontalOverflow;
+            targetCp.verticalOverflow = textCopy.verticalOverflow;
+            targetCp.lineSpacing = textCopy.lineSpacing;
+            targetCp.fontStyle = textCopy.fontStyle;
+            targetCp.color = textCopy.color;
 
             return targetCp;
         }

@@ -18,20 +18,20 @@ public class LabelComponentAgent : ComponentDataAgent
     public override void AddDeserializableDataToEntity(Entity entity, string content)
     {
         // The content must contain a labels list, or ToList throws.
-        var com = Deserializable<LabelComponentAgent>(content);
+        var parsedAgent = Deserializable<LabelComponentAgent>(content);
 
-        var appLabel = new LabelComponent();
+        var labelComponent = new LabelComponent();
         // The list is copied so the component and the parsed agent do not share one list.
-        appLabel.labels = com.labels.ToList();
-        entity.AddComponentObject(appLabel);
+        labelComponent.labels = parsedAgent.labels.ToList();
+        entity.AddComponentObject(labelComponent);
     }
 
     public override string GetSerializableData(Entity entity)
     {
         // Throws when the entity has no LabelComponent.
-        var appLabel = entity.GetComponentObject<LabelComponent>();
+        var labelComponent = entity.GetComponentObject<LabelComponent>();
         // A copy is kept in this agent's field, which Serializable then writes out.
-        labels = appLabel.labels.ToList();
+        labels = labelComponent.labels.ToList();
         return Serializable();
     }
 }

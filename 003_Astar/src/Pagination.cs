@@ -188,21 +188,21 @@ public class Pagination : MonoBehaviour
     public void SelectHeader(PaginationHeader paginationHeader)
     {
         PaginationSubContent paginationSubContent = null;
-        foreach (PaginationHeader paginationHeader1 in paginationHeaders)
+        foreach (PaginationHeader header in paginationHeaders)
         {
-            paginationHeader1.Unselected();
-            paginationHeader1.transform.SetParent(disSelectHeaderGroup);
+            header.Unselected();
+            header.transform.SetParent(disSelectHeaderGroup);
         }
-        foreach (PaginationSubContent paginationSubContent1 in paginationSubContents)
+        foreach (PaginationSubContent subContent in paginationSubContents)
         {
             // Contents with negative data are never hidden here. If several contents share a data
             // value, only the last one matched is shown.
-            if (paginationSubContent1.data >= 0)
+            if (subContent.data >= 0)
             {
-                paginationSubContent1.gameObject.SetActive(false);
-                if (paginationSubContent1.data == paginationHeader.data)
+                subContent.gameObject.SetActive(false);
+                if (subContent.data == paginationHeader.data)
                 {
-                    paginationSubContent = paginationSubContent1;
+                    paginationSubContent = subContent;
                 }
             }
         }

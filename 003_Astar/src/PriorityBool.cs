@@ -83,17 +83,17 @@ public class PriorityBool : ChangeVariable<bool>
     /// Inserts before the first claim of equal or lower priority, so the newest claim wins a tie.
     /// Setting (true,1) then (false,1) gives false.
     /// </summary>
-    private void Insert(PriorityBoolNode huboolNode)
+    private void Insert(PriorityBoolNode priorityBoolNode)
     {
         for (var node = priorityBoolNodes.First; node != null; node = node.Next)
         {
-            if (node.Value.priority <= huboolNode.priority)
+            if (node.Value.priority <= priorityBoolNode.priority)
             {
-                priorityBoolNodes.AddBefore(node, huboolNode);
+                priorityBoolNodes.AddBefore(node, priorityBoolNode);
                 return;
             }
         }
-        priorityBoolNodes.AddLast(huboolNode);
+        priorityBoolNodes.AddLast(priorityBoolNode);
     }
 }
 

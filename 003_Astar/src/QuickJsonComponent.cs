@@ -40,14 +40,14 @@ public class QuickJsonComponent : MonoBehaviour
         // Needs a public parameterless constructor. The JSON holds the default values of its
         // serializable fields.
         object obj = Activator.CreateInstance(type);
-        string temp = JsonUtility.ToJson(obj,true);
+        string json = JsonUtility.ToJson(obj,true);
 
         // FileMode.Create overwrites an existing file. The folder must already exist.
         using (FileStream fileStream=new FileStream(ExportPath+JsonName,FileMode.Create,FileAccess.Write))
         {
             using (TextWriter textWriter=new StreamWriter(fileStream,Encoding.UTF8))
             {
-                textWriter.Write(temp);
+                textWriter.Write(json);
             }
         }
     }

@@ -86,15 +86,15 @@ public abstract class UnitDataAgent : AgentBase
             var mType = type.GetManagedType();
             var typeName = mType.Name;
             //搜索组件Agent
-            var componentType = Type.GetType($"{typeName}Agent");
-            if (componentType == null)
+            var agentType = Type.GetType($"{typeName}Agent");
+            if (agentType == null)
             {
                 Debug.LogError($"{typeName} Agent is invalid!");
                 continue;
             }
             //如果是自己
-            if (componentType == this.GetType()) { continue; }
-            AgentBase agent = (AgentBase)Activator.CreateInstance(componentType);
+            if (agentType == this.GetType()) { continue; }
+            AgentBase agent = (AgentBase)Activator.CreateInstance(agentType);
             if (agent == null)
             {
                 Debug.LogError($"{typeName} Agent convert faild");
