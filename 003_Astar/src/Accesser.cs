@@ -68,8 +68,8 @@ public sealed class Accesser
                     Debug.LogError($"{typeName} Accesser convert faild");
                     continue;
                 }
-                var d = accesser.SaveData(entity);
-                saveData.componentDatas.Add(new ComponentDataHolder(accesser.Priority, typeName,d));
+                var data = accesser.SaveData(entity);
+                saveData.componentDatas.Add(new ComponentDataHolder(accesser.Priority, typeName,data));
             }
         }
         // Sorting before serializing means ReadAllData applies handlers in descending priority
@@ -90,27 +90,27 @@ public sealed class Accesser
             Debug.LogError("read data faild, Deserializable error:"+data); 
             return; 
         };
-        foreach (var key in saveData.componentDatas)
+        foreach (var entry in saveData.componentDatas)
         {
-            var accesserType = Type.GetType($"{key.typeName}Accesser");
+            var accesserType = Type.GetType($"{entry.typeName}Accesser");
             if (accesserType == null)
             {
-                Debug.LogError($"{key.typeName} Accesser is invalid");
+                Debug.LogError($"{entry.typeName} Accesser is invalid");
                 continue; 
             }
             IAccesser accesser = (IAccesser)Activator.CreateInstance(accesserType);
             if (accesser == null)
             {
-                Debug.LogError($"{key.typeName} Accesser convert faild");
+                Debug.LogError($"{entry.typeName} Accesser convert faild");
                 continue;
             }
             try
             {
-                accesser.ReadData(entity, key.data);
+                accesser.ReadData(entity, entry.data);
             }
             catch(Exception e)
             {
-                Debug.LogError($"{key.typeName}---{e}");
+                Debug.LogError($"{entry.typeName}---{e}");
             }
         }
     }
@@ -124,8 +124,8 @@ public sealed class Accesser
         for (int i = 0; i < components.Length; i++)
         {
             var component = components[i];
-            var d = component.SaveData();
-            saveData.componentDatas.Add(new ComponentDataHolder(component.Priority, component.TypeName, d));
+            var data = component.SaveData();
+            saveData.componentDatas.Add(new ComponentDataHolder(component.Priority, component.TypeName, data));
         }
         saveData.componentDatas.Sort();
         return saveData.Serializable();
@@ -138,19 +138,19 @@ public sealed class Accesser
 
         // Every component whose TypeName matches receives the entry, so duplicate component types
         // all read the same data; entries with no match are silently skipped.
-        foreach (var key in saveData.componentDatas)
+        foreach (var entry in saveData.componentDatas)
         {
             for (int i = 0; i < components.Length; i++)
             {
-                if (components[i].TypeName == key.typeName)
+                if (components[i].TypeName == entry.typeName)
                 {
                     try
                     {
-                        components[i].ReadData(key.data);
+                        components[i].ReadData(entry.data);
                     }
                     catch (Exception e)
                     {
-                        Debug.LogError($"{key.typeName}---{e}");
+                        Debug.LogError($"{entry.typeName}---{e}");
                     }
                 }
             }

@@ -66,7 +66,7 @@ public class AdaptiveSize : MonoBehaviour
 
                 break;
             case AdaptiveType.row:
-                float height = GetChildensHeight();
+                float height = GetChildrenHeight();
                 if (gridLayoutGroup)
                 {
                     rect.sizeDelta = new Vector2(rect.sizeDelta.x, gridLayoutGroup.minHeight + offset.y);
@@ -100,7 +100,7 @@ public class AdaptiveSize : MonoBehaviour
         return total;
     }
 
-    float GetChildensHeight()
+    float GetChildrenHeight()
     {
         float total = 0;
 
