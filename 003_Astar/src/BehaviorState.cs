@@ -839,11 +839,11 @@ public class BehaviorState
     public bool GetData<T>(string key, out T t)
     {
         t = default(T);
-        if (m_Datas.TryGetValue(key, out var t0))
+        if (m_Datas.TryGetValue(key, out var stored))
         {
-            if (t0 is T t1)
+            if (stored is T typed)
             {
-                t = t1;
+                t = typed;
                 return true;
             }
             return false;
