@@ -215,7 +215,7 @@ public class BehaviorTreeComponent : IComponentData
             // By default an existing behaviour with the same name is removed and the new one
             // entered recursively; with the flag set, the old one stays, is told through its
             // callback, and true is returned even though the new object was not added.
-            if (!behaviorState.disSameNameAudoReplace) //不允许自动替换
+            if (!behaviorState.disSameNameAutoReplace) //不允许自动替换
             {
                 RemoveBehavior(sameNameBs);
                 return EnterBehavior(behaviorState);
@@ -374,7 +374,7 @@ public class BehaviorTreeComponent : IComponentData
         #region 改变状态
 
 
-        if (!behaviorState.disAudoTurnover)
+        if (!behaviorState.disAutoTurnover)
         {
             if (behaviorState.MotionState != null)
             {
@@ -428,7 +428,7 @@ public class BehaviorTreeComponent : IComponentData
         }
         
         #region 改变状态
-        if (!behaviorState.disAudoTurnover)
+        if (!behaviorState.disAutoTurnover)
         {
             if (behaviorState.MotionState != null)
             {
@@ -518,14 +518,14 @@ public class BehaviorTreeComponent : IComponentData
         sameNameBs = null;
         for (int i = 0; i < m_BehaviorStates.Count; i++)
         {
-            var obj = m_BehaviorStates[i];
-            if (obj == behaviorState)
+            var existing = m_BehaviorStates[i];
+            if (existing == behaviorState)
             {
                 return 2;
             }
-            if (obj.BehaviorName == behaviorState.BehaviorName)
+            if (existing.BehaviorName == behaviorState.BehaviorName)
             {
-                sameNameBs = obj;
+                sameNameBs = existing;
                 return 1;
             }
         }
@@ -537,7 +537,7 @@ public class BehaviorTreeComponent : IComponentData
     /// 运行行为树的时间线
     /// </summary>
     /// <param name="time"></param>
-    public void Runtimeline(float time)
+    public void RunTimeline(float time)
     {
         // A negative scale runs timers backward; then a behaviour ends when Timer.x reaches 0
         // instead of Timer.y.
@@ -708,30 +708,30 @@ public class BehaviorTreeComponent : IComponentData
     {
         if (m_BehaviorStates.Count>0)
         {
-            MotionState temp = null;
+            MotionState optimalMotion = null;
             for (int i = 0; i < m_BehaviorStates.Count; i++)
             {
                 BehaviorState state = m_BehaviorStates[i];
-                if (!state.disAudoTurnover)
+                if (!state.disAutoTurnover)
                 {
                     for (int j = 0; j < state.motionStates.Count; j++)
                     {
                         var motionState = state.motionStates[j];
                         if (motionState.BPC >=0)
                         {
-                            if (temp==null)
+                            if (optimalMotion==null)
                             {
-                                temp = motionState;
+                                optimalMotion = motionState;
                             }
-                            else if(motionState.BPC >= temp.BPC)
+                            else if(motionState.BPC >= optimalMotion.BPC)
                             {
-                                temp = motionState;
+                                optimalMotion = motionState;
                             }
                         }
                     }
                 }
             }
-            EnterMotionState(temp);
+            EnterMotionState(optimalMotion);
             return CurrentMotionState!=null;
         }
         return false;
