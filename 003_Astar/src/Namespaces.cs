@@ -1,8 +1,4 @@
-// PaginationSubContent.cs 与 QuickXmlComponent.cs 引用的命名空间（这里没有其中的类型）
-namespace Xml
-{
-}
-
+// PaginationSubContent.cs 引用的命名空间（这里没有其中的类型）
 namespace CCGame
 {
 }

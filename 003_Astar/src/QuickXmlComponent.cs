@@ -1,5 +1,5 @@
 using System;
-using Xml;
+using System.Xml;
 using System.IO;
 using UnityEngine;
 
